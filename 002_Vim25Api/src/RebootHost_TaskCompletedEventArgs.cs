@@ -1,0 +1,36 @@
+namespace Vim25Api {
+    
+    
+    /// <summary>
+    ///Provides data for the <see cref='RebootHost_TaskCompletedEventHandler'/> events.
+    ///</summary>
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("wsdl", "4.0.30319.17929")]
+    [global::System.Diagnostics.DebuggerStepThroughAttribute()]
+    [global::System.ComponentModel.DesignerCategoryAttribute("code")]
+    public partial class RebootHost_TaskCompletedEventArgs : global::System.ComponentModel.AsyncCompletedEventArgs {
+        
+        private object[] results;
+        
+        /// <summary>
+        /// Keeps a reference to the caller's array. The exception, cancel flag and user state are
+        /// passed to the base class.
+        /// </summary>
+        internal RebootHost_TaskCompletedEventArgs(object[] results, global::System.Exception exception, bool cancelled, object userState) : 
+                base(exception, cancelled, userState) {
+            this.results = results;
+        }
+        
+        /// <summary>
+        ///Gets the '<see cref='returnval'/>' property value from the struct received in the '<see cref='RebootHost_TaskCompletedEventArgs.Result'/>' method.
+        ///</summary>
+        public global::Vim25Api.ManagedObjectReference Result {
+            get {
+                // A set Error throws TargetInvocationException wrapping it and a cancelled call
+                // throws InvalidOperationException, both before indexing.
+                this.RaiseExceptionIfNecessary();
+                // Only the first element is used.
+                return ((global::Vim25Api.ManagedObjectReference)(this.results[0]));
+            }
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace VALVINEX.Controllers.Params
+{
+    public class SetLicenseParams
+    {
+         public string LicenseKey { get; set; }
+    }
+}

@@ -1,0 +1,30 @@
+namespace VALVINEX.ExportToExcel
+{
+    public enum EngineersReportDataParts
+    {
+        EngineerNumber,
+        EngineerName,
+        WorkloadPackagingEngineerActiveOrders,
+        WorkloadPackagingEngineerCompletedOrders,
+        WorkloadQaEngineerActiveOrders,
+        WorkloadQaEngineerCompletedOrders,
+        SlaCompliancePackagingEngineerIndex,
+        SlaCompliancePackagingEngineerSuccessful,
+        SlaCompliancePackagingEngineerFailed,
+        SlaComplianceQaEngineerIndex,
+        SlaComplianceQaEngineerSuccessful,
+        SlaComplianceQaEngineerFailed,
+        InternalQualityIndex,
+        InternalQualitySuccessful,
+        InternalQualityFailed,
+        ExternalPackagingEngineerQualityIndex,
+        ExternalPackagingEngineerSuccessful,
+        ExternalPackagingEngineerFailed,
+        ExternalQaEngineerQualityIndex,
+        ExternalQaEngineerSuccessful,
+        ExternalQaEngineerFailed,
+        KpiIndex,
+        KpiSuccessful,
+        KpiFailed
+    }
+}

@@ -1,0 +1,342 @@
+using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Interfaces;
+using Microsoft.AspNetCore.Hosting;
+using System;
+using System.IO;
+using System.Threading.Tasks;
+
+namespace VALVINEX.Services
+{
+    /// <summary>
+    /// Loads e-mail and in-app notification templates as raw text, and embedded images as streams.
+    /// All files come from the EmailTemplates folder under the content root, so a missing file
+    /// surfaces as an I/O exception from the getter.
+    /// </summary>
+    public class EmailTemplatesService : IEmailTemplatesService
+    {
+        /// <summary>
+        /// Every template and image path is built as ContentRootPath/EmailTemplates/fileName.
+        /// </summary>
+        private static readonly string EmailTemplatesFolderName = "EmailTemplates";
+        /// <summary>
+        /// These four files form the default order notification: subject, header, one item per
+        /// order, and footer.
+        /// </summary>
+        private static readonly string DefaultOrderNotificationSubjectTemplateFileNameConstant = "DefaultOrderNotificationSubjectTemplate.html";
+        private static readonly string DefaultOrderNotificationHeaderTemplateFileNameConstant = "DefaultOrderNotificationHeaderTemplate.html";
+        private static readonly string DefaultOrderNotificationItemTemplateFileNameConstant = "DefaultOrderNotificationItemTemplate.html";
+        private static readonly string DefaultOrderNotificationFooterTemplateFileNameConstant = "DefaultOrderNotificationFooterTemplate.html";
+        /// <summary>
+        /// These are the building blocks used when an order or one of its attributes changes.
+        /// </summary>
+        private static readonly string OrderAttributeChangeItemTemplateNameConstant = "OrderAttributeChangeItemTemplate.html";
+        private static readonly string OrderChangeItemTemplateNameConstant = "OrderChangeItemTemplate.html";
+        private static readonly string OrderLinkTemplateNameConstant = "OrderLinkTemplate.html";
+        /// <summary>
+        /// These are the account lifecycle e-mails. They are sent when a user's password changes or
+        /// when a user is created or removed.
+        /// </summary>
+        private static readonly string ChangePasswordEmailTemplateConstant = "ChangePasswordEmailTemplate.html";
+        private static readonly string UserCreatedEmailTemplateConstant = "UserCreatedEmailTemplate.html";
+        private static readonly string UserRemovedEmailTemplateConstant = "UserRemovedEmailTemplate.html";
+        /// <summary>
+        /// These are the shared header and footer that wrap composite e-mails.
+        /// </summary>
+        private static readonly string CompositeEmailFooterConstant = "CompositeEmailFooter.html";
+        private static readonly string CompositeEmailHeaderConstant = "CompositeEmailHeader.html";
+        /// <summary>
+        /// These templates cover project membership and project state changes.
+        /// </summary>
+        private static readonly string UserAddedToProjectEmailConstant = "UserAddedToProjectEmailTemplate.html";
+        private static readonly string UserRemovedFromProjectEmailConstant = "UserRemovedFromProjectEmailTemplate.html";
+        private static readonly string ProjectBlockedEmailTemplateConstant = "ProjectBlockedEmailTemplate.html";
+        private static readonly string ProjectUnblockedEmailTemplateConstant = "ProjectUnblockedEmailTemplate.html";
+        private static readonly string ProjectRemovedEmailTemplateConstant = "ProjectRemovedEmailTemplate.html";
+        /// <summary>
+        /// These build the user-changed e-mail, with one details item per changed field.
+        /// </summary>
+        private static readonly string UserChangedEmailTemplateConstant = "UserChangedEmailTemplate.html";
+        private static readonly string UserChangeDetailsItemEmailTemplateConstant = "UserChangeDetailsItemEmailTemplate.html";
+        /// <summary>
+        /// Image files are returned as streams, not text.
+        /// </summary>
+        private static readonly string LogoFileName = "Logo.png";
+        private static readonly string HorizontalSeparatorTemplateConstant = "HorizontalLinesSeparatorTemplate.html";
+        private static readonly string LeftToRightArrowFileName = "LeftToRightArrow.png";
+        private static readonly string SettingsImageFileName = "Settings.png";
+        private static readonly string NotificationsSettingsItemTemplateConstant = "NotificationsSettingsItemTemplate.html";
+        private static readonly string CustomMessageTemplateConstant = "CustomMessageTemplate.html";
+        private static readonly string OrderTypeColorIndicatorTemplateConstant = "OrderTypeColorIndicatorTemplate.html";
+        private static readonly string OrderStatusColorIndicatorTemplateConstant = "OrderStatusColorIndicatorTemplate.html";
+
+        /// <summary>
+        /// These templates are used for business rule notifications, both by e-mail and in the
+        /// application.
+        /// </summary>
+        private static readonly string BusinessRuleInAppNotificationTemplateConstant = "BusinessRuleInAppNotificationTemplate.html";
+        private static readonly string BusinessRuleEmailSubjectConstant = "BusinessRuleInEmailSubject.html";
+        private static readonly string BusinessRuleEmailBodyConstant = "BusinessRuleEmailBody.html";
+        private static readonly string BusinessRuleEmailTemplateConstant = "BusinessRuleEmailTemplate.html";
+        /// <summary>
+        /// This field lacks the "Constant" suffix used by the others, but it is used in the same
+        /// way.
+        /// </summary>
+        private static readonly string BusinessRuleOrderListEmailTemplate = "BusinessRuleOrderListEmailTemplate.html";
+
+        private readonly IWebHostEnvironment _hostingEnvironment;
+
+        public EmailTemplatesService(IWebHostEnvironment hostingEnvironment)
+        {
+            _hostingEnvironment = hostingEnvironment;
+        }
+
+        /// <summary>
+        /// Each Get...TemplateAsync method reads its file fresh on every call, with no caching.
+        /// Edits to a template on disk therefore apply to the next message built.
+        /// </summary>
+        public async Task<string> GetDefaultOrderNotificationSubjectTemplateAsync()
+        {
+            string template = await GetTemplateAsync(DefaultOrderNotificationSubjectTemplateFileNameConstant);
+
+            return template;
+        }
+
+        public async Task<string> GetDefaultOrderNotificationHeaderTemplateAsync()
+        {
+            string template = await GetTemplateAsync(DefaultOrderNotificationHeaderTemplateFileNameConstant);
+
+            return template;
+        }
+
+        public async Task<string> GetDefaultOrderNotificationItemTemplateAsync()
+        {
+            string template = await GetTemplateAsync(DefaultOrderNotificationItemTemplateFileNameConstant);
+
+            return template;
+        }
+
+        public async Task<string> GetDefaultOrderNotificationFooterTemplateAsync()
+        {
+            string template = await GetTemplateAsync(DefaultOrderNotificationFooterTemplateFileNameConstant);
+
+            return template;
+        }
+
+        public async Task<string> GetOrderAttributeChangeItemTemplateAsync()
+        {
+            string template = await GetTemplateAsync(OrderAttributeChangeItemTemplateNameConstant);
+
+            return template;
+        }
+
+        public async Task<string> GetOrderChangeTemplateAsync()
+        {
+            string template = await GetTemplateAsync(OrderChangeItemTemplateNameConstant);
+
+            return template;
+        }
+
+        public async Task<string> GetOrderLinkTemplateAsync()
+        {
+            string template = await GetTemplateAsync(OrderLinkTemplateNameConstant);
+
+            return template;
+        }
+
+        public async Task<string> GetChangePasswordEmailTemplateAsync()
+        {
+            string template = await GetTemplateAsync(ChangePasswordEmailTemplateConstant);
+
+            return template;
+        }
+
+        public async Task<string> GetUserCreatedEmailTemplateAsync()
+        {
+            string template = await GetTemplateAsync(UserCreatedEmailTemplateConstant);
+
+            return template;
+        }
+
+        public async Task<string> GetUserRemovedEmailTemplateAsync()
+        {
+            string template = await GetTemplateAsync(UserRemovedEmailTemplateConstant);
+
+            return template;
+        }
+
+        public async Task<string> GetCompositeEmailHeaderAsync()
+        {
+            string template = await GetTemplateAsync(CompositeEmailHeaderConstant);
+
+            return template;
+        }
+
+        public async Task<string> GetCompositeEmailFooterAsync()
+        {
+            string template = await GetTemplateAsync(CompositeEmailFooterConstant);
+
+            return template;
+        }
+
+        public async Task<string> GetUserAddedToProjectEmailTemplateAsync()
+        {
+            string template = await GetTemplateAsync(UserAddedToProjectEmailConstant);
+
+            return template;
+        }
+
+        public async Task<string> GetUserRemovedFromProjectEmailTemplateAsync()
+        {
+            string template = await GetTemplateAsync(UserRemovedFromProjectEmailConstant);
+
+            return template;
+        }
+
+        public async Task<string> GetProjectBlockedEmailTemplateAsync()
+        {
+            string template = await GetTemplateAsync(ProjectBlockedEmailTemplateConstant);
+
+            return template;
+        }
+
+        public async Task<string> GetProjectUnblockedEmailTemplateAsync()
+        {
+            string template = await GetTemplateAsync(ProjectUnblockedEmailTemplateConstant);
+
+            return template;
+        }
+
+        public async Task<string> GetProjectRemovedEmailTemplateAsync()
+        {
+            string template = await GetTemplateAsync(ProjectRemovedEmailTemplateConstant);
+
+            return template;
+        }
+
+        public async Task<string> GetUserChangedEmailTemplateAsync()
+        {
+            string template = await GetTemplateAsync(UserChangedEmailTemplateConstant);
+
+            return template;
+        }
+
+        public async Task<string> GetUserChangeDetailsItemEmailTemplateAsync()
+        {
+            string template = await GetTemplateAsync(UserChangeDetailsItemEmailTemplateConstant);
+
+            return template;
+        }
+
+        /// <summary>
+        /// Returns an open file stream; the caller owns it and must dispose it.
+        /// </summary>
+        public Stream GetLogoStream()
+        {
+            string logoPath = Path.Combine(_hostingEnvironment.ContentRootPath, EmailTemplatesFolderName, LogoFileName);
+
+            return File.OpenRead(logoPath);
+        }
+
+        /// <summary>
+        /// Opened the same way as the logo; the caller disposes the stream.
+        /// </summary>
+        public Stream GetLeftToRightArrowStream()
+        {
+            string leftToRightArrowPath = Path.Combine(_hostingEnvironment.ContentRootPath, EmailTemplatesFolderName, LeftToRightArrowFileName);
+
+            return File.OpenRead(leftToRightArrowPath);
+        }
+
+        /// <summary>
+        /// Opened the same way as the logo; the caller disposes the stream.
+        /// </summary>
+        public Stream GetSettingsImageStream()
+        {
+            string settingsImagePath = Path.Combine(_hostingEnvironment.ContentRootPath, EmailTemplatesFolderName, SettingsImageFileName);
+
+            return File.OpenRead(settingsImagePath);
+        }
+
+        public async Task<string> GetHorizontalLineSeparatorTemplateAsync()
+        {
+            string template = await GetTemplateAsync(HorizontalSeparatorTemplateConstant);
+
+            return template;
+        }
+
+        public async Task<string> GetNotificationsSettingsItemTemplateAsync()
+        {
+            string template = await GetTemplateAsync(NotificationsSettingsItemTemplateConstant);
+
+            return template;
+        }
+
+        public async Task<string> GetCustomMessageTemplateAsync()
+        {
+            string template = await GetTemplateAsync(CustomMessageTemplateConstant);
+
+            return template;
+        }
+
+        public async Task<string> GetBusinessRuleEmailTemplateAsync()
+        {
+            string template = await GetTemplateAsync(BusinessRuleEmailTemplateConstant);
+
+            return template;
+        }
+
+        public async Task<string> GetBusinessRuleOrderListEmailTemplateAsync()
+        {
+            string template = await GetTemplateAsync(BusinessRuleOrderListEmailTemplate);
+
+            return template;
+        }
+
+        public async Task<string> GetOrderTypeColorIndicatorTemplateAsync()
+        {
+            string template = await GetTemplateAsync(OrderTypeColorIndicatorTemplateConstant);
+
+            return template;
+        }
+
+        public async Task<string> GetOrderStatusColorIndicatorTemplateAsync()
+        {
+            string template = await GetTemplateAsync(OrderStatusColorIndicatorTemplateConstant);
+
+            return template;
+        }
+
+        /// <summary>
+        /// This is the single place where template paths are resolved and read. The file is read as
+        /// text with the default encoding detection of File.ReadAllTextAsync.
+        /// </summary>
+        private async Task<string> GetTemplateAsync(string fileName)
+        {
+            string filePath = Path.Combine(_hostingEnvironment.ContentRootPath, EmailTemplatesFolderName, fileName);
+
+            string template = await File.ReadAllTextAsync(filePath);
+
+            return template;
+        }
+
+        public async Task<string> GetInAppNotificationTemplateAsync()
+        {
+            string template = await GetTemplateAsync(BusinessRuleInAppNotificationTemplateConstant);
+
+            return template;
+        }
+
+        public async Task<string> GetBusinessRuleEmailSubjectTemplateAsync()
+        {
+            string template = await GetTemplateAsync(BusinessRuleEmailSubjectConstant);
+
+            return template;
+        }
+
+        public async Task<string> GetBusinessRuleEmailBodyTemplateAsync()
+        {
+            string template = await GetTemplateAsync(BusinessRuleEmailBodyConstant);
+
+            return template;
+        }
+    }
+}

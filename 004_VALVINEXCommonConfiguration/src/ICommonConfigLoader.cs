@@ -1,0 +1,8 @@
+namespace VALVINEX.Common.Configuration
+{
+    public interface ICommonConfigLoader
+    {
+        ICommonConfiguration LoadCommonConfiguration();
+        ICommonUserConfiguration LoadCommonUserConfiguration();
+    }
+}

@@ -1,0 +1,31 @@
+namespace VALVINEX.Common.Utils.IntegrityCheckSupport
+{
+    /// <summary>
+    /// Values are explicit, and ContinueStartup comes last at 19, unlike the other launch-target
+    /// enums where it is 0. Changing a number changes the meaning of any integer already stored or
+    /// passed.
+    /// </summary>
+    public enum EditorLaunchTargets
+    {
+        RegistryTab = 0,
+        EditCustomAction = 1,
+        AddFileFromImportMenu = 2,
+        ImportRegFileFromImportMenu = 3,
+        StartPackageAssistantFromMenu = 4,
+        PublishToSccmFromMenu = 5,
+        CreatePatchWizardFromMenu = 6,
+        GeneratePackageDocumentFromMenu = 7,
+        OpenActiveScriptingWindowFromMenu = 8,
+        ImportMergeModuleFromMenu = 9,
+        ImportFiles_FeatureComponentTab = 10,
+        ImportRegFiles_FeatureComponentTab = 11,
+        CreateRow_FilTab = 12,
+        ProceedImportRegFile_RegistryTab = 13,
+        AddShortcut_ShortcutTab = 14,
+        AddUrlShortcut_ShortcutTab = 15,
+        ImportShortcut_ShortcutTab = 16,
+        SaveFiles_ImportFilesWizardContext = 17,
+        SaveMergeModules_ImportMergeModuleContext = 18,
+        ContinueStartup = 19,
+    }
+}
