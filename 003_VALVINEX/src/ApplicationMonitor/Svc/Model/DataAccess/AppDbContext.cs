@@ -1,0 +1,35 @@
+using Microsoft.EntityFrameworkCore;
+using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities;
+
+namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess
+{
+    public abstract class AppDbContext : DbContext
+    {
+        protected AppDbContext(DbContextOptions options) : base(options)
+        {
+        }
+
+        public DbSet<License> Licenses { get; set; }
+        public DbSet<Person> Persons { get; set; }
+        public DbSet<Logon> Logons { get; set; }
+        public DbSet<Role> Roles { get; set; }
+        public DbSet<Permission> Permissions { get; set; }
+        public DbSet<PersonRole> PersonRoles { get; set; }
+        public DbSet<RolePermission> RolePermissions { get; set; }
+
+        protected override void OnModelCreating(ModelBuilder modelBuilder)
+        {
+            modelBuilder.Entity<Logon>().HasIndex(l => l.Login).IsUnique();
+            modelBuilder.Entity<Person>().HasOne(p => p.Logon).WithOne(l => l.Person).HasForeignKey<Logon>(l => l.PersonId);
+            modelBuilder.Entity<PersonRole>().HasKey(pr => new { pr.PersonId, pr.RoleId });
+            modelBuilder.Entity<RolePermission>().HasKey(rp => new { rp.RoleId, rp.PermissionId });
+        }
+    }
+
+    public class SqliteAppDbContext : AppDbContext
+    {
+        public SqliteAppDbContext(DbContextOptions<SqliteAppDbContext> options) : base(options)
+        {
+        }
+    }
+}
