@@ -1,0 +1,60 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.Extensions.DependencyInjection;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace VALVINEX.Tests
+{
+    /// <summary>
+    /// One test host over a fresh SQLite file, started through Program.Main, with the Supervisor "admin" that --AddUser makes.
+    /// </summary>
+    public class AppFixture : WebApplicationFactory<Program>
+    {
+        public static readonly string DataFolder = Path.Combine(Path.GetTempPath(), "valvinex-tests-" + Guid.NewGuid().ToString("N"));
+
+        static AppFixture()
+        {
+            Directory.CreateDirectory(DataFolder);
+            Environment.SetEnvironmentVariable("ConnectionStrings__Sqlite", "Data Source=" + Path.Combine(DataFolder, "test.db"));
+            Environment.SetEnvironmentVariable("LicenseCheckServiceSettings__EnableLicenseChecking", "false");
+            Environment.SetEnvironmentVariable("Logging__PathFormat", Path.Combine(DataFolder, "log-{Date}.txt"));
+        }
+
+        public Action<IServiceCollection> TestServices { get; set; }
+
+        protected override void ConfigureWebHost(IWebHostBuilder builder)
+        {
+            builder.UseContentRoot(AppContext.BaseDirectory);
+            builder.ConfigureServices(services => TestServices?.Invoke(services));
+        }
+
+        public static string Md5(string text)
+        {
+            using var md5 = MD5.Create();
+            return string.Concat(md5.ComputeHash(Encoding.ASCII.GetBytes(text)).Select(b => b.ToString("x2")));
+        }
+
+        public async Task<HttpClient> SignInAsync(string login = "admin", string password = "secret")
+        {
+            if (login == "admin")
+                Assert.Equal(0, Program.Main(new[] { "--AddUser", "admin", "secret" }));
+            var client = CreateClient();
+            var response = await client.PostAsync("api/User/login", Json(new { login, password = Md5(password) }));
+            response.EnsureSuccessStatusCode();
+            var token = JObject.Parse(await response.Content.ReadAsStringAsync())["token"].ToString();
+            client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token);
+            return client;
+        }
+
+        public static StringContent Json(object body) => new StringContent(JToken.FromObject(body).ToString(), Encoding.UTF8, "application/json");
+    }
+}
