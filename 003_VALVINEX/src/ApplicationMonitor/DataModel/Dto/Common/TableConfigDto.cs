@@ -1,0 +1,6 @@
+namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Dto.Common
+{
+    public class TableConfigDto
+    {
+    }
+}

@@ -1,0 +1,14 @@
+namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Dto.User
+{
+    public class LoginData
+    {
+    }
+
+    public class LoginResult
+    {
+        public string Name { get; set; }
+        public string Email { get; set; }
+        public string Phone { get; set; }
+        public string Token { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Dto.User
+{
+    public class UserInfo
+    {
+        public int Id { get; set; }
+        public string[] Permissions { get; set; }
+    }
+
+    public class UserValue
+    {
+    }
+}

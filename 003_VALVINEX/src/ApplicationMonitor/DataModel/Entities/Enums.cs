@@ -1,0 +1,11 @@
+namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities
+{
+    public enum ActionSubjectType
+    {
+        Application
+    }
+
+    public enum PersonTableConfigType
+    {
+    }
+}

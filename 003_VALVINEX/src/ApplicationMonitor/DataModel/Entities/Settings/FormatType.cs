@@ -1,0 +1,8 @@
+namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Settings
+{
+    public enum FormatType
+    {
+        DateFormat,
+        TimeFormat
+    }
+}

@@ -1,0 +1,4 @@
+// ErrorController imports this namespace; no type of it is known yet.
+namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Exceptions
+{
+}

@@ -1,0 +1,7 @@
+namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Interfaces
+{
+    public interface IAppSettingsService
+    {
+        void AddOrUpdateAppSetting<T>(string sectionPathKey, T value);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Interfaces
+{
+    public interface IStartupService
+    {
+        void EnsureConfiguration();
+    }
+}

@@ -1,0 +1,4 @@
+// UserController imports this namespace; no type of it is known yet.
+namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Permissions
+{
+}
