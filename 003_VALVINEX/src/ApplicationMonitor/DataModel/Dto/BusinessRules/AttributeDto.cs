@@ -1,0 +1,14 @@
+namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Dto.BusinessRules
+{
+    public class AttributeDto
+    {
+    }
+
+    public class StringItemWithRemoved
+    {
+    }
+
+    public class ListItemWithRemoved
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Dto.Order
+{
+    public class OrderInfo
+    {
+    }
+
+    public class OrderRelationItem
+    {
+    }
+}

@@ -1,0 +1,14 @@
+namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Dto.Package
+{
+    public class PackageDto
+    {
+    }
+
+    public class PackageData
+    {
+    }
+
+    public class PackageShortData
+    {
+    }
+}

@@ -1,0 +1,14 @@
+namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Dto
+{
+    public class OrderJobStatus
+    {
+    }
+
+    public class HistoryResult
+    {
+    }
+
+    public class DictionaryDto
+    {
+    }
+}

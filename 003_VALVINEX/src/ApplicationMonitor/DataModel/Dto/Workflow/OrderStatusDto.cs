@@ -1,0 +1,6 @@
+namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Dto.Workflow
+{
+    public class OrderStatusDto
+    {
+    }
+}

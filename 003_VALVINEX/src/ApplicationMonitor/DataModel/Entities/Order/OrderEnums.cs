@@ -1,0 +1,18 @@
+namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Order
+{
+    public enum ArtifactType
+    {
+        Repo,
+        Link
+    }
+
+    public enum MessageType
+    {
+        Request,
+        Note
+    }
+
+    public enum OrderLinkType
+    {
+    }
+}

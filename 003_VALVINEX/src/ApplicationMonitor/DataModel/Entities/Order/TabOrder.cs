@@ -1,0 +1,7 @@
+namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Order
+{
+    public class TabOrder
+    {
+        public int Id { get; set; }
+    }
+}
