@@ -49,5 +49,6 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Interfaces
         Task<List<string>> GetComplexitiesAsync(int? projectId, int? organizationId, string uid);
         Task<List<string>> GetPriorities(int? projectId, int? organizationId, string uid);
         Task<List<string>> GetUserAttributeValuesAsync(int? projectId, int? organizationId, string uid, string attributeName);
+        Task<List<OrderListItem>> GetOrdersItemsAsync(int[] orderIds, string login, CancellationToken cancellationToken);
     }
 }

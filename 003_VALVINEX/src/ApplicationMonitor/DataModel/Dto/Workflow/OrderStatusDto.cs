@@ -3,4 +3,12 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Dto.Workflow
     public class OrderStatusDto
     {
     }
+
+    public class RemovedStatusItem
+    {
+    }
+
+    public class StatusMappingItem
+    {
+    }
 }

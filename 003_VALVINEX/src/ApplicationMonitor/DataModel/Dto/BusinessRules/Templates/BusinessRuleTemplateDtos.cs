@@ -1,0 +1,14 @@
+namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Dto.BusinessRules.Templates
+{
+    public class CreateBusinessRuleTemplateDto
+    {
+    }
+
+    public class BusinessRuleTemplateDto
+    {
+    }
+
+    public class ApplyBusinessRulesTemplateResult
+    {
+    }
+}

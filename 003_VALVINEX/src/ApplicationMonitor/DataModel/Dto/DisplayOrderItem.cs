@@ -1,0 +1,6 @@
+namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Dto
+{
+    public class DisplayOrderItem
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Dto.Storage
+{
+    public class CreateUserAttributesTemplateDto
+    {
+    }
+
+    public class ApplyAttributesTemplateResult
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.BusinessRules
+{
+    public enum OrderRuleExecutionResultType
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities
+{
+    public enum RepositoryType
+    {
+        Operational,
+        Delivery,
+        Artifacts
+    }
+}

@@ -1,0 +1,6 @@
+namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model
+{
+    public enum SlaState
+    {
+    }
+}
