@@ -1,0 +1,14 @@
+namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Dto.Workflow
+{
+    public class OrderStatusDto
+    {
+    }
+
+    public class RemovedStatusItem
+    {
+    }
+
+    public class StatusMappingItem
+    {
+    }
+}
