@@ -2,6 +2,8 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Dto.User
 {
     public class LoginData
     {
+        public string Login { get; set; }
+        public string Password { get; set; }
     }
 
     public class LoginResult
