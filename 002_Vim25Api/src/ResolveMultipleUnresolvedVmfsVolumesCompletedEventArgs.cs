@@ -1,0 +1,29 @@
+namespace Vim25Api {
+    
+    
+    /// <summary>
+    ///Provides data for the <see cref='ResolveMultipleUnresolvedVmfsVolumesCompletedEventHandler'/> events.
+    ///</summary>
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("wsdl", "4.0.30319.17929")]
+    [global::System.Diagnostics.DebuggerStepThroughAttribute()]
+    [global::System.ComponentModel.DesignerCategoryAttribute("code")]
+    public partial class ResolveMultipleUnresolvedVmfsVolumesCompletedEventArgs : global::System.ComponentModel.AsyncCompletedEventArgs {
+        
+        private object[] results;
+        
+        internal ResolveMultipleUnresolvedVmfsVolumesCompletedEventArgs(object[] results, global::System.Exception exception, bool cancelled, object userState) : 
+                base(exception, cancelled, userState) {
+            this.results = results;
+        }
+        
+        /// <summary>
+        ///Gets the '<see cref='returnval'/>' property value from the struct received in the '<see cref='ResolveMultipleUnresolvedVmfsVolumesCompletedEventArgs.Result'/>' method.
+        ///</summary>
+        public global::Vim25Api.HostUnresolvedVmfsResolutionResult[] Result {
+            get {
+                this.RaiseExceptionIfNecessary();
+                return ((global::Vim25Api.HostUnresolvedVmfsResolutionResult[])(this.results[0]));
+            }
+        }
+    }
+}
