@@ -1,5 +1,6 @@
 namespace Vim25Api {
     using System.ComponentModel;
+    using System.Threading;
     using System.Xml.Serialization;
     using System.Web.Services.Protocols;
     using System.Web.Services;
@@ -9,77 +10,77 @@ namespace Vim25Api {
     [DesignerCategoryAttribute("code")]
     [WebServiceBindingAttribute(Name="VimBinding", Namespace="urn:vim25")]
     public partial class VimService {
-        private System.Threading.SendOrPostCallback AcquireCimServicesTicketOperationCompleted;
-        private System.Threading.SendOrPostCallback AddStandaloneHost_TaskOperationCompleted;
-        private System.Threading.SendOrPostCallback AllocateIpv4AddressOperationCompleted;
-        private System.Threading.SendOrPostCallback AllocateIpv6AddressOperationCompleted;
-        private System.Threading.SendOrPostCallback CopyDatastoreFile_TaskOperationCompleted;
-        private System.Threading.SendOrPostCallback CreateClusterOperationCompleted;
-        private System.Threading.SendOrPostCallback CreateClusterExOperationCompleted;
-        private System.Threading.SendOrPostCallback CreateDatacenterOperationCompleted;
-        private System.Threading.SendOrPostCallback CreateDVPortgroup_TaskOperationCompleted;
-        private System.Threading.SendOrPostCallback CreateDVS_TaskOperationCompleted;
-        private System.Threading.SendOrPostCallback CreateFolderOperationCompleted;
-        private System.Threading.SendOrPostCallback CreateIpPoolOperationCompleted;
-        private System.Threading.SendOrPostCallback CreateStoragePodOperationCompleted;
-        private System.Threading.SendOrPostCallback CreateVM_TaskOperationCompleted;
-        private System.Threading.SendOrPostCallback DeleteDatastoreFile_TaskOperationCompleted;
-        private System.Threading.SendOrPostCallback DisconnectHost_TaskOperationCompleted;
-        private System.Threading.SendOrPostCallback DVSRollback_TaskOperationCompleted;
-        private System.Threading.SendOrPostCallback EnterMaintenanceMode_TaskOperationCompleted;
-        private System.Threading.SendOrPostCallback ExitMaintenanceMode_TaskOperationCompleted;
-        private System.Threading.SendOrPostCallback FindExtensionOperationCompleted;
-        private System.Threading.SendOrPostCallback GetPublicKeyOperationCompleted;
-        private System.Threading.SendOrPostCallback HttpNfcLeaseGetManifestOperationCompleted;
-        private System.Threading.SendOrPostCallback LookupDvPortGroupOperationCompleted;
-        private System.Threading.SendOrPostCallback MoveDatastoreFile_TaskOperationCompleted;
-        private System.Threading.SendOrPostCallback MoveIntoFolder_TaskOperationCompleted;
-        private System.Threading.SendOrPostCallback PowerDownHostToStandBy_TaskOperationCompleted;
-        private System.Threading.SendOrPostCallback PowerUpHostFromStandBy_TaskOperationCompleted;
-        private System.Threading.SendOrPostCallback QueryConfigOptionOperationCompleted;
-        private System.Threading.SendOrPostCallback QueryConfigOptionDescriptorOperationCompleted;
-        private System.Threading.SendOrPostCallback QueryConfigTargetOperationCompleted;
-        private System.Threading.SendOrPostCallback QueryExtensionIpAllocationUsageOperationCompleted;
-        private System.Threading.SendOrPostCallback QueryHostConnectionInfoOperationCompleted;
-        private System.Threading.SendOrPostCallback QueryIPAllocationsOperationCompleted;
-        private System.Threading.SendOrPostCallback QueryIpPoolsOperationCompleted;
-        private System.Threading.SendOrPostCallback QueryManagedByOperationCompleted;
-        private System.Threading.SendOrPostCallback QueryMemoryOverheadOperationCompleted;
-        private System.Threading.SendOrPostCallback QueryMemoryOverheadExOperationCompleted;
-        private System.Threading.SendOrPostCallback QueryTargetCapabilitiesOperationCompleted;
-        private System.Threading.SendOrPostCallback QueryTpmAttestationReportOperationCompleted;
-        private System.Threading.SendOrPostCallback RebootHost_TaskOperationCompleted;
-        private System.Threading.SendOrPostCallback ReconfigureHostForDAS_TaskOperationCompleted;
-        private System.Threading.SendOrPostCallback ReconnectHost_TaskOperationCompleted;
-        private System.Threading.SendOrPostCallback RegisterVM_TaskOperationCompleted;
-        private System.Threading.SendOrPostCallback RetrieveHardwareUptimeOperationCompleted;
-        private System.Threading.SendOrPostCallback ShutdownHost_TaskOperationCompleted;
-        private System.Threading.SendOrPostCallback UnregisterAndDestroy_TaskOperationCompleted;
-        private System.Threading.SendOrPostCallback UpdateDVSHealthCheckConfig_TaskOperationCompleted;
-        private System.Threading.SendOrPostCallback AttachVmfsExtentOperationCompleted;
-        private System.Threading.SendOrPostCallback ExpandVmfsExtentOperationCompleted;
-        private System.Threading.SendOrPostCallback UpgradeVmfsOperationCompleted;
-        private System.Threading.SendOrPostCallback UpgradeVmLayoutOperationCompleted;
-        private System.Threading.SendOrPostCallback QueryUnresolvedVmfsVolumeOperationCompleted;
-        private System.Threading.SendOrPostCallback ResolveMultipleUnresolvedVmfsVolumesOperationCompleted;
-        private System.Threading.SendOrPostCallback ResolveMultipleUnresolvedVmfsVolumesEx_TaskOperationCompleted;
-        private System.Threading.SendOrPostCallback UnmountForceMountedVmfsVolumeOperationCompleted;
-        private System.Threading.SendOrPostCallback RescanHbaOperationCompleted;
-        private System.Threading.SendOrPostCallback RescanAllHbaOperationCompleted;
-        private System.Threading.SendOrPostCallback UpdateSoftwareInternetScsiEnabledOperationCompleted;
-        private System.Threading.SendOrPostCallback UpdateInternetScsiDiscoveryPropertiesOperationCompleted;
-        private System.Threading.SendOrPostCallback UpdateInternetScsiAuthenticationPropertiesOperationCompleted;
-        private System.Threading.SendOrPostCallback UpdateInternetScsiDigestPropertiesOperationCompleted;
-        private System.Threading.SendOrPostCallback UpdateInternetScsiAdvancedOptionsOperationCompleted;
-        private System.Threading.SendOrPostCallback UpdateInternetScsiIPPropertiesOperationCompleted;
-        private System.Threading.SendOrPostCallback UpdateInternetScsiNameOperationCompleted;
-        private System.Threading.SendOrPostCallback UpdateInternetScsiAliasOperationCompleted;
-        private System.Threading.SendOrPostCallback AddInternetScsiSendTargetsOperationCompleted;
-        private System.Threading.SendOrPostCallback RemoveInternetScsiSendTargetsOperationCompleted;
-        private System.Threading.SendOrPostCallback AddInternetScsiStaticTargetsOperationCompleted;
-        private System.Threading.SendOrPostCallback RemoveInternetScsiStaticTargetsOperationCompleted;
-        private System.Threading.SendOrPostCallback EnableMultipathPathOperationCompleted;
-        private System.Threading.SendOrPostCallback DisableMultipathPathOperationCompleted;
+        private SendOrPostCallback AcquireCimServicesTicketOperationCompleted;
+        private SendOrPostCallback AddStandaloneHost_TaskOperationCompleted;
+        private SendOrPostCallback AllocateIpv4AddressOperationCompleted;
+        private SendOrPostCallback AllocateIpv6AddressOperationCompleted;
+        private SendOrPostCallback CopyDatastoreFile_TaskOperationCompleted;
+        private SendOrPostCallback CreateClusterOperationCompleted;
+        private SendOrPostCallback CreateClusterExOperationCompleted;
+        private SendOrPostCallback CreateDatacenterOperationCompleted;
+        private SendOrPostCallback CreateDVPortgroup_TaskOperationCompleted;
+        private SendOrPostCallback CreateDVS_TaskOperationCompleted;
+        private SendOrPostCallback CreateFolderOperationCompleted;
+        private SendOrPostCallback CreateIpPoolOperationCompleted;
+        private SendOrPostCallback CreateStoragePodOperationCompleted;
+        private SendOrPostCallback CreateVM_TaskOperationCompleted;
+        private SendOrPostCallback DeleteDatastoreFile_TaskOperationCompleted;
+        private SendOrPostCallback DisconnectHost_TaskOperationCompleted;
+        private SendOrPostCallback DVSRollback_TaskOperationCompleted;
+        private SendOrPostCallback EnterMaintenanceMode_TaskOperationCompleted;
+        private SendOrPostCallback ExitMaintenanceMode_TaskOperationCompleted;
+        private SendOrPostCallback FindExtensionOperationCompleted;
+        private SendOrPostCallback GetPublicKeyOperationCompleted;
+        private SendOrPostCallback HttpNfcLeaseGetManifestOperationCompleted;
+        private SendOrPostCallback LookupDvPortGroupOperationCompleted;
+        private SendOrPostCallback MoveDatastoreFile_TaskOperationCompleted;
+        private SendOrPostCallback MoveIntoFolder_TaskOperationCompleted;
+        private SendOrPostCallback PowerDownHostToStandBy_TaskOperationCompleted;
+        private SendOrPostCallback PowerUpHostFromStandBy_TaskOperationCompleted;
+        private SendOrPostCallback QueryConfigOptionOperationCompleted;
+        private SendOrPostCallback QueryConfigOptionDescriptorOperationCompleted;
+        private SendOrPostCallback QueryConfigTargetOperationCompleted;
+        private SendOrPostCallback QueryExtensionIpAllocationUsageOperationCompleted;
+        private SendOrPostCallback QueryHostConnectionInfoOperationCompleted;
+        private SendOrPostCallback QueryIPAllocationsOperationCompleted;
+        private SendOrPostCallback QueryIpPoolsOperationCompleted;
+        private SendOrPostCallback QueryManagedByOperationCompleted;
+        private SendOrPostCallback QueryMemoryOverheadOperationCompleted;
+        private SendOrPostCallback QueryMemoryOverheadExOperationCompleted;
+        private SendOrPostCallback QueryTargetCapabilitiesOperationCompleted;
+        private SendOrPostCallback QueryTpmAttestationReportOperationCompleted;
+        private SendOrPostCallback RebootHost_TaskOperationCompleted;
+        private SendOrPostCallback ReconfigureHostForDAS_TaskOperationCompleted;
+        private SendOrPostCallback ReconnectHost_TaskOperationCompleted;
+        private SendOrPostCallback RegisterVM_TaskOperationCompleted;
+        private SendOrPostCallback RetrieveHardwareUptimeOperationCompleted;
+        private SendOrPostCallback ShutdownHost_TaskOperationCompleted;
+        private SendOrPostCallback UnregisterAndDestroy_TaskOperationCompleted;
+        private SendOrPostCallback UpdateDVSHealthCheckConfig_TaskOperationCompleted;
+        private SendOrPostCallback AttachVmfsExtentOperationCompleted;
+        private SendOrPostCallback ExpandVmfsExtentOperationCompleted;
+        private SendOrPostCallback UpgradeVmfsOperationCompleted;
+        private SendOrPostCallback UpgradeVmLayoutOperationCompleted;
+        private SendOrPostCallback QueryUnresolvedVmfsVolumeOperationCompleted;
+        private SendOrPostCallback ResolveMultipleUnresolvedVmfsVolumesOperationCompleted;
+        private SendOrPostCallback ResolveMultipleUnresolvedVmfsVolumesEx_TaskOperationCompleted;
+        private SendOrPostCallback UnmountForceMountedVmfsVolumeOperationCompleted;
+        private SendOrPostCallback RescanHbaOperationCompleted;
+        private SendOrPostCallback RescanAllHbaOperationCompleted;
+        private SendOrPostCallback UpdateSoftwareInternetScsiEnabledOperationCompleted;
+        private SendOrPostCallback UpdateInternetScsiDiscoveryPropertiesOperationCompleted;
+        private SendOrPostCallback UpdateInternetScsiAuthenticationPropertiesOperationCompleted;
+        private SendOrPostCallback UpdateInternetScsiDigestPropertiesOperationCompleted;
+        private SendOrPostCallback UpdateInternetScsiAdvancedOptionsOperationCompleted;
+        private SendOrPostCallback UpdateInternetScsiIPPropertiesOperationCompleted;
+        private SendOrPostCallback UpdateInternetScsiNameOperationCompleted;
+        private SendOrPostCallback UpdateInternetScsiAliasOperationCompleted;
+        private SendOrPostCallback AddInternetScsiSendTargetsOperationCompleted;
+        private SendOrPostCallback RemoveInternetScsiSendTargetsOperationCompleted;
+        private SendOrPostCallback AddInternetScsiStaticTargetsOperationCompleted;
+        private SendOrPostCallback RemoveInternetScsiStaticTargetsOperationCompleted;
+        private SendOrPostCallback EnableMultipathPathOperationCompleted;
+        private SendOrPostCallback DisableMultipathPathOperationCompleted;
 
         private AttachVmfsExtentCompletedEventHandler se;
         private ExpandVmfsExtentCompletedEventHandler sf;
@@ -170,7 +171,7 @@ namespace Vim25Api {
 
         public void AcquireCimServicesTicketAsync(ManagedObjectReference _this, object userState) {
             if ((this.AcquireCimServicesTicketOperationCompleted == null)) {
-                this.AcquireCimServicesTicketOperationCompleted = new System.Threading.SendOrPostCallback(this.OnAcquireCimServicesTicketOperationCompleted);
+                this.AcquireCimServicesTicketOperationCompleted = new SendOrPostCallback(this.OnAcquireCimServicesTicketOperationCompleted);
             }
             this.InvokeAsync("AcquireCimServicesTicket", new object[] { _this }, this.AcquireCimServicesTicketOperationCompleted, userState);
         }
@@ -195,7 +196,7 @@ namespace Vim25Api {
 
         public void AddStandaloneHost_TaskAsync(ManagedObjectReference _this, HostConnectSpec spec, ComputeResourceConfigSpec compResSpec, bool addConnected, string license, object userState) {
             if ((this.AddStandaloneHost_TaskOperationCompleted == null)) {
-                this.AddStandaloneHost_TaskOperationCompleted = new System.Threading.SendOrPostCallback(this.OnAddStandaloneHost_TaskOperationCompleted);
+                this.AddStandaloneHost_TaskOperationCompleted = new SendOrPostCallback(this.OnAddStandaloneHost_TaskOperationCompleted);
             }
             this.InvokeAsync("AddStandaloneHost_Task", new object[] { _this, spec, compResSpec, addConnected, license }, this.AddStandaloneHost_TaskOperationCompleted, userState);
         }
@@ -220,7 +221,7 @@ namespace Vim25Api {
 
         public void AllocateIpv4AddressAsync(ManagedObjectReference _this, ManagedObjectReference dc, int poolId, string allocationId, object userState) {
             if ((this.AllocateIpv4AddressOperationCompleted == null)) {
-                this.AllocateIpv4AddressOperationCompleted = new System.Threading.SendOrPostCallback(this.OnAllocateIpv4AddressOperationCompleted);
+                this.AllocateIpv4AddressOperationCompleted = new SendOrPostCallback(this.OnAllocateIpv4AddressOperationCompleted);
             }
             this.InvokeAsync("AllocateIpv4Address", new object[] { _this, dc, poolId, allocationId }, this.AllocateIpv4AddressOperationCompleted, userState);
         }
@@ -245,7 +246,7 @@ namespace Vim25Api {
 
         public void AllocateIpv6AddressAsync(ManagedObjectReference _this, ManagedObjectReference dc, int poolId, string allocationId, object userState) {
             if ((this.AllocateIpv6AddressOperationCompleted == null)) {
-                this.AllocateIpv6AddressOperationCompleted = new System.Threading.SendOrPostCallback(this.OnAllocateIpv6AddressOperationCompleted);
+                this.AllocateIpv6AddressOperationCompleted = new SendOrPostCallback(this.OnAllocateIpv6AddressOperationCompleted);
             }
             this.InvokeAsync("AllocateIpv6Address", new object[] { _this, dc, poolId, allocationId }, this.AllocateIpv6AddressOperationCompleted, userState);
         }
@@ -270,7 +271,7 @@ namespace Vim25Api {
 
         public void CopyDatastoreFile_TaskAsync(ManagedObjectReference _this, string sourceName, ManagedObjectReference sourceDatacenter, string destinationName, ManagedObjectReference destinationDatacenter, bool force, bool forceSpecified, object userState) {
             if ((this.CopyDatastoreFile_TaskOperationCompleted == null)) {
-                this.CopyDatastoreFile_TaskOperationCompleted = new System.Threading.SendOrPostCallback(this.OnCopyDatastoreFile_TaskOperationCompleted);
+                this.CopyDatastoreFile_TaskOperationCompleted = new SendOrPostCallback(this.OnCopyDatastoreFile_TaskOperationCompleted);
             }
             this.InvokeAsync("CopyDatastoreFile_Task", new object[] { _this, sourceName, sourceDatacenter, destinationName, destinationDatacenter, force, forceSpecified }, this.CopyDatastoreFile_TaskOperationCompleted, userState);
         }
@@ -295,7 +296,7 @@ namespace Vim25Api {
 
         public void CreateClusterAsync(ManagedObjectReference _this, string name, ClusterConfigSpec spec, object userState) {
             if ((this.CreateClusterOperationCompleted == null)) {
-                this.CreateClusterOperationCompleted = new System.Threading.SendOrPostCallback(this.OnCreateClusterOperationCompleted);
+                this.CreateClusterOperationCompleted = new SendOrPostCallback(this.OnCreateClusterOperationCompleted);
             }
             this.InvokeAsync("CreateCluster", new object[] { _this, name, spec }, this.CreateClusterOperationCompleted, userState);
         }
@@ -320,7 +321,7 @@ namespace Vim25Api {
 
         public void CreateClusterExAsync(ManagedObjectReference _this, string name, ClusterConfigSpecEx spec, object userState) {
             if ((this.CreateClusterExOperationCompleted == null)) {
-                this.CreateClusterExOperationCompleted = new System.Threading.SendOrPostCallback(this.OnCreateClusterExOperationCompleted);
+                this.CreateClusterExOperationCompleted = new SendOrPostCallback(this.OnCreateClusterExOperationCompleted);
             }
             this.InvokeAsync("CreateClusterEx", new object[] { _this, name, spec }, this.CreateClusterExOperationCompleted, userState);
         }
@@ -345,7 +346,7 @@ namespace Vim25Api {
 
         public void CreateDatacenterAsync(ManagedObjectReference _this, string name, object userState) {
             if ((this.CreateDatacenterOperationCompleted == null)) {
-                this.CreateDatacenterOperationCompleted = new System.Threading.SendOrPostCallback(this.OnCreateDatacenterOperationCompleted);
+                this.CreateDatacenterOperationCompleted = new SendOrPostCallback(this.OnCreateDatacenterOperationCompleted);
             }
             this.InvokeAsync("CreateDatacenter", new object[] { _this, name }, this.CreateDatacenterOperationCompleted, userState);
         }
@@ -370,7 +371,7 @@ namespace Vim25Api {
 
         public void CreateDVPortgroup_TaskAsync(ManagedObjectReference _this, DVPortgroupConfigSpec spec, object userState) {
             if ((this.CreateDVPortgroup_TaskOperationCompleted == null)) {
-                this.CreateDVPortgroup_TaskOperationCompleted = new System.Threading.SendOrPostCallback(this.OnCreateDVPortgroup_TaskOperationCompleted);
+                this.CreateDVPortgroup_TaskOperationCompleted = new SendOrPostCallback(this.OnCreateDVPortgroup_TaskOperationCompleted);
             }
             this.InvokeAsync("CreateDVPortgroup_Task", new object[] { _this, spec }, this.CreateDVPortgroup_TaskOperationCompleted, userState);
         }
@@ -395,7 +396,7 @@ namespace Vim25Api {
 
         public void CreateDVS_TaskAsync(ManagedObjectReference _this, DVSCreateSpec spec, object userState) {
             if ((this.CreateDVS_TaskOperationCompleted == null)) {
-                this.CreateDVS_TaskOperationCompleted = new System.Threading.SendOrPostCallback(this.OnCreateDVS_TaskOperationCompleted);
+                this.CreateDVS_TaskOperationCompleted = new SendOrPostCallback(this.OnCreateDVS_TaskOperationCompleted);
             }
             this.InvokeAsync("CreateDVS_Task", new object[] { _this, spec }, this.CreateDVS_TaskOperationCompleted, userState);
         }
@@ -420,7 +421,7 @@ namespace Vim25Api {
 
         public void CreateFolderAsync(ManagedObjectReference _this, string name, object userState) {
             if ((this.CreateFolderOperationCompleted == null)) {
-                this.CreateFolderOperationCompleted = new System.Threading.SendOrPostCallback(this.OnCreateFolderOperationCompleted);
+                this.CreateFolderOperationCompleted = new SendOrPostCallback(this.OnCreateFolderOperationCompleted);
             }
             this.InvokeAsync("CreateFolder", new object[] { _this, name }, this.CreateFolderOperationCompleted, userState);
         }
@@ -445,7 +446,7 @@ namespace Vim25Api {
 
         public void CreateIpPoolAsync(ManagedObjectReference _this, ManagedObjectReference dc, IpPool pool, object userState) {
             if ((this.CreateIpPoolOperationCompleted == null)) {
-                this.CreateIpPoolOperationCompleted = new System.Threading.SendOrPostCallback(this.OnCreateIpPoolOperationCompleted);
+                this.CreateIpPoolOperationCompleted = new SendOrPostCallback(this.OnCreateIpPoolOperationCompleted);
             }
             this.InvokeAsync("CreateIpPool", new object[] { _this, dc, pool }, this.CreateIpPoolOperationCompleted, userState);
         }
@@ -470,7 +471,7 @@ namespace Vim25Api {
 
         public void CreateStoragePodAsync(ManagedObjectReference _this, string name, object userState) {
             if ((this.CreateStoragePodOperationCompleted == null)) {
-                this.CreateStoragePodOperationCompleted = new System.Threading.SendOrPostCallback(this.OnCreateStoragePodOperationCompleted);
+                this.CreateStoragePodOperationCompleted = new SendOrPostCallback(this.OnCreateStoragePodOperationCompleted);
             }
             this.InvokeAsync("CreateStoragePod", new object[] { _this, name }, this.CreateStoragePodOperationCompleted, userState);
         }
@@ -495,7 +496,7 @@ namespace Vim25Api {
 
         public void CreateVM_TaskAsync(ManagedObjectReference _this, VirtualMachineConfigSpec config, ManagedObjectReference pool, ManagedObjectReference host, object userState) {
             if ((this.CreateVM_TaskOperationCompleted == null)) {
-                this.CreateVM_TaskOperationCompleted = new System.Threading.SendOrPostCallback(this.OnCreateVM_TaskOperationCompleted);
+                this.CreateVM_TaskOperationCompleted = new SendOrPostCallback(this.OnCreateVM_TaskOperationCompleted);
             }
             this.InvokeAsync("CreateVM_Task", new object[] { _this, config, pool, host }, this.CreateVM_TaskOperationCompleted, userState);
         }
@@ -520,7 +521,7 @@ namespace Vim25Api {
 
         public void DeleteDatastoreFile_TaskAsync(ManagedObjectReference _this, string name, ManagedObjectReference datacenter, object userState) {
             if ((this.DeleteDatastoreFile_TaskOperationCompleted == null)) {
-                this.DeleteDatastoreFile_TaskOperationCompleted = new System.Threading.SendOrPostCallback(this.OnDeleteDatastoreFile_TaskOperationCompleted);
+                this.DeleteDatastoreFile_TaskOperationCompleted = new SendOrPostCallback(this.OnDeleteDatastoreFile_TaskOperationCompleted);
             }
             this.InvokeAsync("DeleteDatastoreFile_Task", new object[] { _this, name, datacenter }, this.DeleteDatastoreFile_TaskOperationCompleted, userState);
         }
@@ -545,7 +546,7 @@ namespace Vim25Api {
 
         public void DisconnectHost_TaskAsync(ManagedObjectReference _this, object userState) {
             if ((this.DisconnectHost_TaskOperationCompleted == null)) {
-                this.DisconnectHost_TaskOperationCompleted = new System.Threading.SendOrPostCallback(this.OnDisconnectHost_TaskOperationCompleted);
+                this.DisconnectHost_TaskOperationCompleted = new SendOrPostCallback(this.OnDisconnectHost_TaskOperationCompleted);
             }
             this.InvokeAsync("DisconnectHost_Task", new object[] { _this }, this.DisconnectHost_TaskOperationCompleted, userState);
         }
@@ -570,7 +571,7 @@ namespace Vim25Api {
 
         public void DVSRollback_TaskAsync(ManagedObjectReference _this, EntityBackupConfig entityBackup, object userState) {
             if ((this.DVSRollback_TaskOperationCompleted == null)) {
-                this.DVSRollback_TaskOperationCompleted = new System.Threading.SendOrPostCallback(this.OnDVSRollback_TaskOperationCompleted);
+                this.DVSRollback_TaskOperationCompleted = new SendOrPostCallback(this.OnDVSRollback_TaskOperationCompleted);
             }
             this.InvokeAsync("DVSRollback_Task", new object[] { _this, entityBackup }, this.DVSRollback_TaskOperationCompleted, userState);
         }
@@ -595,7 +596,7 @@ namespace Vim25Api {
 
         public void EnterMaintenanceMode_TaskAsync(ManagedObjectReference _this, int timeout, bool evacuatePoweredOffVms, bool evacuatePoweredOffVmsSpecified, HostMaintenanceSpec maintenanceSpec, object userState) {
             if ((this.EnterMaintenanceMode_TaskOperationCompleted == null)) {
-                this.EnterMaintenanceMode_TaskOperationCompleted = new System.Threading.SendOrPostCallback(this.OnEnterMaintenanceMode_TaskOperationCompleted);
+                this.EnterMaintenanceMode_TaskOperationCompleted = new SendOrPostCallback(this.OnEnterMaintenanceMode_TaskOperationCompleted);
             }
             this.InvokeAsync("EnterMaintenanceMode_Task", new object[] { _this, timeout, evacuatePoweredOffVms, evacuatePoweredOffVmsSpecified, maintenanceSpec }, this.EnterMaintenanceMode_TaskOperationCompleted, userState);
         }
@@ -620,7 +621,7 @@ namespace Vim25Api {
 
         public void ExitMaintenanceMode_TaskAsync(ManagedObjectReference _this, int timeout, object userState) {
             if ((this.ExitMaintenanceMode_TaskOperationCompleted == null)) {
-                this.ExitMaintenanceMode_TaskOperationCompleted = new System.Threading.SendOrPostCallback(this.OnExitMaintenanceMode_TaskOperationCompleted);
+                this.ExitMaintenanceMode_TaskOperationCompleted = new SendOrPostCallback(this.OnExitMaintenanceMode_TaskOperationCompleted);
             }
             this.InvokeAsync("ExitMaintenanceMode_Task", new object[] { _this, timeout }, this.ExitMaintenanceMode_TaskOperationCompleted, userState);
         }
@@ -645,7 +646,7 @@ namespace Vim25Api {
 
         public void FindExtensionAsync(ManagedObjectReference _this, string extensionKey, object userState) {
             if ((this.FindExtensionOperationCompleted == null)) {
-                this.FindExtensionOperationCompleted = new System.Threading.SendOrPostCallback(this.OnFindExtensionOperationCompleted);
+                this.FindExtensionOperationCompleted = new SendOrPostCallback(this.OnFindExtensionOperationCompleted);
             }
             this.InvokeAsync("FindExtension", new object[] { _this, extensionKey }, this.FindExtensionOperationCompleted, userState);
         }
@@ -670,7 +671,7 @@ namespace Vim25Api {
 
         public void GetPublicKeyAsync(ManagedObjectReference _this, object userState) {
             if ((this.GetPublicKeyOperationCompleted == null)) {
-                this.GetPublicKeyOperationCompleted = new System.Threading.SendOrPostCallback(this.OnGetPublicKeyOperationCompleted);
+                this.GetPublicKeyOperationCompleted = new SendOrPostCallback(this.OnGetPublicKeyOperationCompleted);
             }
             this.InvokeAsync("GetPublicKey", new object[] { _this }, this.GetPublicKeyOperationCompleted, userState);
         }
@@ -695,7 +696,7 @@ namespace Vim25Api {
 
         public void HttpNfcLeaseGetManifestAsync(ManagedObjectReference _this, object userState) {
             if ((this.HttpNfcLeaseGetManifestOperationCompleted == null)) {
-                this.HttpNfcLeaseGetManifestOperationCompleted = new System.Threading.SendOrPostCallback(this.OnHttpNfcLeaseGetManifestOperationCompleted);
+                this.HttpNfcLeaseGetManifestOperationCompleted = new SendOrPostCallback(this.OnHttpNfcLeaseGetManifestOperationCompleted);
             }
             this.InvokeAsync("HttpNfcLeaseGetManifest", new object[] { _this }, this.HttpNfcLeaseGetManifestOperationCompleted, userState);
         }
@@ -720,7 +721,7 @@ namespace Vim25Api {
 
         public void LookupDvPortGroupAsync(ManagedObjectReference _this, string portgroupKey, object userState) {
             if ((this.LookupDvPortGroupOperationCompleted == null)) {
-                this.LookupDvPortGroupOperationCompleted = new System.Threading.SendOrPostCallback(this.OnLookupDvPortGroupOperationCompleted);
+                this.LookupDvPortGroupOperationCompleted = new SendOrPostCallback(this.OnLookupDvPortGroupOperationCompleted);
             }
             this.InvokeAsync("LookupDvPortGroup", new object[] { _this, portgroupKey }, this.LookupDvPortGroupOperationCompleted, userState);
         }
@@ -745,7 +746,7 @@ namespace Vim25Api {
 
         public void MoveDatastoreFile_TaskAsync(ManagedObjectReference _this, string sourceName, ManagedObjectReference sourceDatacenter, string destinationName, ManagedObjectReference destinationDatacenter, bool force, bool forceSpecified, object userState) {
             if ((this.MoveDatastoreFile_TaskOperationCompleted == null)) {
-                this.MoveDatastoreFile_TaskOperationCompleted = new System.Threading.SendOrPostCallback(this.OnMoveDatastoreFile_TaskOperationCompleted);
+                this.MoveDatastoreFile_TaskOperationCompleted = new SendOrPostCallback(this.OnMoveDatastoreFile_TaskOperationCompleted);
             }
             this.InvokeAsync("MoveDatastoreFile_Task", new object[] { _this, sourceName, sourceDatacenter, destinationName, destinationDatacenter, force, forceSpecified }, this.MoveDatastoreFile_TaskOperationCompleted, userState);
         }
@@ -770,7 +771,7 @@ namespace Vim25Api {
 
         public void MoveIntoFolder_TaskAsync(ManagedObjectReference _this, ManagedObjectReference[] list, object userState) {
             if ((this.MoveIntoFolder_TaskOperationCompleted == null)) {
-                this.MoveIntoFolder_TaskOperationCompleted = new System.Threading.SendOrPostCallback(this.OnMoveIntoFolder_TaskOperationCompleted);
+                this.MoveIntoFolder_TaskOperationCompleted = new SendOrPostCallback(this.OnMoveIntoFolder_TaskOperationCompleted);
             }
             this.InvokeAsync("MoveIntoFolder_Task", new object[] { _this, list }, this.MoveIntoFolder_TaskOperationCompleted, userState);
         }
@@ -795,7 +796,7 @@ namespace Vim25Api {
 
         public void PowerDownHostToStandBy_TaskAsync(ManagedObjectReference _this, int timeoutSec, bool evacuatePoweredOffVms, bool evacuatePoweredOffVmsSpecified, object userState) {
             if ((this.PowerDownHostToStandBy_TaskOperationCompleted == null)) {
-                this.PowerDownHostToStandBy_TaskOperationCompleted = new System.Threading.SendOrPostCallback(this.OnPowerDownHostToStandBy_TaskOperationCompleted);
+                this.PowerDownHostToStandBy_TaskOperationCompleted = new SendOrPostCallback(this.OnPowerDownHostToStandBy_TaskOperationCompleted);
             }
             this.InvokeAsync("PowerDownHostToStandBy_Task", new object[] { _this, timeoutSec, evacuatePoweredOffVms, evacuatePoweredOffVmsSpecified }, this.PowerDownHostToStandBy_TaskOperationCompleted, userState);
         }
@@ -820,7 +821,7 @@ namespace Vim25Api {
 
         public void PowerUpHostFromStandBy_TaskAsync(ManagedObjectReference _this, int timeoutSec, object userState) {
             if ((this.PowerUpHostFromStandBy_TaskOperationCompleted == null)) {
-                this.PowerUpHostFromStandBy_TaskOperationCompleted = new System.Threading.SendOrPostCallback(this.OnPowerUpHostFromStandBy_TaskOperationCompleted);
+                this.PowerUpHostFromStandBy_TaskOperationCompleted = new SendOrPostCallback(this.OnPowerUpHostFromStandBy_TaskOperationCompleted);
             }
             this.InvokeAsync("PowerUpHostFromStandBy_Task", new object[] { _this, timeoutSec }, this.PowerUpHostFromStandBy_TaskOperationCompleted, userState);
         }
@@ -845,7 +846,7 @@ namespace Vim25Api {
 
         public void QueryConfigOptionAsync(ManagedObjectReference _this, string key, ManagedObjectReference host, object userState) {
             if ((this.QueryConfigOptionOperationCompleted == null)) {
-                this.QueryConfigOptionOperationCompleted = new System.Threading.SendOrPostCallback(this.OnQueryConfigOptionOperationCompleted);
+                this.QueryConfigOptionOperationCompleted = new SendOrPostCallback(this.OnQueryConfigOptionOperationCompleted);
             }
             this.InvokeAsync("QueryConfigOption", new object[] { _this, key, host }, this.QueryConfigOptionOperationCompleted, userState);
         }
@@ -870,7 +871,7 @@ namespace Vim25Api {
 
         public void QueryConfigOptionDescriptorAsync(ManagedObjectReference _this, object userState) {
             if ((this.QueryConfigOptionDescriptorOperationCompleted == null)) {
-                this.QueryConfigOptionDescriptorOperationCompleted = new System.Threading.SendOrPostCallback(this.OnQueryConfigOptionDescriptorOperationCompleted);
+                this.QueryConfigOptionDescriptorOperationCompleted = new SendOrPostCallback(this.OnQueryConfigOptionDescriptorOperationCompleted);
             }
             this.InvokeAsync("QueryConfigOptionDescriptor", new object[] { _this }, this.QueryConfigOptionDescriptorOperationCompleted, userState);
         }
@@ -895,7 +896,7 @@ namespace Vim25Api {
 
         public void QueryConfigTargetAsync(ManagedObjectReference _this, ManagedObjectReference host, object userState) {
             if ((this.QueryConfigTargetOperationCompleted == null)) {
-                this.QueryConfigTargetOperationCompleted = new System.Threading.SendOrPostCallback(this.OnQueryConfigTargetOperationCompleted);
+                this.QueryConfigTargetOperationCompleted = new SendOrPostCallback(this.OnQueryConfigTargetOperationCompleted);
             }
             this.InvokeAsync("QueryConfigTarget", new object[] { _this, host }, this.QueryConfigTargetOperationCompleted, userState);
         }
@@ -920,7 +921,7 @@ namespace Vim25Api {
 
         public void QueryExtensionIpAllocationUsageAsync(ManagedObjectReference _this, string[] extensionKeys, object userState) {
             if ((this.QueryExtensionIpAllocationUsageOperationCompleted == null)) {
-                this.QueryExtensionIpAllocationUsageOperationCompleted = new System.Threading.SendOrPostCallback(this.OnQueryExtensionIpAllocationUsageOperationCompleted);
+                this.QueryExtensionIpAllocationUsageOperationCompleted = new SendOrPostCallback(this.OnQueryExtensionIpAllocationUsageOperationCompleted);
             }
             this.InvokeAsync("QueryExtensionIpAllocationUsage", new object[] { _this, extensionKeys }, this.QueryExtensionIpAllocationUsageOperationCompleted, userState);
         }
@@ -945,7 +946,7 @@ namespace Vim25Api {
 
         public void QueryHostConnectionInfoAsync(ManagedObjectReference _this, object userState) {
             if ((this.QueryHostConnectionInfoOperationCompleted == null)) {
-                this.QueryHostConnectionInfoOperationCompleted = new System.Threading.SendOrPostCallback(this.OnQueryHostConnectionInfoOperationCompleted);
+                this.QueryHostConnectionInfoOperationCompleted = new SendOrPostCallback(this.OnQueryHostConnectionInfoOperationCompleted);
             }
             this.InvokeAsync("QueryHostConnectionInfo", new object[] { _this }, this.QueryHostConnectionInfoOperationCompleted, userState);
         }
@@ -970,7 +971,7 @@ namespace Vim25Api {
 
         public void QueryIPAllocationsAsync(ManagedObjectReference _this, ManagedObjectReference dc, int poolId, string extensionKey, object userState) {
             if ((this.QueryIPAllocationsOperationCompleted == null)) {
-                this.QueryIPAllocationsOperationCompleted = new System.Threading.SendOrPostCallback(this.OnQueryIPAllocationsOperationCompleted);
+                this.QueryIPAllocationsOperationCompleted = new SendOrPostCallback(this.OnQueryIPAllocationsOperationCompleted);
             }
             this.InvokeAsync("QueryIPAllocations", new object[] { _this, dc, poolId, extensionKey }, this.QueryIPAllocationsOperationCompleted, userState);
         }
@@ -995,7 +996,7 @@ namespace Vim25Api {
 
         public void QueryIpPoolsAsync(ManagedObjectReference _this, ManagedObjectReference dc, object userState) {
             if ((this.QueryIpPoolsOperationCompleted == null)) {
-                this.QueryIpPoolsOperationCompleted = new System.Threading.SendOrPostCallback(this.OnQueryIpPoolsOperationCompleted);
+                this.QueryIpPoolsOperationCompleted = new SendOrPostCallback(this.OnQueryIpPoolsOperationCompleted);
             }
             this.InvokeAsync("QueryIpPools", new object[] { _this, dc }, this.QueryIpPoolsOperationCompleted, userState);
         }
@@ -1020,7 +1021,7 @@ namespace Vim25Api {
 
         public void QueryManagedByAsync(ManagedObjectReference _this, string extensionKey, object userState) {
             if ((this.QueryManagedByOperationCompleted == null)) {
-                this.QueryManagedByOperationCompleted = new System.Threading.SendOrPostCallback(this.OnQueryManagedByOperationCompleted);
+                this.QueryManagedByOperationCompleted = new SendOrPostCallback(this.OnQueryManagedByOperationCompleted);
             }
             this.InvokeAsync("QueryManagedBy", new object[] { _this, extensionKey }, this.QueryManagedByOperationCompleted, userState);
         }
@@ -1045,7 +1046,7 @@ namespace Vim25Api {
 
         public void QueryMemoryOverheadAsync(ManagedObjectReference _this, long memorySize, int videoRamSize, bool videoRamSizeSpecified, int numVcpus, object userState) {
             if ((this.QueryMemoryOverheadOperationCompleted == null)) {
-                this.QueryMemoryOverheadOperationCompleted = new System.Threading.SendOrPostCallback(this.OnQueryMemoryOverheadOperationCompleted);
+                this.QueryMemoryOverheadOperationCompleted = new SendOrPostCallback(this.OnQueryMemoryOverheadOperationCompleted);
             }
             this.InvokeAsync("QueryMemoryOverhead", new object[] { _this, memorySize, videoRamSize, videoRamSizeSpecified, numVcpus }, this.QueryMemoryOverheadOperationCompleted, userState);
         }
@@ -1070,7 +1071,7 @@ namespace Vim25Api {
 
         public void QueryMemoryOverheadExAsync(ManagedObjectReference _this, VirtualMachineConfigInfo vmConfigInfo, object userState) {
             if ((this.QueryMemoryOverheadExOperationCompleted == null)) {
-                this.QueryMemoryOverheadExOperationCompleted = new System.Threading.SendOrPostCallback(this.OnQueryMemoryOverheadExOperationCompleted);
+                this.QueryMemoryOverheadExOperationCompleted = new SendOrPostCallback(this.OnQueryMemoryOverheadExOperationCompleted);
             }
             this.InvokeAsync("QueryMemoryOverheadEx", new object[] { _this, vmConfigInfo }, this.QueryMemoryOverheadExOperationCompleted, userState);
         }
@@ -1095,7 +1096,7 @@ namespace Vim25Api {
 
         public void QueryTargetCapabilitiesAsync(ManagedObjectReference _this, ManagedObjectReference host, object userState) {
             if ((this.QueryTargetCapabilitiesOperationCompleted == null)) {
-                this.QueryTargetCapabilitiesOperationCompleted = new System.Threading.SendOrPostCallback(this.OnQueryTargetCapabilitiesOperationCompleted);
+                this.QueryTargetCapabilitiesOperationCompleted = new SendOrPostCallback(this.OnQueryTargetCapabilitiesOperationCompleted);
             }
             this.InvokeAsync("QueryTargetCapabilities", new object[] { _this, host }, this.QueryTargetCapabilitiesOperationCompleted, userState);
         }
@@ -1120,7 +1121,7 @@ namespace Vim25Api {
 
         public void QueryTpmAttestationReportAsync(ManagedObjectReference _this, object userState) {
             if ((this.QueryTpmAttestationReportOperationCompleted == null)) {
-                this.QueryTpmAttestationReportOperationCompleted = new System.Threading.SendOrPostCallback(this.OnQueryTpmAttestationReportOperationCompleted);
+                this.QueryTpmAttestationReportOperationCompleted = new SendOrPostCallback(this.OnQueryTpmAttestationReportOperationCompleted);
             }
             this.InvokeAsync("QueryTpmAttestationReport", new object[] { _this }, this.QueryTpmAttestationReportOperationCompleted, userState);
         }
@@ -1145,7 +1146,7 @@ namespace Vim25Api {
 
         public void RebootHost_TaskAsync(ManagedObjectReference _this, bool force, object userState) {
             if ((this.RebootHost_TaskOperationCompleted == null)) {
-                this.RebootHost_TaskOperationCompleted = new System.Threading.SendOrPostCallback(this.OnRebootHost_TaskOperationCompleted);
+                this.RebootHost_TaskOperationCompleted = new SendOrPostCallback(this.OnRebootHost_TaskOperationCompleted);
             }
             this.InvokeAsync("RebootHost_Task", new object[] { _this, force }, this.RebootHost_TaskOperationCompleted, userState);
         }
@@ -1170,7 +1171,7 @@ namespace Vim25Api {
 
         public void ReconfigureHostForDAS_TaskAsync(ManagedObjectReference _this, object userState) {
             if ((this.ReconfigureHostForDAS_TaskOperationCompleted == null)) {
-                this.ReconfigureHostForDAS_TaskOperationCompleted = new System.Threading.SendOrPostCallback(this.OnReconfigureHostForDAS_TaskOperationCompleted);
+                this.ReconfigureHostForDAS_TaskOperationCompleted = new SendOrPostCallback(this.OnReconfigureHostForDAS_TaskOperationCompleted);
             }
             this.InvokeAsync("ReconfigureHostForDAS_Task", new object[] { _this }, this.ReconfigureHostForDAS_TaskOperationCompleted, userState);
         }
@@ -1195,7 +1196,7 @@ namespace Vim25Api {
 
         public void ReconnectHost_TaskAsync(ManagedObjectReference _this, HostConnectSpec cnxSpec, HostSystemReconnectSpec reconnectSpec, object userState) {
             if ((this.ReconnectHost_TaskOperationCompleted == null)) {
-                this.ReconnectHost_TaskOperationCompleted = new System.Threading.SendOrPostCallback(this.OnReconnectHost_TaskOperationCompleted);
+                this.ReconnectHost_TaskOperationCompleted = new SendOrPostCallback(this.OnReconnectHost_TaskOperationCompleted);
             }
             this.InvokeAsync("ReconnectHost_Task", new object[] { _this, cnxSpec, reconnectSpec }, this.ReconnectHost_TaskOperationCompleted, userState);
         }
@@ -1220,7 +1221,7 @@ namespace Vim25Api {
 
         public void RegisterVM_TaskAsync(ManagedObjectReference _this, string path, string name, bool asTemplate, ManagedObjectReference pool, ManagedObjectReference host, object userState) {
             if ((this.RegisterVM_TaskOperationCompleted == null)) {
-                this.RegisterVM_TaskOperationCompleted = new System.Threading.SendOrPostCallback(this.OnRegisterVM_TaskOperationCompleted);
+                this.RegisterVM_TaskOperationCompleted = new SendOrPostCallback(this.OnRegisterVM_TaskOperationCompleted);
             }
             this.InvokeAsync("RegisterVM_Task", new object[] { _this, path, name, asTemplate, pool, host }, this.RegisterVM_TaskOperationCompleted, userState);
         }
@@ -1245,7 +1246,7 @@ namespace Vim25Api {
 
         public void RetrieveHardwareUptimeAsync(ManagedObjectReference _this, object userState) {
             if ((this.RetrieveHardwareUptimeOperationCompleted == null)) {
-                this.RetrieveHardwareUptimeOperationCompleted = new System.Threading.SendOrPostCallback(this.OnRetrieveHardwareUptimeOperationCompleted);
+                this.RetrieveHardwareUptimeOperationCompleted = new SendOrPostCallback(this.OnRetrieveHardwareUptimeOperationCompleted);
             }
             this.InvokeAsync("RetrieveHardwareUptime", new object[] { _this }, this.RetrieveHardwareUptimeOperationCompleted, userState);
         }
@@ -1270,7 +1271,7 @@ namespace Vim25Api {
 
         public void ShutdownHost_TaskAsync(ManagedObjectReference _this, bool force, object userState) {
             if ((this.ShutdownHost_TaskOperationCompleted == null)) {
-                this.ShutdownHost_TaskOperationCompleted = new System.Threading.SendOrPostCallback(this.OnShutdownHost_TaskOperationCompleted);
+                this.ShutdownHost_TaskOperationCompleted = new SendOrPostCallback(this.OnShutdownHost_TaskOperationCompleted);
             }
             this.InvokeAsync("ShutdownHost_Task", new object[] { _this, force }, this.ShutdownHost_TaskOperationCompleted, userState);
         }
@@ -1295,7 +1296,7 @@ namespace Vim25Api {
 
         public void UnregisterAndDestroy_TaskAsync(ManagedObjectReference _this, object userState) {
             if ((this.UnregisterAndDestroy_TaskOperationCompleted == null)) {
-                this.UnregisterAndDestroy_TaskOperationCompleted = new System.Threading.SendOrPostCallback(this.OnUnregisterAndDestroy_TaskOperationCompleted);
+                this.UnregisterAndDestroy_TaskOperationCompleted = new SendOrPostCallback(this.OnUnregisterAndDestroy_TaskOperationCompleted);
             }
             this.InvokeAsync("UnregisterAndDestroy_Task", new object[] { _this }, this.UnregisterAndDestroy_TaskOperationCompleted, userState);
         }
@@ -1320,7 +1321,7 @@ namespace Vim25Api {
 
         public void UpdateDVSHealthCheckConfig_TaskAsync(ManagedObjectReference _this, DVSHealthCheckConfig[] healthCheckConfig, object userState) {
             if ((this.UpdateDVSHealthCheckConfig_TaskOperationCompleted == null)) {
-                this.UpdateDVSHealthCheckConfig_TaskOperationCompleted = new System.Threading.SendOrPostCallback(this.OnUpdateDVSHealthCheckConfig_TaskOperationCompleted);
+                this.UpdateDVSHealthCheckConfig_TaskOperationCompleted = new SendOrPostCallback(this.OnUpdateDVSHealthCheckConfig_TaskOperationCompleted);
             }
             this.InvokeAsync("UpdateDVSHealthCheckConfig_Task", new object[] { _this, healthCheckConfig }, this.UpdateDVSHealthCheckConfig_TaskOperationCompleted, userState);
         }
@@ -1343,7 +1344,7 @@ namespace Vim25Api {
 
         public void AttachVmfsExtentAsync(ManagedObjectReference _this, string vmfsPath, HostScsiDiskPartition extent, object userState) {
             if ((this.AttachVmfsExtentOperationCompleted == null)) {
-                this.AttachVmfsExtentOperationCompleted = new System.Threading.SendOrPostCallback(this.OnAttachVmfsExtentOperationCompleted);
+                this.AttachVmfsExtentOperationCompleted = new SendOrPostCallback(this.OnAttachVmfsExtentOperationCompleted);
             }
             this.InvokeAsync("AttachVmfsExtent", new object[] { _this, vmfsPath, extent }, this.AttachVmfsExtentOperationCompleted, userState);
         }
@@ -1366,7 +1367,7 @@ namespace Vim25Api {
 
         public void ExpandVmfsExtentAsync(ManagedObjectReference _this, string vmfsPath, HostScsiDiskPartition extent, object userState) {
             if ((this.ExpandVmfsExtentOperationCompleted == null)) {
-                this.ExpandVmfsExtentOperationCompleted = new System.Threading.SendOrPostCallback(this.OnExpandVmfsExtentOperationCompleted);
+                this.ExpandVmfsExtentOperationCompleted = new SendOrPostCallback(this.OnExpandVmfsExtentOperationCompleted);
             }
             this.InvokeAsync("ExpandVmfsExtent", new object[] { _this, vmfsPath, extent }, this.ExpandVmfsExtentOperationCompleted, userState);
         }
@@ -1389,7 +1390,7 @@ namespace Vim25Api {
 
         public void UpgradeVmfsAsync(ManagedObjectReference _this, string vmfsPath, object userState) {
             if ((this.UpgradeVmfsOperationCompleted == null)) {
-                this.UpgradeVmfsOperationCompleted = new System.Threading.SendOrPostCallback(this.OnUpgradeVmfsOperationCompleted);
+                this.UpgradeVmfsOperationCompleted = new SendOrPostCallback(this.OnUpgradeVmfsOperationCompleted);
             }
             this.InvokeAsync("UpgradeVmfs", new object[] { _this, vmfsPath }, this.UpgradeVmfsOperationCompleted, userState);
         }
@@ -1412,7 +1413,7 @@ namespace Vim25Api {
 
         public void UpgradeVmLayoutAsync(ManagedObjectReference _this, object userState) {
             if ((this.UpgradeVmLayoutOperationCompleted == null)) {
-                this.UpgradeVmLayoutOperationCompleted = new System.Threading.SendOrPostCallback(this.OnUpgradeVmLayoutOperationCompleted);
+                this.UpgradeVmLayoutOperationCompleted = new SendOrPostCallback(this.OnUpgradeVmLayoutOperationCompleted);
             }
             this.InvokeAsync("UpgradeVmLayout", new object[] { _this }, this.UpgradeVmLayoutOperationCompleted, userState);
         }
@@ -1437,7 +1438,7 @@ namespace Vim25Api {
 
         public void QueryUnresolvedVmfsVolumeAsync(ManagedObjectReference _this, object userState) {
             if ((this.QueryUnresolvedVmfsVolumeOperationCompleted == null)) {
-                this.QueryUnresolvedVmfsVolumeOperationCompleted = new System.Threading.SendOrPostCallback(this.OnQueryUnresolvedVmfsVolumeOperationCompleted);
+                this.QueryUnresolvedVmfsVolumeOperationCompleted = new SendOrPostCallback(this.OnQueryUnresolvedVmfsVolumeOperationCompleted);
             }
             this.InvokeAsync("QueryUnresolvedVmfsVolume", new object[] { _this }, this.QueryUnresolvedVmfsVolumeOperationCompleted, userState);
         }
@@ -1462,7 +1463,7 @@ namespace Vim25Api {
 
         public void ResolveMultipleUnresolvedVmfsVolumesAsync(ManagedObjectReference _this, HostUnresolvedVmfsResolutionSpec[] resolutionSpec, object userState) {
             if ((this.ResolveMultipleUnresolvedVmfsVolumesOperationCompleted == null)) {
-                this.ResolveMultipleUnresolvedVmfsVolumesOperationCompleted = new System.Threading.SendOrPostCallback(this.OnResolveMultipleUnresolvedVmfsVolumesOperationCompleted);
+                this.ResolveMultipleUnresolvedVmfsVolumesOperationCompleted = new SendOrPostCallback(this.OnResolveMultipleUnresolvedVmfsVolumesOperationCompleted);
             }
             this.InvokeAsync("ResolveMultipleUnresolvedVmfsVolumes", new object[] { _this, resolutionSpec }, this.ResolveMultipleUnresolvedVmfsVolumesOperationCompleted, userState);
         }
@@ -1487,7 +1488,7 @@ namespace Vim25Api {
 
         public void ResolveMultipleUnresolvedVmfsVolumesEx_TaskAsync(ManagedObjectReference _this, HostUnresolvedVmfsResolutionSpec[] resolutionSpec, object userState) {
             if ((this.ResolveMultipleUnresolvedVmfsVolumesEx_TaskOperationCompleted == null)) {
-                this.ResolveMultipleUnresolvedVmfsVolumesEx_TaskOperationCompleted = new System.Threading.SendOrPostCallback(this.OnResolveMultipleUnresolvedVmfsVolumesEx_TaskOperationCompleted);
+                this.ResolveMultipleUnresolvedVmfsVolumesEx_TaskOperationCompleted = new SendOrPostCallback(this.OnResolveMultipleUnresolvedVmfsVolumesEx_TaskOperationCompleted);
             }
             this.InvokeAsync("ResolveMultipleUnresolvedVmfsVolumesEx_Task", new object[] { _this, resolutionSpec }, this.ResolveMultipleUnresolvedVmfsVolumesEx_TaskOperationCompleted, userState);
         }
@@ -1510,7 +1511,7 @@ namespace Vim25Api {
 
         public void UnmountForceMountedVmfsVolumeAsync(ManagedObjectReference _this, string vmfsUuid, object userState) {
             if ((this.UnmountForceMountedVmfsVolumeOperationCompleted == null)) {
-                this.UnmountForceMountedVmfsVolumeOperationCompleted = new System.Threading.SendOrPostCallback(this.OnUnmountForceMountedVmfsVolumeOperationCompleted);
+                this.UnmountForceMountedVmfsVolumeOperationCompleted = new SendOrPostCallback(this.OnUnmountForceMountedVmfsVolumeOperationCompleted);
             }
             this.InvokeAsync("UnmountForceMountedVmfsVolume", new object[] { _this, vmfsUuid }, this.UnmountForceMountedVmfsVolumeOperationCompleted, userState);
         }
@@ -1533,7 +1534,7 @@ namespace Vim25Api {
 
         public void RescanHbaAsync(ManagedObjectReference _this, string hbaDevice, object userState) {
             if ((this.RescanHbaOperationCompleted == null)) {
-                this.RescanHbaOperationCompleted = new System.Threading.SendOrPostCallback(this.OnRescanHbaOperationCompleted);
+                this.RescanHbaOperationCompleted = new SendOrPostCallback(this.OnRescanHbaOperationCompleted);
             }
             this.InvokeAsync("RescanHba", new object[] { _this, hbaDevice }, this.RescanHbaOperationCompleted, userState);
         }
@@ -1556,7 +1557,7 @@ namespace Vim25Api {
 
         public void RescanAllHbaAsync(ManagedObjectReference _this, object userState) {
             if ((this.RescanAllHbaOperationCompleted == null)) {
-                this.RescanAllHbaOperationCompleted = new System.Threading.SendOrPostCallback(this.OnRescanAllHbaOperationCompleted);
+                this.RescanAllHbaOperationCompleted = new SendOrPostCallback(this.OnRescanAllHbaOperationCompleted);
             }
             this.InvokeAsync("RescanAllHba", new object[] { _this }, this.RescanAllHbaOperationCompleted, userState);
         }
@@ -1579,7 +1580,7 @@ namespace Vim25Api {
 
         public void UpdateSoftwareInternetScsiEnabledAsync(ManagedObjectReference _this, bool enabled, object userState) {
             if ((this.UpdateSoftwareInternetScsiEnabledOperationCompleted == null)) {
-                this.UpdateSoftwareInternetScsiEnabledOperationCompleted = new System.Threading.SendOrPostCallback(this.OnUpdateSoftwareInternetScsiEnabledOperationCompleted);
+                this.UpdateSoftwareInternetScsiEnabledOperationCompleted = new SendOrPostCallback(this.OnUpdateSoftwareInternetScsiEnabledOperationCompleted);
             }
             this.InvokeAsync("UpdateSoftwareInternetScsiEnabled", new object[] { _this, enabled }, this.UpdateSoftwareInternetScsiEnabledOperationCompleted, userState);
         }
@@ -1602,7 +1603,7 @@ namespace Vim25Api {
 
         public void UpdateInternetScsiDiscoveryPropertiesAsync(ManagedObjectReference _this, string iScsiHbaDevice, HostInternetScsiHbaDiscoveryProperties discoveryProperties, object userState) {
             if ((this.UpdateInternetScsiDiscoveryPropertiesOperationCompleted == null)) {
-                this.UpdateInternetScsiDiscoveryPropertiesOperationCompleted = new System.Threading.SendOrPostCallback(this.OnUpdateInternetScsiDiscoveryPropertiesOperationCompleted);
+                this.UpdateInternetScsiDiscoveryPropertiesOperationCompleted = new SendOrPostCallback(this.OnUpdateInternetScsiDiscoveryPropertiesOperationCompleted);
             }
             this.InvokeAsync("UpdateInternetScsiDiscoveryProperties", new object[] { _this, iScsiHbaDevice, discoveryProperties }, this.UpdateInternetScsiDiscoveryPropertiesOperationCompleted, userState);
         }
@@ -1625,7 +1626,7 @@ namespace Vim25Api {
 
         public void UpdateInternetScsiAuthenticationPropertiesAsync(ManagedObjectReference _this, string iScsiHbaDevice, HostInternetScsiHbaAuthenticationProperties authenticationProperties, HostInternetScsiHbaTargetSet targetSet, object userState) {
             if ((this.UpdateInternetScsiAuthenticationPropertiesOperationCompleted == null)) {
-                this.UpdateInternetScsiAuthenticationPropertiesOperationCompleted = new System.Threading.SendOrPostCallback(this.OnUpdateInternetScsiAuthenticationPropertiesOperationCompleted);
+                this.UpdateInternetScsiAuthenticationPropertiesOperationCompleted = new SendOrPostCallback(this.OnUpdateInternetScsiAuthenticationPropertiesOperationCompleted);
             }
             this.InvokeAsync("UpdateInternetScsiAuthenticationProperties", new object[] { _this, iScsiHbaDevice, authenticationProperties, targetSet }, this.UpdateInternetScsiAuthenticationPropertiesOperationCompleted, userState);
         }
@@ -1648,7 +1649,7 @@ namespace Vim25Api {
 
         public void UpdateInternetScsiDigestPropertiesAsync(ManagedObjectReference _this, string iScsiHbaDevice, HostInternetScsiHbaTargetSet targetSet, HostInternetScsiHbaDigestProperties digestProperties, object userState) {
             if ((this.UpdateInternetScsiDigestPropertiesOperationCompleted == null)) {
-                this.UpdateInternetScsiDigestPropertiesOperationCompleted = new System.Threading.SendOrPostCallback(this.OnUpdateInternetScsiDigestPropertiesOperationCompleted);
+                this.UpdateInternetScsiDigestPropertiesOperationCompleted = new SendOrPostCallback(this.OnUpdateInternetScsiDigestPropertiesOperationCompleted);
             }
             this.InvokeAsync("UpdateInternetScsiDigestProperties", new object[] { _this, iScsiHbaDevice, targetSet, digestProperties }, this.UpdateInternetScsiDigestPropertiesOperationCompleted, userState);
         }
@@ -1671,7 +1672,7 @@ namespace Vim25Api {
 
         public void UpdateInternetScsiAdvancedOptionsAsync(ManagedObjectReference _this, string iScsiHbaDevice, HostInternetScsiHbaTargetSet targetSet, HostInternetScsiHbaParamValue[] options, object userState) {
             if ((this.UpdateInternetScsiAdvancedOptionsOperationCompleted == null)) {
-                this.UpdateInternetScsiAdvancedOptionsOperationCompleted = new System.Threading.SendOrPostCallback(this.OnUpdateInternetScsiAdvancedOptionsOperationCompleted);
+                this.UpdateInternetScsiAdvancedOptionsOperationCompleted = new SendOrPostCallback(this.OnUpdateInternetScsiAdvancedOptionsOperationCompleted);
             }
             this.InvokeAsync("UpdateInternetScsiAdvancedOptions", new object[] { _this, iScsiHbaDevice, targetSet, options }, this.UpdateInternetScsiAdvancedOptionsOperationCompleted, userState);
         }
@@ -1694,7 +1695,7 @@ namespace Vim25Api {
 
         public void UpdateInternetScsiIPPropertiesAsync(ManagedObjectReference _this, string iScsiHbaDevice, HostInternetScsiHbaIPProperties ipProperties, object userState) {
             if ((this.UpdateInternetScsiIPPropertiesOperationCompleted == null)) {
-                this.UpdateInternetScsiIPPropertiesOperationCompleted = new System.Threading.SendOrPostCallback(this.OnUpdateInternetScsiIPPropertiesOperationCompleted);
+                this.UpdateInternetScsiIPPropertiesOperationCompleted = new SendOrPostCallback(this.OnUpdateInternetScsiIPPropertiesOperationCompleted);
             }
             this.InvokeAsync("UpdateInternetScsiIPProperties", new object[] { _this, iScsiHbaDevice, ipProperties }, this.UpdateInternetScsiIPPropertiesOperationCompleted, userState);
         }
@@ -1717,7 +1718,7 @@ namespace Vim25Api {
 
         public void UpdateInternetScsiNameAsync(ManagedObjectReference _this, string iScsiHbaDevice, string iScsiName, object userState) {
             if ((this.UpdateInternetScsiNameOperationCompleted == null)) {
-                this.UpdateInternetScsiNameOperationCompleted = new System.Threading.SendOrPostCallback(this.OnUpdateInternetScsiNameOperationCompleted);
+                this.UpdateInternetScsiNameOperationCompleted = new SendOrPostCallback(this.OnUpdateInternetScsiNameOperationCompleted);
             }
             this.InvokeAsync("UpdateInternetScsiName", new object[] { _this, iScsiHbaDevice, iScsiName }, this.UpdateInternetScsiNameOperationCompleted, userState);
         }
@@ -1740,7 +1741,7 @@ namespace Vim25Api {
 
         public void UpdateInternetScsiAliasAsync(ManagedObjectReference _this, string iScsiHbaDevice, string iScsiAlias, object userState) {
             if ((this.UpdateInternetScsiAliasOperationCompleted == null)) {
-                this.UpdateInternetScsiAliasOperationCompleted = new System.Threading.SendOrPostCallback(this.OnUpdateInternetScsiAliasOperationCompleted);
+                this.UpdateInternetScsiAliasOperationCompleted = new SendOrPostCallback(this.OnUpdateInternetScsiAliasOperationCompleted);
             }
             this.InvokeAsync("UpdateInternetScsiAlias", new object[] { _this, iScsiHbaDevice, iScsiAlias }, this.UpdateInternetScsiAliasOperationCompleted, userState);
         }
@@ -1763,7 +1764,7 @@ namespace Vim25Api {
 
         public void AddInternetScsiSendTargetsAsync(ManagedObjectReference _this, string iScsiHbaDevice, HostInternetScsiHbaSendTarget[] targets, object userState) {
             if ((this.AddInternetScsiSendTargetsOperationCompleted == null)) {
-                this.AddInternetScsiSendTargetsOperationCompleted = new System.Threading.SendOrPostCallback(this.OnAddInternetScsiSendTargetsOperationCompleted);
+                this.AddInternetScsiSendTargetsOperationCompleted = new SendOrPostCallback(this.OnAddInternetScsiSendTargetsOperationCompleted);
             }
             this.InvokeAsync("AddInternetScsiSendTargets", new object[] { _this, iScsiHbaDevice, targets }, this.AddInternetScsiSendTargetsOperationCompleted, userState);
         }
@@ -1786,7 +1787,7 @@ namespace Vim25Api {
 
         public void RemoveInternetScsiSendTargetsAsync(ManagedObjectReference _this, string iScsiHbaDevice, HostInternetScsiHbaSendTarget[] targets, object userState) {
             if ((this.RemoveInternetScsiSendTargetsOperationCompleted == null)) {
-                this.RemoveInternetScsiSendTargetsOperationCompleted = new System.Threading.SendOrPostCallback(this.OnRemoveInternetScsiSendTargetsOperationCompleted);
+                this.RemoveInternetScsiSendTargetsOperationCompleted = new SendOrPostCallback(this.OnRemoveInternetScsiSendTargetsOperationCompleted);
             }
             this.InvokeAsync("RemoveInternetScsiSendTargets", new object[] { _this, iScsiHbaDevice, targets }, this.RemoveInternetScsiSendTargetsOperationCompleted, userState);
         }
@@ -1809,7 +1810,7 @@ namespace Vim25Api {
 
         public void AddInternetScsiStaticTargetsAsync(ManagedObjectReference _this, string iScsiHbaDevice, HostInternetScsiHbaStaticTarget[] targets, object userState) {
             if ((this.AddInternetScsiStaticTargetsOperationCompleted == null)) {
-                this.AddInternetScsiStaticTargetsOperationCompleted = new System.Threading.SendOrPostCallback(this.OnAddInternetScsiStaticTargetsOperationCompleted);
+                this.AddInternetScsiStaticTargetsOperationCompleted = new SendOrPostCallback(this.OnAddInternetScsiStaticTargetsOperationCompleted);
             }
             this.InvokeAsync("AddInternetScsiStaticTargets", new object[] { _this, iScsiHbaDevice, targets }, this.AddInternetScsiStaticTargetsOperationCompleted, userState);
         }
@@ -1832,7 +1833,7 @@ namespace Vim25Api {
 
         public void RemoveInternetScsiStaticTargetsAsync(ManagedObjectReference _this, string iScsiHbaDevice, HostInternetScsiHbaStaticTarget[] targets, object userState) {
             if ((this.RemoveInternetScsiStaticTargetsOperationCompleted == null)) {
-                this.RemoveInternetScsiStaticTargetsOperationCompleted = new System.Threading.SendOrPostCallback(this.OnRemoveInternetScsiStaticTargetsOperationCompleted);
+                this.RemoveInternetScsiStaticTargetsOperationCompleted = new SendOrPostCallback(this.OnRemoveInternetScsiStaticTargetsOperationCompleted);
             }
             this.InvokeAsync("RemoveInternetScsiStaticTargets", new object[] { _this, iScsiHbaDevice, targets }, this.RemoveInternetScsiStaticTargetsOperationCompleted, userState);
         }
@@ -1855,7 +1856,7 @@ namespace Vim25Api {
 
         public void EnableMultipathPathAsync(ManagedObjectReference _this, string pathName, object userState) {
             if ((this.EnableMultipathPathOperationCompleted == null)) {
-                this.EnableMultipathPathOperationCompleted = new System.Threading.SendOrPostCallback(this.OnEnableMultipathPathOperationCompleted);
+                this.EnableMultipathPathOperationCompleted = new SendOrPostCallback(this.OnEnableMultipathPathOperationCompleted);
             }
             this.InvokeAsync("EnableMultipathPath", new object[] { _this, pathName }, this.EnableMultipathPathOperationCompleted, userState);
         }
@@ -1878,7 +1879,7 @@ namespace Vim25Api {
 
         public void DisableMultipathPathAsync(ManagedObjectReference _this, string pathName, object userState) {
             if ((this.DisableMultipathPathOperationCompleted == null)) {
-                this.DisableMultipathPathOperationCompleted = new System.Threading.SendOrPostCallback(this.OnDisableMultipathPathOperationCompleted);
+                this.DisableMultipathPathOperationCompleted = new SendOrPostCallback(this.OnDisableMultipathPathOperationCompleted);
             }
             this.InvokeAsync("DisableMultipathPath", new object[] { _this, pathName }, this.DisableMultipathPathOperationCompleted, userState);
         }
