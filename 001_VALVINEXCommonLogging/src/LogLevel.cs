@@ -25,10 +25,20 @@ namespace VALVINEX.Common.Logging
         Warn = 2,
 
         /// <summary>
+        /// Same level as <see cref="Warn"/>, under the name other libraries use.
+        /// </summary>
+        Warning = Warn,
+
+        /// <summary>
         /// Error message, normal system operation was interrupted while handling such event.
         /// But system could work further with deteriorated system performance.
         /// </summary>
         Error = 3,
+
+        /// <summary>
+        /// Same level as <see cref="Error"/>, under the name other libraries use.
+        /// </summary>
+        ERROR = Error,
 
         /// <summary>
         /// Fatal message.
