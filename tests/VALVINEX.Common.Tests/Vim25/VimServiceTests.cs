@@ -1,20 +1,24 @@
-namespace VALVINEX.Common.Tests.Vim25 {
-    using System.ComponentModel;
-    using System.Linq;
-    using System.Reflection;
-    using System.Web.Services.Protocols;
-    using Vim25Api;
-    using Xunit;
-    using static VimServerFixture;
+using System.ComponentModel;
+using System.Linq;
+using System.Reflection;
+using System.Web.Services.Protocols;
+using Vim25Api;
+using Xunit;
+using static VALVINEX.Common.Tests.Vim25.VimServerFixture;
 
-    public class VimServiceTests : IClassFixture<VimServerFixture> {
+namespace VALVINEX.Common.Tests.Vim25
+{
+    public class VimServiceTests : IClassFixture<VimServerFixture>
+    {
         private readonly VimService _vim;
 
         public VimServiceTests(VimServerFixture fixture) => _vim = fixture.NewClient();
 
         [Fact]
-        public void CreateFolderAsync_RaisesCompletedWithTheNewFolder() {
-            var e = Await<CreateFolderCompletedEventArgs>(done => {
+        public void CreateFolderAsync_RaisesCompletedWithTheNewFolder()
+        {
+            var e = Await<CreateFolderCompletedEventArgs>(done =>
+            {
                 _vim.CreateFolderCompleted += (s, a) => done(a);
                 _vim.CreateFolderAsync(Ref("Folder", "group-d1"), "Projects", "state");
             });
@@ -24,8 +28,10 @@ namespace VALVINEX.Common.Tests.Vim25 {
         }
 
         [Fact]
-        public void RescanAllHbaAsync_RaisesItsCustomEvent() {
-            var e = Await<AsyncCompletedEventArgs>(done => {
+        public void RescanAllHbaAsync_RaisesItsCustomEvent()
+        {
+            var e = Await<AsyncCompletedEventArgs>(done =>
+            {
                 _vim.RescanAllHbaCompleted += (s, a) => done(a);
                 _vim.RescanAllHbaAsync(Ref("HostStorageSystem", "storageSystem-1"));
             });
@@ -33,7 +39,8 @@ namespace VALVINEX.Common.Tests.Vim25 {
         }
 
         [Fact]
-        public void QueryIpPools_ReturnsEveryPoolOfTheDatacenter() {
+        public void QueryIpPools_ReturnsEveryPoolOfTheDatacenter()
+        {
             var manager = Ref("IpPoolManager", "IpPoolManager");
             var dc = _vim.CreateDatacenter(Ref("Folder", "group-d1"), "Pools");
             _vim.CreateIpPool(manager, dc, new IpPool { name = "a" });
@@ -42,8 +49,10 @@ namespace VALVINEX.Common.Tests.Vim25 {
         }
 
         [Fact]
-        public void Fault_ArrivesAsTheEventsError() {
-            var e = Await<CreateClusterCompletedEventArgs>(done => {
+        public void Fault_ArrivesAsTheEventsError()
+        {
+            var e = Await<CreateClusterCompletedEventArgs>(done =>
+            {
                 _vim.CreateClusterCompleted += (s, a) => done(a);
                 _vim.CreateClusterAsync(Ref("Folder", "group-v404"), "Cluster", null);
             });
