@@ -92,7 +92,6 @@ namespace VALVINEX
 
             services.AddScoped<IStartupService, StartupService>();
             services.AddScoped<IUserService, UserService>();
-            services.AddScoped<EmailSender>();
         }
 
         public void Configure(IApplicationBuilder app, IWebHostEnvironment env)

@@ -8,8 +8,11 @@ using System.Text;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.AspNetCore.TestHost;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json.Linq;
+using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Dto;
+using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Interfaces;
 using Xunit;
 
 namespace VALVINEX.Tests
@@ -43,11 +46,19 @@ namespace VALVINEX.Tests
             return string.Concat(md5.ComputeHash(Encoding.ASCII.GetBytes(text)).Select(b => b.ToString("x2")));
         }
 
-        public async Task<HttpClient> SignInAsync(string login = "admin", string password = "secret")
+        private WebApplicationFactory<Program> _licensed;
+
+        /// <summary>
+        /// The same program whose test host registers its own active licence, so tests begin behind the licence check.
+        /// </summary>
+        public WebApplicationFactory<Program> Licensed => _licensed ??= WithWebHostBuilder(b =>
+            b.ConfigureTestServices(s => s.AddSingleton<ILicenseService, ActiveLicenseService>()));
+
+        public async Task<HttpClient> SignInAsync(string login = "admin", string password = "secret", bool licensed = false)
         {
             if (login == "admin")
                 Assert.Equal(0, Program.Main(new[] { "--AddUser", "admin", "secret" }));
-            var client = CreateClient();
+            var client = licensed ? Licensed.CreateClient() : CreateClient();
             var response = await client.PostAsync("api/User/login", Json(new { login, password = Md5(password) }));
             response.EnsureSuccessStatusCode();
             var token = JObject.Parse(await response.Content.ReadAsStringAsync())["token"].ToString();
@@ -56,5 +67,14 @@ namespace VALVINEX.Tests
         }
 
         public static StringContent Json(object body) => new StringContent(JToken.FromObject(body).ToString(), Encoding.UTF8, "application/json");
+    }
+
+    public class ActiveLicenseService : ILicenseService
+    {
+        public LicenseDto GetLicense() => new LicenseDto { IsActive = true, IsOrderEnabled = true, IsPackageEnabled = true, ModuleFlags = 3 };
+        public bool IsOrderEnabled() => true;
+        public bool IsPackageEnabled() => true;
+        public LicenseDto SetLicense(string licenseKey, int userId) => GetLicense();
+        public void RemoveLicense() { }
     }
 }

@@ -88,6 +88,7 @@ namespace VALVINEX.Tests
             Assert.Equal(HttpStatusCode.OK, (await client.DeleteAsync("api/License")).StatusCode);
             foreach (var url in new[] { "api/Order/1", "api/Dashboard/completed", "api/Package" })
                 Assert.Equal(HttpStatusCode.Forbidden, (await client.GetAsync(url)).StatusCode);
+            Assert.NotEqual(HttpStatusCode.Forbidden, (await (await _app.SignInAsync(licensed: true)).GetAsync("api/Package")).StatusCode);
         }
     }
 }
