@@ -7,5 +7,9 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities
 
     public enum PersonTableConfigType
     {
+        Order,
+        Package,
+        Project,
+        User
     }
 }

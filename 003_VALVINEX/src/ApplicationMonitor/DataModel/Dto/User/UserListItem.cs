@@ -3,6 +3,11 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Dto.User
     public class UserListItem
     {
         public int Id { get; set; }
+        public string FullName { get; set; }
+        public string Email { get; set; }
+        public string Phone { get; set; }
+        public string Role { get; set; }
+        public bool IsBlocked { get; set; }
     }
 
     public class UserShortItemWithSystem

@@ -16,6 +16,7 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess
         public DbSet<Permission> Permissions { get; set; }
         public DbSet<PersonRole> PersonRoles { get; set; }
         public DbSet<RolePermission> RolePermissions { get; set; }
+        public DbSet<PersonTableConfig> PersonTableConfigs { get; set; }
 
         protected override void OnModelCreating(ModelBuilder modelBuilder)
         {
