@@ -92,6 +92,9 @@ namespace VALVINEX
 
             services.AddScoped<IStartupService, StartupService>();
             services.AddScoped<IUserService, UserService>();
+            services.AddHttpContextAccessor();
+            services.AddScoped<ISystemSettingsService, SystemSettingsService>();
+            services.AddScoped<EmailSender>();
         }
 
         public void Configure(IApplicationBuilder app, IWebHostEnvironment env)

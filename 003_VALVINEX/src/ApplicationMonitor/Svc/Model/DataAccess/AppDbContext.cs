@@ -1,5 +1,6 @@
 using Microsoft.EntityFrameworkCore;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities;
+using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Settings;
 
 namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess
 {
@@ -16,6 +17,9 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess
         public DbSet<Permission> Permissions { get; set; }
         public DbSet<PersonRole> PersonRoles { get; set; }
         public DbSet<RolePermission> RolePermissions { get; set; }
+        public DbSet<SystemSettings> SystemSettings { get; set; }
+        public DbSet<SmtpSettings> SmtpSettings { get; set; }
+        public DbSet<ApiToken> ApiTokens { get; set; }
 
         protected override void OnModelCreating(ModelBuilder modelBuilder)
         {
@@ -23,6 +27,9 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess
             modelBuilder.Entity<Person>().HasOne(p => p.Logon).WithOne(l => l.Person).HasForeignKey<Logon>(l => l.PersonId);
             modelBuilder.Entity<PersonRole>().HasKey(pr => new { pr.PersonId, pr.RoleId });
             modelBuilder.Entity<RolePermission>().HasKey(rp => new { rp.RoleId, rp.PermissionId });
+            modelBuilder.Entity<ApiToken>().HasIndex(t => t.Token).IsUnique();
+            modelBuilder.Entity<SystemSettings>().HasData(new SystemSettings { Id = 1, DateFormat = "dd.MM.yyyy", TimeFormat = "HH:mm" });
+            modelBuilder.Entity<SmtpSettings>().HasData(new SmtpSettings { Id = 1, Port = 25 });
         }
     }
 

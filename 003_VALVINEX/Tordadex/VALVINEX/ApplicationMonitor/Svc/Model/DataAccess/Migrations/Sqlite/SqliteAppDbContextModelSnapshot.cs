@@ -120,6 +120,99 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
                     b.ToTable("RolePermissions");
                 });
 
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Settings.ApiToken", b =>
+                {
+                    b.Property<int>("Id")
+                        .ValueGeneratedOnAdd()
+                        .HasColumnType("INTEGER");
+
+                    b.Property<string>("Name")
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("Token")
+                        .HasColumnType("TEXT");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("Token")
+                        .IsUnique();
+
+                    b.ToTable("ApiTokens");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Settings.SmtpSettings", b =>
+                {
+                    b.Property<int>("Id")
+                        .ValueGeneratedOnAdd()
+                        .HasColumnType("INTEGER");
+
+                    b.Property<bool>("EnableSsl")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<string>("Host")
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("Password")
+                        .HasColumnType("TEXT");
+
+                    b.Property<int>("Port")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<string>("SenderEmail")
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("UserName")
+                        .HasColumnType("TEXT");
+
+                    b.HasKey("Id");
+
+                    b.ToTable("SmtpSettings");
+
+                    b.HasData(
+                        new
+                        {
+                            Id = 1,
+                            EnableSsl = false,
+                            Port = 25
+                        });
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Settings.SystemSettings", b =>
+                {
+                    b.Property<int>("Id")
+                        .ValueGeneratedOnAdd()
+                        .HasColumnType("INTEGER");
+
+                    b.Property<string>("DateFormat")
+                        .HasColumnType("TEXT");
+
+                    b.Property<bool>("EnableApi")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<bool>("EnableEmailNotifications")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<string>("ServerBaseUrl")
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("TimeFormat")
+                        .HasColumnType("TEXT");
+
+                    b.HasKey("Id");
+
+                    b.ToTable("SystemSettings");
+
+                    b.HasData(
+                        new
+                        {
+                            Id = 1,
+                            DateFormat = "dd.MM.yyyy",
+                            EnableApi = false,
+                            EnableEmailNotifications = false,
+                            TimeFormat = "HH:mm"
+                        });
+                });
+
             modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.License", b =>
                 {
                     b.Property<int>("Id")
