@@ -20,6 +20,9 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess
         public DbSet<SystemSettings> SystemSettings { get; set; }
         public DbSet<SmtpSettings> SmtpSettings { get; set; }
         public DbSet<ApiToken> ApiTokens { get; set; }
+        public DbSet<Company> Companies { get; set; }
+        public DbSet<Project> Projects { get; set; }
+        public DbSet<ProjectMember> ProjectMembers { get; set; }
 
         protected override void OnModelCreating(ModelBuilder modelBuilder)
         {
@@ -28,6 +31,8 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess
             modelBuilder.Entity<PersonRole>().HasKey(pr => new { pr.PersonId, pr.RoleId });
             modelBuilder.Entity<RolePermission>().HasKey(rp => new { rp.RoleId, rp.PermissionId });
             modelBuilder.Entity<ApiToken>().HasIndex(t => t.Token).IsUnique();
+            modelBuilder.Entity<ProjectMember>().HasKey(m => new { m.ProjectId, m.PersonId });
+            modelBuilder.Entity<Company>().HasIndex(c => c.Name).IsUnique();
             modelBuilder.Entity<SystemSettings>().HasData(new SystemSettings { Id = 1, DateFormat = "dd.MM.yyyy", TimeFormat = "HH:mm" });
             modelBuilder.Entity<SmtpSettings>().HasData(new SmtpSettings { Id = 1, Port = 25 });
         }

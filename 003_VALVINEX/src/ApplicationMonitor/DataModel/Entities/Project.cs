@@ -1,0 +1,37 @@
+using System;
+using System.Collections.Generic;
+
+namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities
+{
+    public class Company
+    {
+        public int Id { get; set; }
+        public string Name { get; set; }
+        public ICollection<Project> Projects { get; set; } = new List<Project>();
+    }
+
+    public class Project
+    {
+        public int Id { get; set; }
+        public string Name { get; set; }
+        public string ShortName { get; set; }
+        public string PackagePrefix { get; set; }
+        public string Description { get; set; }
+        public int CompanyId { get; set; }
+        public Company Company { get; set; }
+        public bool IsBlocked { get; set; }
+        public int? CreatorId { get; set; }
+        public Person Creator { get; set; }
+        public DateTime CreateDate { get; set; }
+        public int? PackageTemplateId { get; set; }
+        public ICollection<ProjectMember> Members { get; set; } = new List<ProjectMember>();
+    }
+
+    public class ProjectMember
+    {
+        public int ProjectId { get; set; }
+        public Project Project { get; set; }
+        public int PersonId { get; set; }
+        public Person Person { get; set; }
+    }
+}
