@@ -7,7 +7,10 @@ using System.Net.Http.Headers;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
+using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json.Linq;
+using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities;
+using Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess;
 using Xunit;
 using static VALVINEX.Tests.AppFixture;
 
@@ -81,6 +84,22 @@ namespace VALVINEX.Tests
             var engineer = await RoleIdAsync(admin, "Engineer");
             (await admin.PutAsync($"api/User/{id}", Json(new { roleId = engineer }))).EnsureSuccessStatusCode();
             Assert.Contains("Engineer", (await ReadAsync((await _app.SignInAsync(email, "pw")).GetAsync("api/User/info")))["permissions"].Values<string>());
+        }
+
+        [Fact]
+        public async Task UserProjectsAreTheProjectsTheUserIsMemberOf()
+        {
+            var (id, email) = await CreateUserAsync(await _app.SignInAsync());
+            using (var scope = _app.Services.CreateScope())
+            {
+                var context = scope.ServiceProvider.GetRequiredService<AppDbContext>();
+                var company = new Company { Name = "C " + email };
+                context.Projects.Add(new Project { Name = "P " + email, ShortName = "P", Company = company, Members = { new ProjectMember { PersonId = id } } });
+                context.Projects.Add(new Project { Name = "Other " + email, ShortName = "O", Company = company });
+                context.SaveChanges();
+            }
+            var projects = JArray.Parse(await (await _app.SignInAsync(email, "pw")).GetStringAsync($"api/User/{id}/projects"));
+            Assert.Equal("P " + email, (string)projects.Single()["name"]);
         }
 
         [Fact]

@@ -186,7 +186,11 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
             return new UserData { Id = person.Id, Email = person.Email, FullName = person.FullName, Phone = person.Phone, RoleId = person.PersonRoles.Select(pr => pr.RoleId).FirstOrDefault() };
         }
 
-        public Task<IEnumerable<UserProjectDto>> GetUserProjectsAsync(int userId) => throw new NotImplementedException();
+        public async Task<IEnumerable<UserProjectDto>> GetUserProjectsAsync(int userId)
+        {
+            return await _context.ProjectMembers.Where(m => m.PersonId == userId).Select(m => m.Project).OrderBy(p => p.Name)
+                .Select(p => new UserProjectDto { Id = p.Id, Name = p.Name, ShortName = p.ShortName, Company = p.Company.Name }).ToListAsync();
+        }
 
         public async Task UpdateUserEmailNotificationsSettingsAsync(int userId, UserEmailNotificationsSettingsDto settings)
         {

@@ -2,6 +2,10 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Dto.User
 {
     public class UserProjectDto
     {
+        public int Id { get; set; }
+        public string Name { get; set; }
+        public string ShortName { get; set; }
+        public string Company { get; set; }
     }
 
     public class UserEmailNotificationsSettingsDto
