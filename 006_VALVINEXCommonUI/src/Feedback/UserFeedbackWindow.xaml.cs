@@ -21,6 +21,7 @@ namespace VALVINEX.Common.UI.Feedback
             // Temp feedback files are deleted whenever the window closes, including closing via
             // RequestClose.
             Closing += context.OnWindowClosing;
+            context.RequestClose += (sender, e) => Close();
         }
 
         #endregion

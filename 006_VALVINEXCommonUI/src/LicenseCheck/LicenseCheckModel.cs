@@ -43,9 +43,9 @@ namespace VALVINEX.Common.UI.LicenseCheck
                     return licenseCheckService.IsSavedKeyValidAndLicenseIsActive();
                 }
                 
-                // licenseExpired from this call decides below whether activation is checked at
+                // isSingleKeyLicense from this call decides below whether activation is checked at
                 // all.
-                if (!licenseCheckService.IsSavedLicenseExists(out var licenseExpired))
+                if (!licenseCheckService.IsSavedLicenseExists(out var isSingleKeyLicense))
                 {
                     activationWindow = new ActivationWindow { DataContext = this };
                     activationWindow.ShowDialog();
@@ -57,17 +57,18 @@ namespace VALVINEX.Common.UI.LicenseCheck
                 else if (!licenseCheckService.IsSavedKeyValidAndLicenseIsActive())
                 {
                     var needToRenew = false;
-                    var expired = false;
-                    // For an expired licence, IsActivationNeeded is not consulted, so needToRenew
-                    // stays false and the update dialogs are shown instead.
-                    if (!licenseExpired)
+                    var isRenew = false;
+                    // A single key has no activation, so it is inactive only when expired:
+                    // IsActivationNeeded is not consulted, needToRenew stays false and the update
+                    // dialogs are shown instead.
+                    if (!isSingleKeyLicense)
                     {
-                        needToRenew = licenseCheckService.IsActivationNeeded(out expired);
+                        needToRenew = licenseCheckService.IsActivationNeeded(out isRenew);
                     }
 
                     if (needToRenew)
                     {
-                        if (!expired)
+                        if (!isRenew)
                         {
                             var model = new EnterResponseCodeViewModel(licenseCheckService, aboutWindowViewModelParameters);
                             if (model.Activate())
@@ -145,9 +146,9 @@ namespace VALVINEX.Common.UI.LicenseCheck
                     // Without a valid, active licence the process ends here with exit code 0.
                     Environment.Exit(0);
                 }
-                else if (check && licenseCheckService.CheckIsRenewNeeded(out bool isObsolete))
+                else if (check && licenseCheckService.CheckIsRenewNeeded(out bool tryToRenewInBackground))
                 {
-                    if (isObsolete)
+                    if (tryToRenewInBackground)
                     {
                         var model = new LicenseAutomaticActivateModel(licenseCheckService, aboutWindowViewModelParameters.LicenseServerUrl, aboutWindowViewModelParameters.LicenseServerRequestLimitMs);
                         // Not awaited, so startup continues while activation runs in the

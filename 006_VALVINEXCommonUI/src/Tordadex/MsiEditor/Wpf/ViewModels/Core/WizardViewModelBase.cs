@@ -489,7 +489,7 @@ namespace Tordadex.MsiEditor.Wpf.ViewModels.Core
                 var operationResult = ValvinexMessageBox.Show(assemblyTitle, message,
                     ValvinexMessageBoxButtons.YesNoCancel, ValvinexMessageBoxImage.Question);
 
-                if (operationResult != ValvinexMessageBoxResult.Yes)
+                if (operationResult == ValvinexMessageBoxResult.Yes)
                 {
                     ExecuteCancelAfterQuestion();
                     return;

@@ -1,0 +1,9 @@
+using System;
+
+namespace VALVINEX.Common.UI.Core
+{
+    public interface IRequestCloseViewModel
+    {
+        event EventHandler RequestClose;
+    }
+}

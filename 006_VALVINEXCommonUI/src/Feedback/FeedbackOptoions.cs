@@ -1,0 +1,8 @@
+namespace VALVINEX.Common.UI.Feedback
+{
+    public enum FeedbackOptoions
+    {
+        Send,
+        Save
+    }
+}

@@ -1,0 +1,7 @@
+namespace VALVINEX.Common.UI.TreeListSupport
+{
+    public interface IRootTreeItemVisitor
+    {
+        void Visit(ITreeModel item);
+    }
+}
