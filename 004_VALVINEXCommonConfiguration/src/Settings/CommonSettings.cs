@@ -170,7 +170,7 @@ namespace VALVINEX.Common.Configuration.Settings
             }
             set
             {
-                var scaleValue = ((int)(value * 100)).ToString();
+                var scaleValue = ((int)Math.Round(value * 100)).ToString();
                 if (!Section.Settings.AllKeys.Contains(UIGolbalScalePropertyName))
                 {
                     Section.Settings.Add(new KeyValueConfigurationElement(UIGolbalScalePropertyName, scaleValue));

@@ -137,6 +137,7 @@ namespace VALVINEX.Common.Configuration.Settings
                                 var archivedPath = ZlpPathHelper.Combine(archiveFolderPath, file.Name);
                                 try
                                 {
+                                    if (!ZlpIOHelper.DirectoryExists(archiveFolderPath)) ZlpIOHelper.CreateDirectory(archiveFolderPath);
                                     ZlpIOHelper.MoveFile(file.FullName, archivedPath);
                                 }
                                 catch (Exception exc)

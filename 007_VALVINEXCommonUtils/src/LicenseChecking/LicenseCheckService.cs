@@ -5,7 +5,7 @@ using VALVINEX.Common.Logging;
 using VALVINEX.Common.Utils.LicenseChecking.ValvinexSuite;
 using System;
 using static Tordadex.VALVINEX.LicenseChecking.LicenseServer.LicenseParser;
-using static VALVINEX.Common.Utils.LicenseChecking.RestoredDetails;
+using VALVINEX.Common.Utils.LicenseChecking.RestoredDetails;
 
 namespace VALVINEX.Common.Utils.LicenseChecking
 {

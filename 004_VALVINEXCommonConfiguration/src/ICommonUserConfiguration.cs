@@ -1,0 +1,6 @@
+namespace VALVINEX.Common.Configuration
+{
+    public interface ICommonUserConfiguration
+    {
+    }
+}
