@@ -37,11 +37,11 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
             _httpContextAccessor = httpContextAccessor;
         }
 
-        private Task<SystemSettings> SettingsAsync() => _context.SystemSettings.SingleAsync();
+        private Task<SystemSettings> SettingsAsync() => _context.SystemSettings.AsNoTracking().SingleAsync();
 
         private async Task UpdateSettingsAsync(Action<SystemSettings> update)
         {
-            update(await SettingsAsync());
+            update(await _context.SystemSettings.SingleAsync());
             await _context.SaveChangesAsync();
         }
 
@@ -97,7 +97,7 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
 
         public Task SetEmailNotificationsFlagAsync(bool enabled) => UpdateSettingsAsync(s => s.EnableEmailNotifications = enabled);
 
-        public string GetServerBaseUrl() => _context.SystemSettings.Single().ServerBaseUrl;
+        public string GetServerBaseUrl() => _context.SystemSettings.AsNoTracking().Single().ServerBaseUrl;
 
         public void SetServerBaseUrl(string url)
         {

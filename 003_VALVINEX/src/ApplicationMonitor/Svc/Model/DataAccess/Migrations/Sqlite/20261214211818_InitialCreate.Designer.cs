@@ -11,7 +11,7 @@ using Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess;
 namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.Sqlite
 {
     [DbContext(typeof(SqliteAppDbContext))]
-    [Migration("20261214211548_InitialCreate")]
+    [Migration("20261214211818_InitialCreate")]
     partial class InitialCreate
     {
         /// <inheritdoc />
