@@ -1,5 +1,7 @@
 using Microsoft.EntityFrameworkCore;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities;
+using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage;
+using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Workflow;
 
 namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess
 {
@@ -16,6 +18,14 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess
         public DbSet<Permission> Permissions { get; set; }
         public DbSet<PersonRole> PersonRoles { get; set; }
         public DbSet<RolePermission> RolePermissions { get; set; }
+        public DbSet<ObjTemplate> ObjTemplates { get; set; }
+        public DbSet<AttTemplate> AttTemplates { get; set; }
+        public DbSet<DataDictionary> DataDictionaries { get; set; }
+        public DbSet<UserAttributesTemplate> UserAttributesTemplates { get; set; }
+        public DbSet<OrderType> OrderTypes { get; set; }
+        public DbSet<OrderStatus> OrderStatuses { get; set; }
+        public DbSet<OrderTransition> OrderTransitions { get; set; }
+        public DbSet<OrderTemplate> OrderTemplates { get; set; }
 
         protected override void OnModelCreating(ModelBuilder modelBuilder)
         {
@@ -23,6 +33,11 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess
             modelBuilder.Entity<Person>().HasOne(p => p.Logon).WithOne(l => l.Person).HasForeignKey<Logon>(l => l.PersonId);
             modelBuilder.Entity<PersonRole>().HasKey(pr => new { pr.PersonId, pr.RoleId });
             modelBuilder.Entity<RolePermission>().HasKey(rp => new { rp.RoleId, rp.PermissionId });
+            modelBuilder.Entity<DataDictionary>().HasIndex(d => d.Name).IsUnique();
+            modelBuilder.Entity<OrderStatus>().HasOne(s => s.OrderType).WithMany(t => t.Statuses).OnDelete(DeleteBehavior.Cascade);
+            modelBuilder.Entity<OrderStatus>().HasOne(s => s.OrderTemplate).WithMany(t => t.Statuses).OnDelete(DeleteBehavior.Cascade);
+            modelBuilder.Entity<OrderTransition>().HasOne(t => t.FromStatus).WithMany(s => s.Transitions).HasForeignKey(t => t.FromStatusId);
+            modelBuilder.Entity<OrderTransition>().HasOne(t => t.ToStatus).WithMany().HasForeignKey(t => t.ToStatusId);
         }
     }
 

@@ -120,6 +120,229 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
                     b.ToTable("RolePermissions");
                 });
 
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.AttTemplate", b =>
+                {
+                    b.Property<int>("Id")
+                        .ValueGeneratedOnAdd()
+                        .HasColumnType("INTEGER");
+
+                    b.Property<string>("DefaultValue")
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("DisplayName")
+                        .HasColumnType("TEXT");
+
+                    b.Property<int>("DisplayOrder")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<string>("Domain")
+                        .HasColumnType("TEXT");
+
+                    b.Property<bool>("IsHidden")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<bool>("IsRequired")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<string>("Name")
+                        .HasColumnType("TEXT");
+
+                    b.Property<int>("ObjTemplateId")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<int>("Type")
+                        .HasColumnType("INTEGER");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("ObjTemplateId");
+
+                    b.ToTable("AttTemplates");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.DataDictionary", b =>
+                {
+                    b.Property<int>("Id")
+                        .ValueGeneratedOnAdd()
+                        .HasColumnType("INTEGER");
+
+                    b.Property<string>("Name")
+                        .HasColumnType("TEXT");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("Name")
+                        .IsUnique();
+
+                    b.ToTable("DataDictionaries");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.DataDictionaryValue", b =>
+                {
+                    b.Property<int>("Id")
+                        .ValueGeneratedOnAdd()
+                        .HasColumnType("INTEGER");
+
+                    b.Property<int>("DataDictionaryId")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<int>("DisplayOrder")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<string>("Value")
+                        .HasColumnType("TEXT");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("DataDictionaryId");
+
+                    b.ToTable("DataDictionaryValue");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.ObjTemplate", b =>
+                {
+                    b.Property<int>("Id")
+                        .ValueGeneratedOnAdd()
+                        .HasColumnType("INTEGER");
+
+                    b.HasKey("Id");
+
+                    b.ToTable("ObjTemplates");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.UserAttributesTemplate", b =>
+                {
+                    b.Property<int>("Id")
+                        .ValueGeneratedOnAdd()
+                        .HasColumnType("INTEGER");
+
+                    b.Property<string>("Name")
+                        .HasColumnType("TEXT");
+
+                    b.Property<int>("ObjTemplateId")
+                        .HasColumnType("INTEGER");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("ObjTemplateId");
+
+                    b.ToTable("UserAttributesTemplates");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Workflow.OrderStatus", b =>
+                {
+                    b.Property<int>("Id")
+                        .ValueGeneratedOnAdd()
+                        .HasColumnType("INTEGER");
+
+                    b.Property<int?>("AppliedStatusId")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<string>("Color")
+                        .HasColumnType("TEXT");
+
+                    b.Property<string>("Description")
+                        .HasColumnType("TEXT");
+
+                    b.Property<bool>("IsDraft")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<bool>("IsFinal")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<bool>("IsInitial")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<string>("Name")
+                        .HasColumnType("TEXT");
+
+                    b.Property<int?>("OrderTemplateId")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<int?>("OrderTypeId")
+                        .HasColumnType("INTEGER");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("OrderTemplateId");
+
+                    b.HasIndex("OrderTypeId");
+
+                    b.ToTable("OrderStatuses");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Workflow.OrderTemplate", b =>
+                {
+                    b.Property<int>("Id")
+                        .ValueGeneratedOnAdd()
+                        .HasColumnType("INTEGER");
+
+                    b.Property<string>("Name")
+                        .HasColumnType("TEXT");
+
+                    b.Property<int>("ProjectId")
+                        .HasColumnType("INTEGER");
+
+                    b.HasKey("Id");
+
+                    b.ToTable("OrderTemplates");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Workflow.OrderTransition", b =>
+                {
+                    b.Property<int>("Id")
+                        .ValueGeneratedOnAdd()
+                        .HasColumnType("INTEGER");
+
+                    b.Property<int>("FromStatusId")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<string>("Name")
+                        .HasColumnType("TEXT");
+
+                    b.Property<int>("ToStatusId")
+                        .HasColumnType("INTEGER");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("FromStatusId");
+
+                    b.HasIndex("ToStatusId");
+
+                    b.ToTable("OrderTransitions");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Workflow.OrderType", b =>
+                {
+                    b.Property<int>("Id")
+                        .ValueGeneratedOnAdd()
+                        .HasColumnType("INTEGER");
+
+                    b.Property<string>("Color")
+                        .HasColumnType("TEXT");
+
+                    b.Property<bool>("IsEnabled")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<bool>("IsRemoved")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<string>("Name")
+                        .HasColumnType("TEXT");
+
+                    b.Property<int?>("ObjTemplateId")
+                        .HasColumnType("INTEGER");
+
+                    b.Property<int>("ProjectId")
+                        .HasColumnType("INTEGER");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("ObjTemplateId");
+
+                    b.ToTable("OrderTypes");
+                });
+
             modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.License", b =>
                 {
                     b.Property<int>("Id")
@@ -195,6 +418,82 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
                     b.Navigation("Role");
                 });
 
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.AttTemplate", b =>
+                {
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.ObjTemplate", "ObjTemplate")
+                        .WithMany("Attributes")
+                        .HasForeignKey("ObjTemplateId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+
+                    b.Navigation("ObjTemplate");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.DataDictionaryValue", b =>
+                {
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.DataDictionary", null)
+                        .WithMany("Values")
+                        .HasForeignKey("DataDictionaryId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.UserAttributesTemplate", b =>
+                {
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.ObjTemplate", "ObjTemplate")
+                        .WithMany()
+                        .HasForeignKey("ObjTemplateId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+
+                    b.Navigation("ObjTemplate");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Workflow.OrderStatus", b =>
+                {
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Workflow.OrderTemplate", "OrderTemplate")
+                        .WithMany("Statuses")
+                        .HasForeignKey("OrderTemplateId")
+                        .OnDelete(DeleteBehavior.Cascade);
+
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Workflow.OrderType", "OrderType")
+                        .WithMany("Statuses")
+                        .HasForeignKey("OrderTypeId")
+                        .OnDelete(DeleteBehavior.Cascade);
+
+                    b.Navigation("OrderTemplate");
+
+                    b.Navigation("OrderType");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Workflow.OrderTransition", b =>
+                {
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Workflow.OrderStatus", "FromStatus")
+                        .WithMany("Transitions")
+                        .HasForeignKey("FromStatusId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Workflow.OrderStatus", "ToStatus")
+                        .WithMany()
+                        .HasForeignKey("ToStatusId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+
+                    b.Navigation("FromStatus");
+
+                    b.Navigation("ToStatus");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Workflow.OrderType", b =>
+                {
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.ObjTemplate", "ObjTemplate")
+                        .WithMany()
+                        .HasForeignKey("ObjTemplateId");
+
+                    b.Navigation("ObjTemplate");
+                });
+
             modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Person", b =>
                 {
                     b.Navigation("Logon");
@@ -205,6 +504,31 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
             modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Role", b =>
                 {
                     b.Navigation("Permissions");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.DataDictionary", b =>
+                {
+                    b.Navigation("Values");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.ObjTemplate", b =>
+                {
+                    b.Navigation("Attributes");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Workflow.OrderStatus", b =>
+                {
+                    b.Navigation("Transitions");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Workflow.OrderTemplate", b =>
+                {
+                    b.Navigation("Statuses");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Workflow.OrderType", b =>
+                {
+                    b.Navigation("Statuses");
                 });
 #pragma warning restore 612, 618
         }
