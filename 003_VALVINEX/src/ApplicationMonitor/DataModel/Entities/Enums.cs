@@ -2,7 +2,8 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities
 {
     public enum ActionSubjectType
     {
-        Application
+        Application,
+        Order
     }
 
     public enum PersonTableConfigType

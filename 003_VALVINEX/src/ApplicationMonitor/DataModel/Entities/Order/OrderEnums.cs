@@ -14,5 +14,16 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Order
 
     public enum OrderLinkType
     {
+        Related,
+        Duplicate,
+        Blocks
+    }
+
+    public enum RemovingStatus
+    {
+        Queued,
+        Running,
+        Completed,
+        Failed
     }
 }

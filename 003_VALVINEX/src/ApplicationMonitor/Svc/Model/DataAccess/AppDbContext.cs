@@ -1,5 +1,6 @@
 using Microsoft.EntityFrameworkCore;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities;
+using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Order;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Workflow;
 
@@ -26,6 +27,13 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess
         public DbSet<OrderStatus> OrderStatuses { get; set; }
         public DbSet<OrderTransition> OrderTransitions { get; set; }
         public DbSet<OrderTemplate> OrderTemplates { get; set; }
+        public DbSet<TabOrder> Orders { get; set; }
+        public DbSet<OrderAttributeValue> OrderAttributeValues { get; set; }
+        public DbSet<OrderMessage> OrderMessages { get; set; }
+        public DbSet<OrderLink> OrderLinks { get; set; }
+        public DbSet<OrderArtifact> OrderArtifacts { get; set; }
+        public DbSet<FileResource> FileResources { get; set; }
+        public DbSet<HistoryEntry> History { get; set; }
 
         protected override void OnModelCreating(ModelBuilder modelBuilder)
         {
@@ -38,6 +46,13 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess
             modelBuilder.Entity<OrderStatus>().HasOne(s => s.OrderTemplate).WithMany(t => t.Statuses).OnDelete(DeleteBehavior.Cascade);
             modelBuilder.Entity<OrderTransition>().HasOne(t => t.FromStatus).WithMany(s => s.Transitions).HasForeignKey(t => t.FromStatusId);
             modelBuilder.Entity<OrderTransition>().HasOne(t => t.ToStatus).WithMany().HasForeignKey(t => t.ToStatusId);
+            modelBuilder.Entity<TabOrder>().HasIndex(o => new { o.ProjectId, o.Number });
+            modelBuilder.Entity<TabOrder>().HasOne(o => o.Status).WithMany().OnDelete(DeleteBehavior.Restrict);
+            modelBuilder.Entity<TabOrder>().HasOne<TabOrder>().WithMany().HasForeignKey(o => o.ParentId);
+            modelBuilder.Entity<OrderAttributeValue>().HasOne<TabOrder>().WithMany(o => o.Values).HasForeignKey(v => v.OrderId);
+            modelBuilder.Entity<OrderLink>().HasOne(l => l.From).WithMany().HasForeignKey(l => l.FromId);
+            modelBuilder.Entity<OrderLink>().HasOne(l => l.To).WithMany().HasForeignKey(l => l.ToId);
+            modelBuilder.Entity<HistoryEntry>().HasIndex(h => new { h.Subject, h.EntityId });
         }
     }
 
