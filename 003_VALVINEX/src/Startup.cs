@@ -92,6 +92,8 @@ namespace VALVINEX
 
             services.AddScoped<IStartupService, StartupService>();
             services.AddScoped<IUserService, UserService>();
+            services.AddScoped<IStorageService, StorageService>();
+            services.AddScoped<IWorkflowService, WorkflowService>();
         }
 
         public void Configure(IApplicationBuilder app, IWebHostEnvironment env)

@@ -10,5 +10,7 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Dto
 
     public class DictionaryDto
     {
+        public int Id { get; set; }
+        public string Value { get; set; }
     }
 }
