@@ -92,6 +92,11 @@ namespace VALVINEX
 
             services.AddScoped<IStartupService, StartupService>();
             services.AddScoped<IUserService, UserService>();
+            services.AddHttpContextAccessor();
+            services.AddScoped<ISystemSettingsService, SystemSettingsService>();
+            services.AddScoped<EmailSender>();
+            services.AddScoped<IStorageService, StorageService>();
+            services.AddScoped<IWorkflowService, WorkflowService>();
         }
 
         public void Configure(IApplicationBuilder app, IWebHostEnvironment env)

@@ -8,5 +8,9 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities
 
     public enum PersonTableConfigType
     {
+        Order,
+        Package,
+        Project,
+        User
     }
 }

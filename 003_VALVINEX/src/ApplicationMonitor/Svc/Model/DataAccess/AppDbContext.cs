@@ -1,5 +1,6 @@
 using Microsoft.EntityFrameworkCore;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities;
+using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Settings;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Order;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Workflow;
@@ -19,6 +20,13 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess
         public DbSet<Permission> Permissions { get; set; }
         public DbSet<PersonRole> PersonRoles { get; set; }
         public DbSet<RolePermission> RolePermissions { get; set; }
+        public DbSet<PersonTableConfig> PersonTableConfigs { get; set; }
+        public DbSet<SystemSettings> SystemSettings { get; set; }
+        public DbSet<SmtpSettings> SmtpSettings { get; set; }
+        public DbSet<ApiToken> ApiTokens { get; set; }
+        public DbSet<Company> Companies { get; set; }
+        public DbSet<Project> Projects { get; set; }
+        public DbSet<ProjectMember> ProjectMembers { get; set; }
         public DbSet<ObjTemplate> ObjTemplates { get; set; }
         public DbSet<AttTemplate> AttTemplates { get; set; }
         public DbSet<DataDictionary> DataDictionaries { get; set; }
@@ -41,6 +49,11 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess
             modelBuilder.Entity<Person>().HasOne(p => p.Logon).WithOne(l => l.Person).HasForeignKey<Logon>(l => l.PersonId);
             modelBuilder.Entity<PersonRole>().HasKey(pr => new { pr.PersonId, pr.RoleId });
             modelBuilder.Entity<RolePermission>().HasKey(rp => new { rp.RoleId, rp.PermissionId });
+            modelBuilder.Entity<ApiToken>().HasIndex(t => t.Token).IsUnique();
+            modelBuilder.Entity<ProjectMember>().HasKey(m => new { m.ProjectId, m.PersonId });
+            modelBuilder.Entity<Company>().HasIndex(c => c.Name).IsUnique();
+            modelBuilder.Entity<SystemSettings>().HasData(new SystemSettings { Id = 1, DateFormat = "dd.MM.yyyy", TimeFormat = "HH:mm" });
+            modelBuilder.Entity<SmtpSettings>().HasData(new SmtpSettings { Id = 1, Port = 25 });
             modelBuilder.Entity<DataDictionary>().HasIndex(d => d.Name).IsUnique();
             modelBuilder.Entity<OrderStatus>().HasOne(s => s.OrderType).WithMany(t => t.Statuses).OnDelete(DeleteBehavior.Cascade);
             modelBuilder.Entity<OrderStatus>().HasOne(s => s.OrderTemplate).WithMany(t => t.Statuses).OnDelete(DeleteBehavior.Cascade);
