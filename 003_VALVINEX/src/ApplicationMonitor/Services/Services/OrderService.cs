@@ -38,6 +38,7 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
             Id = o.Id,
             Number = o.Number,
             ProjectId = o.ProjectId,
+            Project = o.Project.Name,
             OrderTypeId = o.OrderTypeId,
             OrderType = o.OrderType.Name,
             StatusId = o.StatusId,

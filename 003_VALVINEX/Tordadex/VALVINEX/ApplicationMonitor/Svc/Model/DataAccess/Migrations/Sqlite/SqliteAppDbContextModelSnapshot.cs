@@ -901,6 +901,12 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
                         .WithMany()
                         .HasForeignKey("ParentId");
 
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Project", "Project")
+                        .WithMany()
+                        .HasForeignKey("ProjectId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+
                     b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Workflow.OrderStatus", "Status")
                         .WithMany()
                         .HasForeignKey("StatusId")
@@ -908,6 +914,8 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
                         .IsRequired();
 
                     b.Navigation("OrderType");
+
+                    b.Navigation("Project");
 
                     b.Navigation("Status");
                 });
