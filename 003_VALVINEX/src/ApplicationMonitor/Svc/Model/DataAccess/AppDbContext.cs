@@ -42,6 +42,10 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess
         public DbSet<OrderArtifact> OrderArtifacts { get; set; }
         public DbSet<FileResource> FileResources { get; set; }
         public DbSet<HistoryEntry> History { get; set; }
+        public DbSet<Package> Packages { get; set; }
+        public DbSet<PackageAttributeValue> PackageAttributeValues { get; set; }
+        public DbSet<PackageOrderLink> PackageOrderLinks { get; set; }
+        public DbSet<PackageDelivery> PackageDeliveries { get; set; }
 
         protected override void OnModelCreating(ModelBuilder modelBuilder)
         {
@@ -66,6 +70,8 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess
             modelBuilder.Entity<OrderLink>().HasOne(l => l.From).WithMany().HasForeignKey(l => l.FromId);
             modelBuilder.Entity<OrderLink>().HasOne(l => l.To).WithMany().HasForeignKey(l => l.ToId);
             modelBuilder.Entity<HistoryEntry>().HasIndex(h => new { h.Subject, h.EntityId });
+            modelBuilder.Entity<Package>().HasIndex(p => new { p.ProjectId, p.Number });
+            modelBuilder.Entity<PackageAttributeValue>().HasOne<Package>().WithMany(p => p.Values).HasForeignKey(v => v.PackageId);
         }
     }
 

@@ -514,6 +514,47 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
                 });
 
             migrationBuilder.CreateTable(
+                name: "Packages",
+                columns: table => new
+                {
+                    Id = table.Column<int>(type: "INTEGER", nullable: false)
+                        .Annotation("Sqlite:Autoincrement", true),
+                    Number = table.Column<int>(type: "INTEGER", nullable: false),
+                    Name = table.Column<string>(type: "TEXT", nullable: true),
+                    ProjectId = table.Column<int>(type: "INTEGER", nullable: false),
+                    TemplateId = table.Column<int>(type: "INTEGER", nullable: true),
+                    PackagingTechnology = table.Column<string>(type: "TEXT", nullable: true),
+                    SupportedOs = table.Column<string>(type: "TEXT", nullable: true),
+                    Architecture = table.Column<string>(type: "TEXT", nullable: true),
+                    Reboot = table.Column<string>(type: "TEXT", nullable: true),
+                    RepositoryId = table.Column<int>(type: "INTEGER", nullable: true),
+                    Path = table.Column<string>(type: "TEXT", nullable: true),
+                    Created = table.Column<DateTime>(type: "TEXT", nullable: false),
+                    CreatedById = table.Column<int>(type: "INTEGER", nullable: false),
+                    Modified = table.Column<DateTime>(type: "TEXT", nullable: true),
+                    ModifiedById = table.Column<int>(type: "INTEGER", nullable: true),
+                    IsRemoved = table.Column<bool>(type: "INTEGER", nullable: false),
+                    RemovingStatus = table.Column<int>(type: "INTEGER", nullable: true),
+                    RemovingError = table.Column<string>(type: "TEXT", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("PK_Packages", x => x.Id);
+                    table.ForeignKey(
+                        name: "FK_Packages_Persons_CreatedById",
+                        column: x => x.CreatedById,
+                        principalTable: "Persons",
+                        principalColumn: "Id",
+                        onDelete: ReferentialAction.Cascade);
+                    table.ForeignKey(
+                        name: "FK_Packages_Projects_ProjectId",
+                        column: x => x.ProjectId,
+                        principalTable: "Projects",
+                        principalColumn: "Id",
+                        onDelete: ReferentialAction.Cascade);
+                });
+
+            migrationBuilder.CreateTable(
                 name: "ProjectMembers",
                 columns: table => new
                 {
@@ -606,6 +647,58 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
                 });
 
             migrationBuilder.CreateTable(
+                name: "PackageAttributeValues",
+                columns: table => new
+                {
+                    Id = table.Column<int>(type: "INTEGER", nullable: false)
+                        .Annotation("Sqlite:Autoincrement", true),
+                    PackageId = table.Column<int>(type: "INTEGER", nullable: false),
+                    AttributeId = table.Column<int>(type: "INTEGER", nullable: false),
+                    Value = table.Column<string>(type: "TEXT", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("PK_PackageAttributeValues", x => x.Id);
+                    table.ForeignKey(
+                        name: "FK_PackageAttributeValues_AttTemplates_AttributeId",
+                        column: x => x.AttributeId,
+                        principalTable: "AttTemplates",
+                        principalColumn: "Id",
+                        onDelete: ReferentialAction.Cascade);
+                    table.ForeignKey(
+                        name: "FK_PackageAttributeValues_Packages_PackageId",
+                        column: x => x.PackageId,
+                        principalTable: "Packages",
+                        principalColumn: "Id",
+                        onDelete: ReferentialAction.Cascade);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "PackageDeliveries",
+                columns: table => new
+                {
+                    Id = table.Column<int>(type: "INTEGER", nullable: false)
+                        .Annotation("Sqlite:Autoincrement", true),
+                    PackageId = table.Column<int>(type: "INTEGER", nullable: false),
+                    Number = table.Column<int>(type: "INTEGER", nullable: false),
+                    Comment = table.Column<string>(type: "TEXT", nullable: true),
+                    RepositoryId = table.Column<int>(type: "INTEGER", nullable: false),
+                    Path = table.Column<string>(type: "TEXT", nullable: true),
+                    Created = table.Column<DateTime>(type: "TEXT", nullable: false),
+                    Modified = table.Column<DateTime>(type: "TEXT", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("PK_PackageDeliveries", x => x.Id);
+                    table.ForeignKey(
+                        name: "FK_PackageDeliveries_Packages_PackageId",
+                        column: x => x.PackageId,
+                        principalTable: "Packages",
+                        principalColumn: "Id",
+                        onDelete: ReferentialAction.Cascade);
+                });
+
+            migrationBuilder.CreateTable(
                 name: "OrderAttributeValues",
                 columns: table => new
                 {
@@ -655,6 +748,32 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
                         name: "FK_OrderLinks_Orders_ToId",
                         column: x => x.ToId,
                         principalTable: "Orders",
+                        principalColumn: "Id",
+                        onDelete: ReferentialAction.Cascade);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "PackageOrderLinks",
+                columns: table => new
+                {
+                    Id = table.Column<int>(type: "INTEGER", nullable: false)
+                        .Annotation("Sqlite:Autoincrement", true),
+                    PackageId = table.Column<int>(type: "INTEGER", nullable: false),
+                    OrderId = table.Column<int>(type: "INTEGER", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("PK_PackageOrderLinks", x => x.Id);
+                    table.ForeignKey(
+                        name: "FK_PackageOrderLinks_Orders_OrderId",
+                        column: x => x.OrderId,
+                        principalTable: "Orders",
+                        principalColumn: "Id",
+                        onDelete: ReferentialAction.Cascade);
+                    table.ForeignKey(
+                        name: "FK_PackageOrderLinks_Packages_PackageId",
+                        column: x => x.PackageId,
+                        principalTable: "Packages",
                         principalColumn: "Id",
                         onDelete: ReferentialAction.Cascade);
                 });
@@ -795,6 +914,41 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
                 column: "ObjTemplateId");
 
             migrationBuilder.CreateIndex(
+                name: "IX_PackageAttributeValues_AttributeId",
+                table: "PackageAttributeValues",
+                column: "AttributeId");
+
+            migrationBuilder.CreateIndex(
+                name: "IX_PackageAttributeValues_PackageId",
+                table: "PackageAttributeValues",
+                column: "PackageId");
+
+            migrationBuilder.CreateIndex(
+                name: "IX_PackageDeliveries_PackageId",
+                table: "PackageDeliveries",
+                column: "PackageId");
+
+            migrationBuilder.CreateIndex(
+                name: "IX_PackageOrderLinks_OrderId",
+                table: "PackageOrderLinks",
+                column: "OrderId");
+
+            migrationBuilder.CreateIndex(
+                name: "IX_PackageOrderLinks_PackageId",
+                table: "PackageOrderLinks",
+                column: "PackageId");
+
+            migrationBuilder.CreateIndex(
+                name: "IX_Packages_CreatedById",
+                table: "Packages",
+                column: "CreatedById");
+
+            migrationBuilder.CreateIndex(
+                name: "IX_Packages_ProjectId_Number",
+                table: "Packages",
+                columns: new[] { "ProjectId", "Number" });
+
+            migrationBuilder.CreateIndex(
                 name: "IX_PersonRoles_RoleId",
                 table: "PersonRoles",
                 column: "RoleId");
@@ -867,6 +1021,15 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
                 name: "OrderTransitions");
 
             migrationBuilder.DropTable(
+                name: "PackageAttributeValues");
+
+            migrationBuilder.DropTable(
+                name: "PackageDeliveries");
+
+            migrationBuilder.DropTable(
+                name: "PackageOrderLinks");
+
+            migrationBuilder.DropTable(
                 name: "PersonRoles");
 
             migrationBuilder.DropTable(
@@ -897,7 +1060,7 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
                 name: "Orders");
 
             migrationBuilder.DropTable(
-                name: "Projects");
+                name: "Packages");
 
             migrationBuilder.DropTable(
                 name: "Permissions");
@@ -909,16 +1072,19 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
                 name: "OrderStatuses");
 
             migrationBuilder.DropTable(
-                name: "Companies");
-
-            migrationBuilder.DropTable(
-                name: "Persons");
+                name: "Projects");
 
             migrationBuilder.DropTable(
                 name: "OrderTemplates");
 
             migrationBuilder.DropTable(
                 name: "OrderTypes");
+
+            migrationBuilder.DropTable(
+                name: "Companies");
+
+            migrationBuilder.DropTable(
+                name: "Persons");
 
             migrationBuilder.DropTable(
                 name: "ObjTemplates");
