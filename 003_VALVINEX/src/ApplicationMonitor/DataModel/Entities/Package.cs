@@ -34,6 +34,19 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities
         public ICollection<PackageAttributeValue> Values { get; set; } = new List<PackageAttributeValue>();
         public ICollection<PackageOrderLink> Orders { get; set; } = new List<PackageOrderLink>();
         public ICollection<PackageDelivery> Deliveries { get; set; } = new List<PackageDelivery>();
+        public ICollection<PackageFolderAttribute> Folders { get; set; } = new List<PackageFolderAttribute>();
+    }
+
+    /// <summary>
+    /// A folder of the package (a path relative to the package's folder, from the project's folder template) and
+    /// whether its files go into the package's deliveries.
+    /// </summary>
+    public class PackageFolderAttribute
+    {
+        public int Id { get; set; }
+        public int PackageId { get; set; }
+        public string Name { get; set; }
+        public bool IsDelivered { get; set; } = true;
     }
 
     /// <summary>

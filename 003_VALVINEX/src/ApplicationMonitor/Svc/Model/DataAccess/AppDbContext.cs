@@ -46,6 +46,7 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess
         public DbSet<PackageAttributeValue> PackageAttributeValues { get; set; }
         public DbSet<PackageOrderLink> PackageOrderLinks { get; set; }
         public DbSet<PackageDelivery> PackageDeliveries { get; set; }
+        public DbSet<PackageFolderAttribute> PackageFolderAttributes { get; set; }
 
         protected override void OnModelCreating(ModelBuilder modelBuilder)
         {

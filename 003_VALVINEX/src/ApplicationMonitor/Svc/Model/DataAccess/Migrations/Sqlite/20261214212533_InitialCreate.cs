@@ -705,6 +705,27 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
                 });
 
             migrationBuilder.CreateTable(
+                name: "PackageFolderAttributes",
+                columns: table => new
+                {
+                    Id = table.Column<int>(type: "INTEGER", nullable: false)
+                        .Annotation("Sqlite:Autoincrement", true),
+                    PackageId = table.Column<int>(type: "INTEGER", nullable: false),
+                    Name = table.Column<string>(type: "TEXT", nullable: true),
+                    IsDelivered = table.Column<bool>(type: "INTEGER", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("PK_PackageFolderAttributes", x => x.Id);
+                    table.ForeignKey(
+                        name: "FK_PackageFolderAttributes_Packages_PackageId",
+                        column: x => x.PackageId,
+                        principalTable: "Packages",
+                        principalColumn: "Id",
+                        onDelete: ReferentialAction.Cascade);
+                });
+
+            migrationBuilder.CreateTable(
                 name: "OrderAttributeValues",
                 columns: table => new
                 {
@@ -935,6 +956,11 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
                 column: "PackageId");
 
             migrationBuilder.CreateIndex(
+                name: "IX_PackageFolderAttributes_PackageId",
+                table: "PackageFolderAttributes",
+                column: "PackageId");
+
+            migrationBuilder.CreateIndex(
                 name: "IX_PackageOrderLinks_OrderId",
                 table: "PackageOrderLinks",
                 column: "OrderId");
@@ -1031,6 +1057,9 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
 
             migrationBuilder.DropTable(
                 name: "PackageDeliveries");
+
+            migrationBuilder.DropTable(
+                name: "PackageFolderAttributes");
 
             migrationBuilder.DropTable(
                 name: "PackageOrderLinks");
