@@ -3,7 +3,8 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities
     public enum ActionSubjectType
     {
         Application,
-        Order
+        Order,
+        Package
     }
 
     public enum PersonTableConfigType

@@ -6,10 +6,12 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Dto.Notification
 {
     public class NotificationListItem
     {
+        public int Id { get; set; }
         public ActionSubjectType Subject { get; set; }
         public int EntityId { get; set; }
         public int Action { get; set; }
         public UserListItem Initiator { get; set; }
         public DateTime CreationDate { get; set; }
+        public string Text { get; set; }
     }
 }

@@ -47,6 +47,8 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess
         public DbSet<PackageOrderLink> PackageOrderLinks { get; set; }
         public DbSet<PackageDelivery> PackageDeliveries { get; set; }
         public DbSet<PackageFolderAttribute> PackageFolderAttributes { get; set; }
+        public DbSet<NotificationMessage> NotificationMessages { get; set; }
+        public DbSet<Subscription> Subscriptions { get; set; }
 
         protected override void OnModelCreating(ModelBuilder modelBuilder)
         {
@@ -73,6 +75,8 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess
             modelBuilder.Entity<HistoryEntry>().HasIndex(h => new { h.Subject, h.EntityId });
             modelBuilder.Entity<Package>().HasIndex(p => new { p.ProjectId, p.Number });
             modelBuilder.Entity<PackageAttributeValue>().HasOne<Package>().WithMany(p => p.Values).HasForeignKey(v => v.PackageId);
+            modelBuilder.Entity<NotificationMessage>().HasIndex(n => n.PersonId);
+            modelBuilder.Entity<Subscription>().HasIndex(s => new { s.Subject, s.EntityId, s.PersonId }).IsUnique();
         }
     }
 

@@ -326,6 +326,31 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
                 });
 
             migrationBuilder.CreateTable(
+                name: "NotificationMessages",
+                columns: table => new
+                {
+                    Id = table.Column<int>(type: "INTEGER", nullable: false)
+                        .Annotation("Sqlite:Autoincrement", true),
+                    PersonId = table.Column<int>(type: "INTEGER", nullable: false),
+                    Subject = table.Column<int>(type: "INTEGER", nullable: false),
+                    EntityId = table.Column<int>(type: "INTEGER", nullable: false),
+                    Action = table.Column<int>(type: "INTEGER", nullable: false),
+                    InitiatorId = table.Column<int>(type: "INTEGER", nullable: true),
+                    CreationDate = table.Column<DateTime>(type: "TEXT", nullable: false),
+                    Text = table.Column<string>(type: "TEXT", nullable: true),
+                    IsRead = table.Column<bool>(type: "INTEGER", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("PK_NotificationMessages", x => x.Id);
+                    table.ForeignKey(
+                        name: "FK_NotificationMessages_Persons_InitiatorId",
+                        column: x => x.InitiatorId,
+                        principalTable: "Persons",
+                        principalColumn: "Id");
+                });
+
+            migrationBuilder.CreateTable(
                 name: "OrderArtifacts",
                 columns: table => new
                 {
@@ -430,6 +455,27 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
                         column: x => x.CreatorId,
                         principalTable: "Persons",
                         principalColumn: "Id");
+                });
+
+            migrationBuilder.CreateTable(
+                name: "Subscriptions",
+                columns: table => new
+                {
+                    Id = table.Column<int>(type: "INTEGER", nullable: false)
+                        .Annotation("Sqlite:Autoincrement", true),
+                    PersonId = table.Column<int>(type: "INTEGER", nullable: false),
+                    Subject = table.Column<int>(type: "INTEGER", nullable: false),
+                    EntityId = table.Column<int>(type: "INTEGER", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("PK_Subscriptions", x => x.Id);
+                    table.ForeignKey(
+                        name: "FK_Subscriptions_Persons_PersonId",
+                        column: x => x.PersonId,
+                        principalTable: "Persons",
+                        principalColumn: "Id",
+                        onDelete: ReferentialAction.Cascade);
                 });
 
             migrationBuilder.CreateTable(
@@ -866,6 +912,16 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
                 unique: true);
 
             migrationBuilder.CreateIndex(
+                name: "IX_NotificationMessages_InitiatorId",
+                table: "NotificationMessages",
+                column: "InitiatorId");
+
+            migrationBuilder.CreateIndex(
+                name: "IX_NotificationMessages_PersonId",
+                table: "NotificationMessages",
+                column: "PersonId");
+
+            migrationBuilder.CreateIndex(
                 name: "IX_OrderArtifacts_CreatedById",
                 table: "OrderArtifacts",
                 column: "CreatedById");
@@ -1011,6 +1067,17 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
                 column: "PermissionId");
 
             migrationBuilder.CreateIndex(
+                name: "IX_Subscriptions_PersonId",
+                table: "Subscriptions",
+                column: "PersonId");
+
+            migrationBuilder.CreateIndex(
+                name: "IX_Subscriptions_Subject_EntityId_PersonId",
+                table: "Subscriptions",
+                columns: new[] { "Subject", "EntityId", "PersonId" },
+                unique: true);
+
+            migrationBuilder.CreateIndex(
                 name: "IX_UserAttributesTemplates_ObjTemplateId",
                 table: "UserAttributesTemplates",
                 column: "ObjTemplateId");
@@ -1036,6 +1103,9 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
 
             migrationBuilder.DropTable(
                 name: "Logons");
+
+            migrationBuilder.DropTable(
+                name: "NotificationMessages");
 
             migrationBuilder.DropTable(
                 name: "OrderArtifacts");
@@ -1078,6 +1148,9 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
 
             migrationBuilder.DropTable(
                 name: "SmtpSettings");
+
+            migrationBuilder.DropTable(
+                name: "Subscriptions");
 
             migrationBuilder.DropTable(
                 name: "SystemSettings");
