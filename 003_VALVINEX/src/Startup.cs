@@ -95,6 +95,9 @@ namespace VALVINEX
             services.AddHttpContextAccessor();
             services.AddScoped<ISystemSettingsService, SystemSettingsService>();
             services.AddScoped<EmailSender>();
+            services.AddScoped<ICompanyService, CompanyService>();
+            services.AddScoped<IProjectService, ProjectService>();
+            services.AddScoped<IProjectDocumentService, ProjectDocumentService>();
             services.AddScoped<IStorageService, StorageService>();
             services.AddScoped<IWorkflowService, WorkflowService>();
         }

@@ -1,8 +1,13 @@
+using System;
+
 namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Dto.Project
 {
-    public class ProjectData
+    public class ProjectData : ProjectShortData
     {
-        public int Id { get; set; }
         public int? PackageTemplateId { get; set; }
+        public bool IsBlocked { get; set; }
+        public int? CreatorId { get; set; }
+        public string CreatorName { get; set; }
+        public DateTime CreateDate { get; set; }
     }
 }

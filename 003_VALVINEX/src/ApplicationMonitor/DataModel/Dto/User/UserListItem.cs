@@ -12,9 +12,13 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Dto.User
 
     public class UserShortItemWithSystem
     {
+        public int Id { get; set; }
+        public string Name { get; set; }
+        public bool IsSystem { get; set; }
     }
 
-    public class UserShortListItemDto
+    public class UserShortListItemDto : UserListItem
     {
+        public bool IsSystem { get; set; }
     }
 }

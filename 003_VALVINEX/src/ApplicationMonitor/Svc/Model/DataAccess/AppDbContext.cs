@@ -27,6 +27,11 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess
         public DbSet<Company> Companies { get; set; }
         public DbSet<Project> Projects { get; set; }
         public DbSet<ProjectMember> ProjectMembers { get; set; }
+        public DbSet<ProjectRepository> ProjectRepositories { get; set; }
+        public DbSet<ProjectAutomation> ProjectAutomations { get; set; }
+        public DbSet<PackageFolder> PackageFolders { get; set; }
+        public DbSet<EmailTemplate> EmailTemplates { get; set; }
+        public DbSet<ProjectDocument> ProjectDocuments { get; set; }
         public DbSet<ObjTemplate> ObjTemplates { get; set; }
         public DbSet<AttTemplate> AttTemplates { get; set; }
         public DbSet<DataDictionary> DataDictionaries { get; set; }
@@ -52,6 +57,15 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess
             modelBuilder.Entity<ApiToken>().HasIndex(t => t.Token).IsUnique();
             modelBuilder.Entity<ProjectMember>().HasKey(m => new { m.ProjectId, m.PersonId });
             modelBuilder.Entity<Company>().HasIndex(c => c.Name).IsUnique();
+            modelBuilder.Entity<ProjectRepository>().HasOne<Project>().WithMany().HasForeignKey(r => r.ProjectId);
+            modelBuilder.Entity<ProjectRepository>().HasDiscriminator<RepositoryStoreType>("StoreType")
+                .HasValue<ProjectFtpRepository>(RepositoryStoreType.Ftp).HasValue<NetworkShareRepository>(RepositoryStoreType.Share).HasValue<ProjectSftpRepository>(RepositoryStoreType.Sftp);
+            modelBuilder.Entity<ProjectAutomation>().HasOne<Project>().WithMany().HasForeignKey(a => a.ProjectId);
+            modelBuilder.Entity<ProjectAutomation>().HasDiscriminator(a => a.Type)
+                .HasValue<ProjectScriptAutomation>(AutomationType.PsScript).HasValue<ProjectCommandLineAutomation>(AutomationType.CommandLineExecutable);
+            modelBuilder.Entity<PackageFolder>().HasOne<Project>().WithMany().HasForeignKey(f => f.ProjectId);
+            modelBuilder.Entity<PackageFolder>().HasMany(f => f.Folders).WithOne().HasForeignKey(f => f.ParentId);
+            modelBuilder.Entity<EmailTemplate>().HasOne<Project>().WithOne().HasForeignKey<EmailTemplate>(t => t.ProjectId);
             modelBuilder.Entity<SystemSettings>().HasData(new SystemSettings { Id = 1, DateFormat = "dd.MM.yyyy", TimeFormat = "HH:mm" });
             modelBuilder.Entity<SmtpSettings>().HasData(new SmtpSettings { Id = 1, Port = 25 });
             modelBuilder.Entity<DataDictionary>().HasIndex(d => d.Name).IsUnique();
