@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Dto.Notification;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Dto.User;
+using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities;
 
 namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Interfaces
 {
@@ -24,5 +25,6 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Interfaces
         Task SetMessageAsReadAsync(string uid, int[] messageIds);
         Task SetAllMessagesAsReadAsync(string uid);
         Task CreateLicenseExpiresSoonNotificationAsync(string messageText);
+        void NotifySubscribers(HistoryEntry change);
     }
 }

@@ -25,12 +25,14 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
         private readonly AppDbContext _context;
         private readonly IProjectService _projectService;
         private readonly ITaskQueue _taskQueue;
+        private readonly INotificationService _notificationService;
 
-        public OrderService(AppDbContext context, IProjectService projectService, ITaskQueue taskQueue)
+        public OrderService(AppDbContext context, IProjectService projectService, ITaskQueue taskQueue, INotificationService notificationService)
         {
             _context = context;
             _projectService = projectService;
             _taskQueue = taskQueue;
+            _notificationService = notificationService;
         }
 
         private static readonly Expression<Func<TabOrder, OrderListItem>> ToListItem = o => new OrderListItem
@@ -98,7 +100,7 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
 
         private void AddHistory(int orderId, HistoryAction action, int userId, string name, string oldValue = null, string newValue = null)
         {
-            _context.History.Add(new HistoryEntry
+            _notificationService.NotifySubscribers(_context.History.Add(new HistoryEntry
             {
                 Subject = ActionSubjectType.Order,
                 EntityId = orderId,
@@ -108,7 +110,7 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
                 Name = name,
                 OldValue = oldValue,
                 NewValue = newValue
-            });
+            }).Entity);
         }
 
         private static string ToText(JToken token)
