@@ -24,7 +24,7 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
         private readonly AppDbContext _context;
         private readonly IProjectService _projectService;
         private readonly ITaskQueue _taskQueue;
-        private readonly List<IQueueTask> _mails = new List<IQueueTask>();
+        private readonly List<(HistoryEntry Change, List<int> Persons)> _changes = new List<(HistoryEntry, List<int>)>();
 
         public NotificationService(AppDbContext context, IProjectService projectService, ITaskQueue taskQueue)
         {
@@ -32,14 +32,17 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
             _projectService = projectService;
             _taskQueue = taskQueue;
             _context.SavedChanges += (sender, args) => QueueMails();
-            _context.SaveChangesFailed += (sender, args) => _mails.Clear();
+            _context.SaveChangesFailed += (sender, args) => _changes.Clear();
         }
 
+        /// <summary>
+        /// One mail per changed entity and save, with all its changes.
+        /// </summary>
         private void QueueMails()
         {
-            foreach (var mail in _mails)
-                _taskQueue.QueueTask(mail);
-            _mails.Clear();
+            foreach (var changes in _changes.GroupBy(c => (c.Change.Subject, c.Change.EntityId)))
+                _taskQueue.QueueTask(new SubscriberMailTask(changes.Select(c => c.Change).ToList(), changes.First().Persons));
+            _changes.Clear();
         }
 
         /// <summary>
@@ -66,7 +69,7 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
                     Text = text
                 });
             }
-            _mails.Add(new SubscriberMailTask(change, persons));
+            _changes.Add((change, persons));
         }
 
         private async Task<int> ProjectOfAsync(ActionSubjectType subject, int entityId, string uid)
