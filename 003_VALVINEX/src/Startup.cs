@@ -95,6 +95,8 @@ namespace VALVINEX
             services.AddHttpContextAccessor();
             services.AddScoped<ISystemSettingsService, SystemSettingsService>();
             services.AddScoped<EmailSender>();
+            services.AddScoped<IStorageService, StorageService>();
+            services.AddScoped<IWorkflowService, WorkflowService>();
         }
 
         public void Configure(IApplicationBuilder app, IWebHostEnvironment env)
