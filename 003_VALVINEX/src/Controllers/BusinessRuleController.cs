@@ -256,9 +256,7 @@ namespace VALVINEX.Controllers
 		public async Task<EmailTemplateDto> GetEmailNotificationTemplate()
 		{
 			string subject = await _emailTemplatesService.GetBusinessRuleEmailSubjectTemplateAsync();
-			// Body is filled from the same subject-template call as line 343, so Subject and Body
-			// hold the same text.
-			string body = await _emailTemplatesService.GetBusinessRuleEmailSubjectTemplateAsync();
+			string body = await _emailTemplatesService.GetBusinessRuleEmailBodyTemplateAsync();
 			return new EmailTemplateDto { Subject = subject, Body = body };
 		}
 		

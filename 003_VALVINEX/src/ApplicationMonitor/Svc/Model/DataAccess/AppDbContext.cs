@@ -1,5 +1,6 @@
 using Microsoft.EntityFrameworkCore;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities;
+using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.BusinessRules;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Settings;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Order;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage;
@@ -42,6 +43,10 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess
         public DbSet<OrderArtifact> OrderArtifacts { get; set; }
         public DbSet<FileResource> FileResources { get; set; }
         public DbSet<HistoryEntry> History { get; set; }
+        public DbSet<BusinessRule> BusinessRules { get; set; }
+        public DbSet<BusinessRuleTemplate> BusinessRuleTemplates { get; set; }
+        public DbSet<BusinessRuleRun> BusinessRuleRuns { get; set; }
+        public DbSet<NotificationMessage> NotificationMessages { get; set; }
 
         protected override void OnModelCreating(ModelBuilder modelBuilder)
         {
@@ -66,6 +71,10 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess
             modelBuilder.Entity<OrderLink>().HasOne(l => l.From).WithMany().HasForeignKey(l => l.FromId);
             modelBuilder.Entity<OrderLink>().HasOne(l => l.To).WithMany().HasForeignKey(l => l.ToId);
             modelBuilder.Entity<HistoryEntry>().HasIndex(h => new { h.Subject, h.EntityId });
+            modelBuilder.Entity<BusinessRule>().HasIndex(r => new { r.ProjectId, r.Name });
+            modelBuilder.Entity<BusinessRuleTemplate>().HasMany(t => t.Rules).WithOne().HasForeignKey(r => r.TemplateId).OnDelete(DeleteBehavior.Cascade);
+            modelBuilder.Entity<BusinessRuleRun>().HasIndex(r => r.RunId).IsUnique();
+            modelBuilder.Entity<NotificationMessage>().HasIndex(n => n.PersonId);
         }
     }
 
