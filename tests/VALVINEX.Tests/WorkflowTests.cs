@@ -9,6 +9,7 @@ using Microsoft.AspNetCore.TestHost;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.DependencyInjection.Extensions;
 using Newtonsoft.Json.Linq;
+using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Order;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Interfaces;
 using Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess;
@@ -62,7 +63,15 @@ namespace VALVINEX.Tests
             return text.Length == 0 ? null : JToken.Parse(text);
         }
 
-        private static int NewProjectId() => Random.Shared.Next(100000, int.MaxValue);
+        private async Task<int> NewProjectAsync()
+        {
+            using var scope = _app.Services.CreateScope();
+            var context = scope.ServiceProvider.GetRequiredService<AppDbContext>();
+            var project = new Project { Name = "Project " + Guid.NewGuid(), Company = new Company { Name = "Company " + Guid.NewGuid() } };
+            context.Add(project);
+            await context.SaveChangesAsync();
+            return project.Id;
+        }
 
         private async Task<int> AddTypeAsync(int project, string name = "Bug")
         {
@@ -75,7 +84,7 @@ namespace VALVINEX.Tests
         public async Task OrderTypesAreAddedFoundUpdatedListedAndRemoved()
         {
             await ClientAsync();
-            var project = NewProjectId();
+            var project = await NewProjectAsync();
             var type = await Call("POST", $"api/Project/{project}/type", new { name = "Bug", color = "#f00" });
             Assert.NotNull((int?)type["objTemplateId"]);
             Assert.Equal((int)type["id"], (int)(await Call("GET", $"api/Project/{project}/types/find?name=Bug"))["id"]);
@@ -93,7 +102,7 @@ namespace VALVINEX.Tests
         public async Task AttributesOfAnOrderTypeAreAddedUpdatedOrderedFoundAndRemoved()
         {
             await ClientAsync();
-            var type = await AddTypeAsync(NewProjectId());
+            var type = await AddTypeAsync(await NewProjectAsync());
             Assert.Equal(new[] { "Title", "CreateDate", "CompletionDate", "Creator" }, Names(await Call("GET", $"api/Project/type/{type}/attributes")));
 
             var color = await Call("POST", $"api/Project/type/{type}/attribute", new { name = "Color", displayName = "Colour", type = "List", values = new[] { "red", "green" } });
@@ -115,7 +124,7 @@ namespace VALVINEX.Tests
         public async Task UserAttributeTemplatesAreMadeListedAppliedAndRemoved()
         {
             await ClientAsync();
-            var source = await AddTypeAsync(NewProjectId());
+            var source = await AddTypeAsync(await NewProjectAsync());
             var severity = await Call("POST", $"api/Project/type/{source}/attribute", new { name = "Severity", type = "List", values = new[] { "low", "high" } });
             var title = (await Call("GET", $"api/Project/type/{source}/attributes"))[0]["id"];
             var name = "Template " + Guid.NewGuid();
@@ -124,7 +133,7 @@ namespace VALVINEX.Tests
             var attributes = await Call("GET", $"api/UserAttributesTemplate/{template}/attributes");
             Assert.Equal(new[] { "Title", "Severity" }, Names(attributes));
 
-            var target = await AddTypeAsync(NewProjectId());
+            var target = await AddTypeAsync(await NewProjectAsync());
             var result = await Call("POST", $"api/Project/type/{target}/usertemplateattributes", attributes.Select(a => (int)a["id"]).ToArray());
             Assert.Equal(("Severity", "Title"), ((string)result["added"].Single(), (string)result["skipped"].Single()));
             var copied = (await Call("GET", $"api/Project/type/{target}/attributes")).Single(a => (string)a["name"] == "Severity");
@@ -139,7 +148,7 @@ namespace VALVINEX.Tests
         public async Task DraftWorkflowIsEditedAndApplied()
         {
             await ClientAsync();
-            var type = await AddTypeAsync(NewProjectId());
+            var type = await AddTypeAsync(await NewProjectAsync());
             var open = await Call("POST", $"api/Project/type/{type}/status", new { name = "Open", isInitial = true });
             var done = await Call("POST", $"api/Project/type/{type}/status", new { name = "Done", isFinal = true });
             var close = await Call("POST", $"api/Project/status/{open["id"]}/transition", new { name = "Close", toStatusId = done["id"] });
@@ -170,7 +179,7 @@ namespace VALVINEX.Tests
         public async Task ApplyingMovesOrdersOfRemovedStatusesAndRefusesUnmapped()
         {
             await ClientAsync();
-            var project = NewProjectId();
+            var project = await NewProjectAsync();
             var type = await AddTypeAsync(project);
             await Call("POST", $"api/Project/type/{type}/status", new { name = "Old" });
             await Call("PUT", $"api/Project/type/{type}/workflow/apply", Array.Empty<object>());
@@ -199,7 +208,7 @@ namespace VALVINEX.Tests
         public async Task WorkflowTemplatesAreSavedReadCopiedAndRemovedAndDraftsCleared()
         {
             await ClientAsync();
-            var project = NewProjectId();
+            var project = await NewProjectAsync();
             var source = await AddTypeAsync(project);
             var a = await Call("POST", $"api/Project/type/{source}/status", new { name = "A" });
             var b = await Call("POST", $"api/Project/type/{source}/status", new { name = "B" });
@@ -223,7 +232,7 @@ namespace VALVINEX.Tests
         public async Task ErrorPaths()
         {
             await ClientAsync();
-            var project = NewProjectId();
+            var project = await NewProjectAsync();
             var type = await AddTypeAsync(project);
             var other = await AddTypeAsync(project, "Other");
             Assert.Equal(HttpStatusCode.BadRequest, (await Send("POST", $"api/Project/{project}/type", new { name = "Bug" })).StatusCode);

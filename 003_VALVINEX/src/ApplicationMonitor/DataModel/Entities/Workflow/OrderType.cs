@@ -7,6 +7,7 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Workflow
     {
         public int Id { get; set; }
         public int ProjectId { get; set; }
+        public Project Project { get; set; }
         public string Name { get; set; }
         public string Color { get; set; }
         public bool IsEnabled { get; set; }
@@ -54,6 +55,7 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Workflow
     {
         public int Id { get; set; }
         public int ProjectId { get; set; }
+        public Project Project { get; set; }
         public string Name { get; set; }
         public ICollection<OrderStatus> Statuses { get; set; } = new List<OrderStatus>();
     }

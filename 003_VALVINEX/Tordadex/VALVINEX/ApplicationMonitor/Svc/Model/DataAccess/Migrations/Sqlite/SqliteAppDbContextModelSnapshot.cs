@@ -725,6 +725,8 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
 
                     b.HasKey("Id");
 
+                    b.HasIndex("ProjectId");
+
                     b.ToTable("OrderTemplates");
                 });
 
@@ -779,6 +781,8 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
                     b.HasKey("Id");
 
                     b.HasIndex("ObjTemplateId");
+
+                    b.HasIndex("ProjectId");
 
                     b.ToTable("OrderTypes");
                 });
@@ -1045,6 +1049,17 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
                     b.Navigation("OrderType");
                 });
 
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Workflow.OrderTemplate", b =>
+                {
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Project", "Project")
+                        .WithMany()
+                        .HasForeignKey("ProjectId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+
+                    b.Navigation("Project");
+                });
+
             modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Workflow.OrderTransition", b =>
                 {
                     b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Workflow.OrderStatus", "FromStatus")
@@ -1070,7 +1085,15 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
                         .WithMany()
                         .HasForeignKey("ObjTemplateId");
 
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Project", "Project")
+                        .WithMany()
+                        .HasForeignKey("ProjectId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+
                     b.Navigation("ObjTemplate");
+
+                    b.Navigation("Project");
                 });
 
             modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Company", b =>
