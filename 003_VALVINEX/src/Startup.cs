@@ -97,6 +97,7 @@ namespace VALVINEX
             services.AddScoped<EmailSender>();
             services.AddScoped<IStorageService, StorageService>();
             services.AddScoped<IWorkflowService, WorkflowService>();
+            services.AddScoped<ISlaTrackerService, SlaTrackerService>();
         }
 
         public void Configure(IApplicationBuilder app, IWebHostEnvironment env)

@@ -47,7 +47,7 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Interfaces
         Task<bool> CheckMetrics(SlaMetricsDto dto, CancellationToken cancellationToken);
         Task<SlaMetricsDto> UpdateMetricsStructure(SlaMetricsDto dto, CancellationToken cancellationToken);
         Task<OrderSlaMetricsDto> GetOrderSlaMetrics(int orderId, CancellationToken cancellationToken);
-        Task<OrderSlaStatusDto> GetOrderSlaStatus(int orderId, CancellationToken cancellationToken, bool flag);
+        Task<OrderSlaStatusDto> GetOrderSlaStatus(int orderId, CancellationToken cancellationToken, bool withMetrics);
         Task SetDueDate(int orderId, DateTime dueDate, CancellationToken cancellationToken);
     }
 }

@@ -18,6 +18,7 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Order
         public DateTime Created { get; set; }
         public int CreatedById { get; set; }
         public DateTime? Modified { get; set; }
+        public DateTime? DueDate { get; set; }
         public int? ModifiedById { get; set; }
         public bool IsRemoved { get; set; }
         public RemovingStatus? RemovingStatus { get; set; }

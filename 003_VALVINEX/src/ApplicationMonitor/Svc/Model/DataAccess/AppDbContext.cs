@@ -1,6 +1,7 @@
 using Microsoft.EntityFrameworkCore;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Settings;
+using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.SLA;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Order;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Workflow;
@@ -41,6 +42,10 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess
         public DbSet<OrderArtifact> OrderArtifacts { get; set; }
         public DbSet<FileResource> FileResources { get; set; }
         public DbSet<HistoryEntry> History { get; set; }
+        public DbSet<Calendar> Calendars { get; set; }
+        public DbSet<CalendarException> CalendarExceptions { get; set; }
+        public DbSet<SlaMetrics> SlaMetrics { get; set; }
+        public DbSet<SlaMetricsTemplate> SlaMetricsTemplates { get; set; }
 
         protected override void OnModelCreating(ModelBuilder modelBuilder)
         {
@@ -65,6 +70,11 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess
             modelBuilder.Entity<OrderLink>().HasOne(l => l.From).WithMany().HasForeignKey(l => l.FromId);
             modelBuilder.Entity<OrderLink>().HasOne(l => l.To).WithMany().HasForeignKey(l => l.ToId);
             modelBuilder.Entity<HistoryEntry>().HasIndex(h => new { h.Subject, h.EntityId });
+            modelBuilder.Entity<Calendar>().OwnsMany(c => c.WorkingDays, d => d.ToJson());
+            modelBuilder.Entity<Calendar>().HasOne<Project>().WithMany().HasForeignKey(c => c.ProjectId).OnDelete(DeleteBehavior.Cascade);
+            modelBuilder.Entity<SlaMetrics>().HasIndex(m => m.OrderTypeId).IsUnique();
+            modelBuilder.Entity<SlaMetrics>().HasOne<OrderType>().WithMany().HasForeignKey(m => m.OrderTypeId);
+            modelBuilder.Entity<SlaMetrics>().HasOne<Calendar>().WithMany().HasForeignKey(m => m.CalendarId).OnDelete(DeleteBehavior.SetNull);
         }
     }
 
