@@ -21,6 +21,7 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess
         public DbSet<Permission> Permissions { get; set; }
         public DbSet<PersonRole> PersonRoles { get; set; }
         public DbSet<RolePermission> RolePermissions { get; set; }
+        public DbSet<PersonTableConfig> PersonTableConfigs { get; set; }
         public DbSet<SystemSettings> SystemSettings { get; set; }
         public DbSet<SmtpSettings> SmtpSettings { get; set; }
         public DbSet<ApiToken> ApiTokens { get; set; }

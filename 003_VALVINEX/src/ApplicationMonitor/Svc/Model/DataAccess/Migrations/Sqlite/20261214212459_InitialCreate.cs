@@ -129,7 +129,10 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
                     FullName = table.Column<string>(type: "TEXT", nullable: true),
                     Email = table.Column<string>(type: "TEXT", nullable: true),
                     Phone = table.Column<string>(type: "TEXT", nullable: true),
-                    IsBlocked = table.Column<bool>(type: "INTEGER", nullable: false)
+                    IsBlocked = table.Column<bool>(type: "INTEGER", nullable: false),
+                    IsRemoved = table.Column<bool>(type: "INTEGER", nullable: false),
+                    OrderEmailNotificationsEnabled = table.Column<bool>(type: "INTEGER", nullable: false),
+                    PackageEmailNotificationsEnabled = table.Column<bool>(type: "INTEGER", nullable: false)
                 },
                 constraints: table =>
                 {
@@ -390,6 +393,28 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
                 });
 
             migrationBuilder.CreateTable(
+                name: "PersonTableConfigs",
+                columns: table => new
+                {
+                    Id = table.Column<int>(type: "INTEGER", nullable: false)
+                        .Annotation("Sqlite:Autoincrement", true),
+                    PersonId = table.Column<int>(type: "INTEGER", nullable: false),
+                    Name = table.Column<string>(type: "TEXT", nullable: true),
+                    Type = table.Column<int>(type: "INTEGER", nullable: false),
+                    Config = table.Column<string>(type: "TEXT", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("PK_PersonTableConfigs", x => x.Id);
+                    table.ForeignKey(
+                        name: "FK_PersonTableConfigs_Persons_PersonId",
+                        column: x => x.PersonId,
+                        principalTable: "Persons",
+                        principalColumn: "Id",
+                        onDelete: ReferentialAction.Cascade);
+                });
+
+            migrationBuilder.CreateTable(
                 name: "Projects",
                 columns: table => new
                 {
@@ -590,6 +615,12 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
                         column: x => x.ParentId,
                         principalTable: "Orders",
                         principalColumn: "Id");
+                    table.ForeignKey(
+                        name: "FK_Orders_Projects_ProjectId",
+                        column: x => x.ProjectId,
+                        principalTable: "Projects",
+                        principalColumn: "Id",
+                        onDelete: ReferentialAction.Cascade);
                 });
 
             migrationBuilder.CreateTable(
@@ -877,6 +908,11 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
                 column: "RoleId");
 
             migrationBuilder.CreateIndex(
+                name: "IX_PersonTableConfigs_PersonId",
+                table: "PersonTableConfigs",
+                column: "PersonId");
+
+            migrationBuilder.CreateIndex(
                 name: "IX_ProjectMembers_PersonId",
                 table: "ProjectMembers",
                 column: "PersonId");
@@ -954,6 +990,9 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
 
             migrationBuilder.DropTable(
                 name: "PersonRoles");
+
+            migrationBuilder.DropTable(
+                name: "PersonTableConfigs");
 
             migrationBuilder.DropTable(
                 name: "ProjectMembers");
