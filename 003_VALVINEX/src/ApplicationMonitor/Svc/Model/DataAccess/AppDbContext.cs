@@ -2,6 +2,7 @@ using Microsoft.EntityFrameworkCore;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.BusinessRules;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Settings;
+using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.SLA;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Order;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Workflow;
@@ -47,6 +48,10 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess
         public DbSet<BusinessRuleTemplate> BusinessRuleTemplates { get; set; }
         public DbSet<BusinessRuleRun> BusinessRuleRuns { get; set; }
         public DbSet<NotificationMessage> NotificationMessages { get; set; }
+        public DbSet<Calendar> Calendars { get; set; }
+        public DbSet<CalendarException> CalendarExceptions { get; set; }
+        public DbSet<SlaMetrics> SlaMetrics { get; set; }
+        public DbSet<SlaMetricsTemplate> SlaMetricsTemplates { get; set; }
 
         protected override void OnModelCreating(ModelBuilder modelBuilder)
         {
@@ -75,6 +80,11 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess
             modelBuilder.Entity<BusinessRuleTemplate>().HasMany(t => t.Rules).WithOne().HasForeignKey(r => r.TemplateId).OnDelete(DeleteBehavior.Cascade);
             modelBuilder.Entity<BusinessRuleRun>().HasIndex(r => r.RunId).IsUnique();
             modelBuilder.Entity<NotificationMessage>().HasIndex(n => n.PersonId);
+            modelBuilder.Entity<Calendar>().OwnsMany(c => c.WorkingDays, d => d.ToJson());
+            modelBuilder.Entity<Calendar>().HasOne<Project>().WithMany().HasForeignKey(c => c.ProjectId).OnDelete(DeleteBehavior.Cascade);
+            modelBuilder.Entity<SlaMetrics>().HasIndex(m => m.OrderTypeId).IsUnique();
+            modelBuilder.Entity<SlaMetrics>().HasOne<OrderType>().WithMany().HasForeignKey(m => m.OrderTypeId);
+            modelBuilder.Entity<SlaMetrics>().HasOne<Calendar>().WithMany().HasForeignKey(m => m.CalendarId).OnDelete(DeleteBehavior.SetNull);
         }
     }
 
