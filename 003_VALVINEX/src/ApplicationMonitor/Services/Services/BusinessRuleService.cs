@@ -13,9 +13,11 @@ using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Dto;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Dto.BusinessRules;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Dto.BusinessRules.Templates;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.BusinessRules;
+using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.BusinessRules.Conditions;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Order;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Interfaces;
+using Tordadex.VALVINEX.ApplicationMonitor.Svc.Model;
 using Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.Common;
 using Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess;
 
@@ -25,11 +27,13 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
     {
         private readonly AppDbContext _context;
         private readonly BusinessRuleActionRunner _runner;
+        private readonly ISlaTrackerService _slaTrackerService;
 
-        public BusinessRuleService(AppDbContext context, BusinessRuleActionRunner runner)
+        public BusinessRuleService(AppDbContext context, BusinessRuleActionRunner runner, ISlaTrackerService slaTrackerService)
         {
             _context = context;
             _runner = runner;
+            _slaTrackerService = slaTrackerService;
         }
 
         private static readonly Expression<Func<BusinessRule, BusinessRuleListItemDto>> ToListItem = r => new BusinessRuleListItemDto
@@ -167,6 +171,8 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
                     BusinessRuleConditionType.OrderType => order.OrderTypeId.ToString(),
                     BusinessRuleConditionType.Status => order.Status.Name,
                     BusinessRuleConditionType.Attribute => ToText(order.Values.FirstOrDefault(v => v.Attribute.Name == condition.Attribute)?.Value),
+                    BusinessRuleConditionType.SlaState => (await _slaTrackerService.GetOrderSlaStatus(order.Id, cancellationToken, false)).State is SlaState state
+                        ? ((int)state + SlaConditionConst.SlaStatePrefix).ToString() : null,
                     _ => throw new BusinesException($"Unknown condition {condition.Type}")
                 };
                 if (!Test(condition, value))

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Dto.BusinessRules;
+using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage;
 
 namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.BusinessRules.Conditions
 {
@@ -11,6 +12,12 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.BusinessRules.
         /// </summary>
         public const int SlaStatePrefix = 1000;
 
-        public static List<AttributeDto> ConditionAttributes = new List<AttributeDto>();
+        /// <summary>
+        /// What an SlaState condition tests: the order's SLA state, whose values are the ids GET sla/states lists.
+        /// </summary>
+        public static List<AttributeDto> ConditionAttributes = new List<AttributeDto>
+        {
+            new AttributeDto { Name = "SlaState", DisplayName = "SLA state", Type = AttributeType.List }
+        };
     }
 }
