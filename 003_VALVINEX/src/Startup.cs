@@ -101,6 +101,7 @@ namespace VALVINEX
             services.AddScoped<IStorageService, StorageService>();
             services.AddScoped<IWorkflowService, WorkflowService>();
             services.AddScoped<INotificationService, NotificationService>();
+            services.AddScoped<ISlaTrackerService, SlaTrackerService>();
         }
 
         public void Configure(IApplicationBuilder app, IWebHostEnvironment env)

@@ -1,6 +1,8 @@
 using Microsoft.EntityFrameworkCore;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities;
+using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.BusinessRules;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Settings;
+using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.SLA;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Order;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Workflow;
@@ -54,6 +56,13 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess
         public DbSet<PackageFolderAttribute> PackageFolderAttributes { get; set; }
         public DbSet<NotificationMessage> NotificationMessages { get; set; }
         public DbSet<Subscription> Subscriptions { get; set; }
+        public DbSet<BusinessRule> BusinessRules { get; set; }
+        public DbSet<BusinessRuleTemplate> BusinessRuleTemplates { get; set; }
+        public DbSet<BusinessRuleRun> BusinessRuleRuns { get; set; }
+        public DbSet<Calendar> Calendars { get; set; }
+        public DbSet<CalendarException> CalendarExceptions { get; set; }
+        public DbSet<SlaMetrics> SlaMetrics { get; set; }
+        public DbSet<SlaMetricsTemplate> SlaMetricsTemplates { get; set; }
 
         protected override void OnModelCreating(ModelBuilder modelBuilder)
         {
@@ -91,6 +100,14 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess
             modelBuilder.Entity<PackageAttributeValue>().HasOne<Package>().WithMany(p => p.Values).HasForeignKey(v => v.PackageId);
             modelBuilder.Entity<NotificationMessage>().HasIndex(n => n.PersonId);
             modelBuilder.Entity<Subscription>().HasIndex(s => new { s.Subject, s.EntityId, s.PersonId }).IsUnique();
+            modelBuilder.Entity<BusinessRule>().HasIndex(r => new { r.ProjectId, r.Name });
+            modelBuilder.Entity<BusinessRuleTemplate>().HasMany(t => t.Rules).WithOne().HasForeignKey(r => r.TemplateId).OnDelete(DeleteBehavior.Cascade);
+            modelBuilder.Entity<BusinessRuleRun>().HasIndex(r => r.RunId).IsUnique();
+            modelBuilder.Entity<Calendar>().OwnsMany(c => c.WorkingDays, d => d.ToJson());
+            modelBuilder.Entity<Calendar>().HasOne<Project>().WithMany().HasForeignKey(c => c.ProjectId).OnDelete(DeleteBehavior.Cascade);
+            modelBuilder.Entity<SlaMetrics>().HasIndex(m => m.OrderTypeId).IsUnique();
+            modelBuilder.Entity<SlaMetrics>().HasOne<OrderType>().WithMany().HasForeignKey(m => m.OrderTypeId);
+            modelBuilder.Entity<SlaMetrics>().HasOne<Calendar>().WithMany().HasForeignKey(m => m.CalendarId).OnDelete(DeleteBehavior.SetNull);
         }
     }
 

@@ -26,6 +26,20 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
                 });
 
             migrationBuilder.CreateTable(
+                name: "BusinessRuleTemplates",
+                columns: table => new
+                {
+                    Id = table.Column<int>(type: "INTEGER", nullable: false)
+                        .Annotation("Sqlite:Autoincrement", true),
+                    Name = table.Column<string>(type: "TEXT", nullable: true),
+                    Description = table.Column<string>(type: "TEXT", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("PK_BusinessRuleTemplates", x => x.Id);
+                });
+
+            migrationBuilder.CreateTable(
                 name: "Companies",
                 columns: table => new
                 {
@@ -96,20 +110,6 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
                 });
 
             migrationBuilder.CreateTable(
-                name: "OrderTemplates",
-                columns: table => new
-                {
-                    Id = table.Column<int>(type: "INTEGER", nullable: false)
-                        .Annotation("Sqlite:Autoincrement", true),
-                    ProjectId = table.Column<int>(type: "INTEGER", nullable: false),
-                    Name = table.Column<string>(type: "TEXT", nullable: true)
-                },
-                constraints: table =>
-                {
-                    table.PrimaryKey("PK_OrderTemplates", x => x.Id);
-                });
-
-            migrationBuilder.CreateTable(
                 name: "Permissions",
                 columns: table => new
                 {
@@ -150,6 +150,20 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
                 constraints: table =>
                 {
                     table.PrimaryKey("PK_Roles", x => x.Id);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "SlaMetricsTemplates",
+                columns: table => new
+                {
+                    Id = table.Column<int>(type: "INTEGER", nullable: false)
+                        .Annotation("Sqlite:Autoincrement", true),
+                    Name = table.Column<string>(type: "TEXT", nullable: true),
+                    Structure = table.Column<string>(type: "TEXT", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("PK_SlaMetricsTemplates", x => x.Id);
                 });
 
             migrationBuilder.CreateTable(
@@ -236,29 +250,6 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
                 });
 
             migrationBuilder.CreateTable(
-                name: "OrderTypes",
-                columns: table => new
-                {
-                    Id = table.Column<int>(type: "INTEGER", nullable: false)
-                        .Annotation("Sqlite:Autoincrement", true),
-                    ProjectId = table.Column<int>(type: "INTEGER", nullable: false),
-                    Name = table.Column<string>(type: "TEXT", nullable: true),
-                    Color = table.Column<string>(type: "TEXT", nullable: true),
-                    IsEnabled = table.Column<bool>(type: "INTEGER", nullable: false),
-                    IsRemoved = table.Column<bool>(type: "INTEGER", nullable: false),
-                    ObjTemplateId = table.Column<int>(type: "INTEGER", nullable: true)
-                },
-                constraints: table =>
-                {
-                    table.PrimaryKey("PK_OrderTypes", x => x.Id);
-                    table.ForeignKey(
-                        name: "FK_OrderTypes_ObjTemplates_ObjTemplateId",
-                        column: x => x.ObjTemplateId,
-                        principalTable: "ObjTemplates",
-                        principalColumn: "Id");
-                });
-
-            migrationBuilder.CreateTable(
                 name: "UserAttributesTemplates",
                 columns: table => new
                 {
@@ -276,6 +267,38 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
                         principalTable: "ObjTemplates",
                         principalColumn: "Id",
                         onDelete: ReferentialAction.Cascade);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "BusinessRules",
+                columns: table => new
+                {
+                    Id = table.Column<int>(type: "INTEGER", nullable: false)
+                        .Annotation("Sqlite:Autoincrement", true),
+                    ProjectId = table.Column<int>(type: "INTEGER", nullable: true),
+                    TemplateId = table.Column<int>(type: "INTEGER", nullable: true),
+                    Name = table.Column<string>(type: "TEXT", nullable: true),
+                    Description = table.Column<string>(type: "TEXT", nullable: true),
+                    IsDisabled = table.Column<bool>(type: "INTEGER", nullable: false),
+                    Conditions = table.Column<string>(type: "TEXT", nullable: true),
+                    Actions = table.Column<string>(type: "TEXT", nullable: true),
+                    Modified = table.Column<DateTime>(type: "TEXT", nullable: true),
+                    ModifiedById = table.Column<int>(type: "INTEGER", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("PK_BusinessRules", x => x.Id);
+                    table.ForeignKey(
+                        name: "FK_BusinessRules_BusinessRuleTemplates_TemplateId",
+                        column: x => x.TemplateId,
+                        principalTable: "BusinessRuleTemplates",
+                        principalColumn: "Id",
+                        onDelete: ReferentialAction.Cascade);
+                    table.ForeignKey(
+                        name: "FK_BusinessRules_Persons_ModifiedById",
+                        column: x => x.ModifiedById,
+                        principalTable: "Persons",
+                        principalColumn: "Id");
                 });
 
             migrationBuilder.CreateTable(
@@ -532,34 +555,52 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
                 });
 
             migrationBuilder.CreateTable(
-                name: "OrderStatuses",
+                name: "BusinessRuleRuns",
                 columns: table => new
                 {
                     Id = table.Column<int>(type: "INTEGER", nullable: false)
                         .Annotation("Sqlite:Autoincrement", true),
-                    OrderTypeId = table.Column<int>(type: "INTEGER", nullable: true),
-                    OrderTemplateId = table.Column<int>(type: "INTEGER", nullable: true),
-                    IsDraft = table.Column<bool>(type: "INTEGER", nullable: false),
-                    AppliedStatusId = table.Column<int>(type: "INTEGER", nullable: true),
-                    Name = table.Column<string>(type: "TEXT", nullable: true),
-                    Description = table.Column<string>(type: "TEXT", nullable: true),
-                    Color = table.Column<string>(type: "TEXT", nullable: true),
-                    IsInitial = table.Column<bool>(type: "INTEGER", nullable: false),
-                    IsFinal = table.Column<bool>(type: "INTEGER", nullable: false)
+                    RunId = table.Column<string>(type: "TEXT", nullable: true),
+                    BusinessRuleId = table.Column<int>(type: "INTEGER", nullable: false),
+                    Date = table.Column<DateTime>(type: "TEXT", nullable: false),
+                    UserId = table.Column<int>(type: "INTEGER", nullable: true)
                 },
                 constraints: table =>
                 {
-                    table.PrimaryKey("PK_OrderStatuses", x => x.Id);
+                    table.PrimaryKey("PK_BusinessRuleRuns", x => x.Id);
                     table.ForeignKey(
-                        name: "FK_OrderStatuses_OrderTemplates_OrderTemplateId",
-                        column: x => x.OrderTemplateId,
-                        principalTable: "OrderTemplates",
+                        name: "FK_BusinessRuleRuns_BusinessRules_BusinessRuleId",
+                        column: x => x.BusinessRuleId,
+                        principalTable: "BusinessRules",
                         principalColumn: "Id",
                         onDelete: ReferentialAction.Cascade);
                     table.ForeignKey(
-                        name: "FK_OrderStatuses_OrderTypes_OrderTypeId",
-                        column: x => x.OrderTypeId,
-                        principalTable: "OrderTypes",
+                        name: "FK_BusinessRuleRuns_Persons_UserId",
+                        column: x => x.UserId,
+                        principalTable: "Persons",
+                        principalColumn: "Id");
+                });
+
+            migrationBuilder.CreateTable(
+                name: "Calendars",
+                columns: table => new
+                {
+                    Id = table.Column<int>(type: "INTEGER", nullable: false)
+                        .Annotation("Sqlite:Autoincrement", true),
+                    Name = table.Column<string>(type: "TEXT", nullable: true),
+                    Description = table.Column<string>(type: "TEXT", nullable: true),
+                    ProjectId = table.Column<int>(type: "INTEGER", nullable: true),
+                    IsTemplate = table.Column<bool>(type: "INTEGER", nullable: false),
+                    IsDefault = table.Column<bool>(type: "INTEGER", nullable: false),
+                    WorkingDays = table.Column<string>(type: "TEXT", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("PK_Calendars", x => x.Id);
+                    table.ForeignKey(
+                        name: "FK_Calendars_Projects_ProjectId",
+                        column: x => x.ProjectId,
+                        principalTable: "Projects",
                         principalColumn: "Id",
                         onDelete: ReferentialAction.Cascade);
                 });
@@ -581,6 +622,55 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
                     table.PrimaryKey("PK_EmailTemplates", x => x.Id);
                     table.ForeignKey(
                         name: "FK_EmailTemplates_Projects_ProjectId",
+                        column: x => x.ProjectId,
+                        principalTable: "Projects",
+                        principalColumn: "Id",
+                        onDelete: ReferentialAction.Cascade);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "OrderTemplates",
+                columns: table => new
+                {
+                    Id = table.Column<int>(type: "INTEGER", nullable: false)
+                        .Annotation("Sqlite:Autoincrement", true),
+                    ProjectId = table.Column<int>(type: "INTEGER", nullable: false),
+                    Name = table.Column<string>(type: "TEXT", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("PK_OrderTemplates", x => x.Id);
+                    table.ForeignKey(
+                        name: "FK_OrderTemplates_Projects_ProjectId",
+                        column: x => x.ProjectId,
+                        principalTable: "Projects",
+                        principalColumn: "Id",
+                        onDelete: ReferentialAction.Cascade);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "OrderTypes",
+                columns: table => new
+                {
+                    Id = table.Column<int>(type: "INTEGER", nullable: false)
+                        .Annotation("Sqlite:Autoincrement", true),
+                    ProjectId = table.Column<int>(type: "INTEGER", nullable: false),
+                    Name = table.Column<string>(type: "TEXT", nullable: true),
+                    Color = table.Column<string>(type: "TEXT", nullable: true),
+                    IsEnabled = table.Column<bool>(type: "INTEGER", nullable: false),
+                    IsRemoved = table.Column<bool>(type: "INTEGER", nullable: false),
+                    ObjTemplateId = table.Column<int>(type: "INTEGER", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("PK_OrderTypes", x => x.Id);
+                    table.ForeignKey(
+                        name: "FK_OrderTypes_ObjTemplates_ObjTemplateId",
+                        column: x => x.ObjTemplateId,
+                        principalTable: "ObjTemplates",
+                        principalColumn: "Id");
+                    table.ForeignKey(
+                        name: "FK_OrderTypes_Projects_ProjectId",
                         column: x => x.ProjectId,
                         principalTable: "Projects",
                         principalColumn: "Id",
@@ -766,75 +856,110 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
                 });
 
             migrationBuilder.CreateTable(
-                name: "Orders",
+                name: "BusinessRuleRunOrder",
                 columns: table => new
                 {
                     Id = table.Column<int>(type: "INTEGER", nullable: false)
                         .Annotation("Sqlite:Autoincrement", true),
+                    BusinessRuleRunId = table.Column<int>(type: "INTEGER", nullable: false),
+                    OrderId = table.Column<int>(type: "INTEGER", nullable: false),
                     Number = table.Column<int>(type: "INTEGER", nullable: false),
-                    ProjectId = table.Column<int>(type: "INTEGER", nullable: false),
-                    OrderTypeId = table.Column<int>(type: "INTEGER", nullable: false),
-                    StatusId = table.Column<int>(type: "INTEGER", nullable: false),
-                    ParentId = table.Column<int>(type: "INTEGER", nullable: true),
-                    Created = table.Column<DateTime>(type: "TEXT", nullable: false),
-                    CreatedById = table.Column<int>(type: "INTEGER", nullable: false),
-                    Modified = table.Column<DateTime>(type: "TEXT", nullable: true),
-                    ModifiedById = table.Column<int>(type: "INTEGER", nullable: true),
-                    IsRemoved = table.Column<bool>(type: "INTEGER", nullable: false),
-                    RemovingStatus = table.Column<int>(type: "INTEGER", nullable: true),
-                    RemovingError = table.Column<string>(type: "TEXT", nullable: true)
+                    Result = table.Column<int>(type: "INTEGER", nullable: false),
+                    Message = table.Column<string>(type: "TEXT", nullable: true)
                 },
                 constraints: table =>
                 {
-                    table.PrimaryKey("PK_Orders", x => x.Id);
+                    table.PrimaryKey("PK_BusinessRuleRunOrder", x => x.Id);
                     table.ForeignKey(
-                        name: "FK_Orders_OrderStatuses_StatusId",
-                        column: x => x.StatusId,
-                        principalTable: "OrderStatuses",
-                        principalColumn: "Id",
-                        onDelete: ReferentialAction.Restrict);
-                    table.ForeignKey(
-                        name: "FK_Orders_OrderTypes_OrderTypeId",
-                        column: x => x.OrderTypeId,
-                        principalTable: "OrderTypes",
-                        principalColumn: "Id",
-                        onDelete: ReferentialAction.Cascade);
-                    table.ForeignKey(
-                        name: "FK_Orders_Orders_ParentId",
-                        column: x => x.ParentId,
-                        principalTable: "Orders",
-                        principalColumn: "Id");
-                    table.ForeignKey(
-                        name: "FK_Orders_Projects_ProjectId",
-                        column: x => x.ProjectId,
-                        principalTable: "Projects",
+                        name: "FK_BusinessRuleRunOrder_BusinessRuleRuns_BusinessRuleRunId",
+                        column: x => x.BusinessRuleRunId,
+                        principalTable: "BusinessRuleRuns",
                         principalColumn: "Id",
                         onDelete: ReferentialAction.Cascade);
                 });
 
             migrationBuilder.CreateTable(
-                name: "OrderTransitions",
+                name: "CalendarExceptions",
                 columns: table => new
                 {
                     Id = table.Column<int>(type: "INTEGER", nullable: false)
                         .Annotation("Sqlite:Autoincrement", true),
+                    CalendarId = table.Column<int>(type: "INTEGER", nullable: false),
                     Name = table.Column<string>(type: "TEXT", nullable: true),
-                    FromStatusId = table.Column<int>(type: "INTEGER", nullable: false),
-                    ToStatusId = table.Column<int>(type: "INTEGER", nullable: false)
+                    Type = table.Column<int>(type: "INTEGER", nullable: false),
+                    StartDate = table.Column<DateTime>(type: "TEXT", nullable: false),
+                    EndDate = table.Column<DateTime>(type: "TEXT", nullable: false),
+                    StartTime = table.Column<TimeSpan>(type: "TEXT", nullable: true),
+                    EndTime = table.Column<TimeSpan>(type: "TEXT", nullable: true)
                 },
                 constraints: table =>
                 {
-                    table.PrimaryKey("PK_OrderTransitions", x => x.Id);
+                    table.PrimaryKey("PK_CalendarExceptions", x => x.Id);
                     table.ForeignKey(
-                        name: "FK_OrderTransitions_OrderStatuses_FromStatusId",
-                        column: x => x.FromStatusId,
-                        principalTable: "OrderStatuses",
+                        name: "FK_CalendarExceptions_Calendars_CalendarId",
+                        column: x => x.CalendarId,
+                        principalTable: "Calendars",
+                        principalColumn: "Id",
+                        onDelete: ReferentialAction.Cascade);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "OrderStatuses",
+                columns: table => new
+                {
+                    Id = table.Column<int>(type: "INTEGER", nullable: false)
+                        .Annotation("Sqlite:Autoincrement", true),
+                    OrderTypeId = table.Column<int>(type: "INTEGER", nullable: true),
+                    OrderTemplateId = table.Column<int>(type: "INTEGER", nullable: true),
+                    IsDraft = table.Column<bool>(type: "INTEGER", nullable: false),
+                    AppliedStatusId = table.Column<int>(type: "INTEGER", nullable: true),
+                    Name = table.Column<string>(type: "TEXT", nullable: true),
+                    Description = table.Column<string>(type: "TEXT", nullable: true),
+                    Color = table.Column<string>(type: "TEXT", nullable: true),
+                    IsInitial = table.Column<bool>(type: "INTEGER", nullable: false),
+                    IsFinal = table.Column<bool>(type: "INTEGER", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("PK_OrderStatuses", x => x.Id);
+                    table.ForeignKey(
+                        name: "FK_OrderStatuses_OrderTemplates_OrderTemplateId",
+                        column: x => x.OrderTemplateId,
+                        principalTable: "OrderTemplates",
                         principalColumn: "Id",
                         onDelete: ReferentialAction.Cascade);
                     table.ForeignKey(
-                        name: "FK_OrderTransitions_OrderStatuses_ToStatusId",
-                        column: x => x.ToStatusId,
-                        principalTable: "OrderStatuses",
+                        name: "FK_OrderStatuses_OrderTypes_OrderTypeId",
+                        column: x => x.OrderTypeId,
+                        principalTable: "OrderTypes",
+                        principalColumn: "Id",
+                        onDelete: ReferentialAction.Cascade);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "SlaMetrics",
+                columns: table => new
+                {
+                    Id = table.Column<int>(type: "INTEGER", nullable: false)
+                        .Annotation("Sqlite:Autoincrement", true),
+                    OrderTypeId = table.Column<int>(type: "INTEGER", nullable: false),
+                    CalendarId = table.Column<int>(type: "INTEGER", nullable: true),
+                    Structure = table.Column<string>(type: "TEXT", nullable: true),
+                    Draft = table.Column<string>(type: "TEXT", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("PK_SlaMetrics", x => x.Id);
+                    table.ForeignKey(
+                        name: "FK_SlaMetrics_Calendars_CalendarId",
+                        column: x => x.CalendarId,
+                        principalTable: "Calendars",
+                        principalColumn: "Id",
+                        onDelete: ReferentialAction.SetNull);
+                    table.ForeignKey(
+                        name: "FK_SlaMetrics_OrderTypes_OrderTypeId",
+                        column: x => x.OrderTypeId,
+                        principalTable: "OrderTypes",
                         principalColumn: "Id",
                         onDelete: ReferentialAction.Cascade);
                 });
@@ -908,6 +1033,81 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
                         name: "FK_PackageFolderAttributes_Packages_PackageId",
                         column: x => x.PackageId,
                         principalTable: "Packages",
+                        principalColumn: "Id",
+                        onDelete: ReferentialAction.Cascade);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "Orders",
+                columns: table => new
+                {
+                    Id = table.Column<int>(type: "INTEGER", nullable: false)
+                        .Annotation("Sqlite:Autoincrement", true),
+                    Number = table.Column<int>(type: "INTEGER", nullable: false),
+                    ProjectId = table.Column<int>(type: "INTEGER", nullable: false),
+                    OrderTypeId = table.Column<int>(type: "INTEGER", nullable: false),
+                    StatusId = table.Column<int>(type: "INTEGER", nullable: false),
+                    ParentId = table.Column<int>(type: "INTEGER", nullable: true),
+                    Created = table.Column<DateTime>(type: "TEXT", nullable: false),
+                    CreatedById = table.Column<int>(type: "INTEGER", nullable: false),
+                    Modified = table.Column<DateTime>(type: "TEXT", nullable: true),
+                    DueDate = table.Column<DateTime>(type: "TEXT", nullable: true),
+                    ModifiedById = table.Column<int>(type: "INTEGER", nullable: true),
+                    IsRemoved = table.Column<bool>(type: "INTEGER", nullable: false),
+                    RemovingStatus = table.Column<int>(type: "INTEGER", nullable: true),
+                    RemovingError = table.Column<string>(type: "TEXT", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("PK_Orders", x => x.Id);
+                    table.ForeignKey(
+                        name: "FK_Orders_OrderStatuses_StatusId",
+                        column: x => x.StatusId,
+                        principalTable: "OrderStatuses",
+                        principalColumn: "Id",
+                        onDelete: ReferentialAction.Restrict);
+                    table.ForeignKey(
+                        name: "FK_Orders_OrderTypes_OrderTypeId",
+                        column: x => x.OrderTypeId,
+                        principalTable: "OrderTypes",
+                        principalColumn: "Id",
+                        onDelete: ReferentialAction.Cascade);
+                    table.ForeignKey(
+                        name: "FK_Orders_Orders_ParentId",
+                        column: x => x.ParentId,
+                        principalTable: "Orders",
+                        principalColumn: "Id");
+                    table.ForeignKey(
+                        name: "FK_Orders_Projects_ProjectId",
+                        column: x => x.ProjectId,
+                        principalTable: "Projects",
+                        principalColumn: "Id",
+                        onDelete: ReferentialAction.Cascade);
+                });
+
+            migrationBuilder.CreateTable(
+                name: "OrderTransitions",
+                columns: table => new
+                {
+                    Id = table.Column<int>(type: "INTEGER", nullable: false)
+                        .Annotation("Sqlite:Autoincrement", true),
+                    Name = table.Column<string>(type: "TEXT", nullable: true),
+                    FromStatusId = table.Column<int>(type: "INTEGER", nullable: false),
+                    ToStatusId = table.Column<int>(type: "INTEGER", nullable: false)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("PK_OrderTransitions", x => x.Id);
+                    table.ForeignKey(
+                        name: "FK_OrderTransitions_OrderStatuses_FromStatusId",
+                        column: x => x.FromStatusId,
+                        principalTable: "OrderStatuses",
+                        principalColumn: "Id",
+                        onDelete: ReferentialAction.Cascade);
+                    table.ForeignKey(
+                        name: "FK_OrderTransitions_OrderStatuses_ToStatusId",
+                        column: x => x.ToStatusId,
+                        principalTable: "OrderStatuses",
                         principalColumn: "Id",
                         onDelete: ReferentialAction.Cascade);
                 });
@@ -1012,6 +1212,52 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
                 name: "IX_AttTemplates_ObjTemplateId",
                 table: "AttTemplates",
                 column: "ObjTemplateId");
+
+            migrationBuilder.CreateIndex(
+                name: "IX_BusinessRuleRunOrder_BusinessRuleRunId",
+                table: "BusinessRuleRunOrder",
+                column: "BusinessRuleRunId");
+
+            migrationBuilder.CreateIndex(
+                name: "IX_BusinessRuleRuns_BusinessRuleId",
+                table: "BusinessRuleRuns",
+                column: "BusinessRuleId");
+
+            migrationBuilder.CreateIndex(
+                name: "IX_BusinessRuleRuns_RunId",
+                table: "BusinessRuleRuns",
+                column: "RunId",
+                unique: true);
+
+            migrationBuilder.CreateIndex(
+                name: "IX_BusinessRuleRuns_UserId",
+                table: "BusinessRuleRuns",
+                column: "UserId");
+
+            migrationBuilder.CreateIndex(
+                name: "IX_BusinessRules_ModifiedById",
+                table: "BusinessRules",
+                column: "ModifiedById");
+
+            migrationBuilder.CreateIndex(
+                name: "IX_BusinessRules_ProjectId_Name",
+                table: "BusinessRules",
+                columns: new[] { "ProjectId", "Name" });
+
+            migrationBuilder.CreateIndex(
+                name: "IX_BusinessRules_TemplateId",
+                table: "BusinessRules",
+                column: "TemplateId");
+
+            migrationBuilder.CreateIndex(
+                name: "IX_CalendarExceptions_CalendarId",
+                table: "CalendarExceptions",
+                column: "CalendarId");
+
+            migrationBuilder.CreateIndex(
+                name: "IX_Calendars_ProjectId",
+                table: "Calendars",
+                column: "ProjectId");
 
             migrationBuilder.CreateIndex(
                 name: "IX_Companies_Name",
@@ -1129,6 +1375,11 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
                 column: "OrderTypeId");
 
             migrationBuilder.CreateIndex(
+                name: "IX_OrderTemplates_ProjectId",
+                table: "OrderTemplates",
+                column: "ProjectId");
+
+            migrationBuilder.CreateIndex(
                 name: "IX_OrderTransitions_FromStatusId",
                 table: "OrderTransitions",
                 column: "FromStatusId");
@@ -1142,6 +1393,11 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
                 name: "IX_OrderTypes_ObjTemplateId",
                 table: "OrderTypes",
                 column: "ObjTemplateId");
+
+            migrationBuilder.CreateIndex(
+                name: "IX_OrderTypes_ProjectId",
+                table: "OrderTypes",
+                column: "ProjectId");
 
             migrationBuilder.CreateIndex(
                 name: "IX_PackageAttributeValues_AttributeId",
@@ -1249,6 +1505,17 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
                 column: "PermissionId");
 
             migrationBuilder.CreateIndex(
+                name: "IX_SlaMetrics_CalendarId",
+                table: "SlaMetrics",
+                column: "CalendarId");
+
+            migrationBuilder.CreateIndex(
+                name: "IX_SlaMetrics_OrderTypeId",
+                table: "SlaMetrics",
+                column: "OrderTypeId",
+                unique: true);
+
+            migrationBuilder.CreateIndex(
                 name: "IX_Subscriptions_PersonId",
                 table: "Subscriptions",
                 column: "PersonId");
@@ -1270,6 +1537,12 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
         {
             migrationBuilder.DropTable(
                 name: "ApiTokens");
+
+            migrationBuilder.DropTable(
+                name: "BusinessRuleRunOrder");
+
+            migrationBuilder.DropTable(
+                name: "CalendarExceptions");
 
             migrationBuilder.DropTable(
                 name: "DataDictionaryValue");
@@ -1344,6 +1617,12 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
                 name: "RolePermissions");
 
             migrationBuilder.DropTable(
+                name: "SlaMetrics");
+
+            migrationBuilder.DropTable(
+                name: "SlaMetricsTemplates");
+
+            migrationBuilder.DropTable(
                 name: "SmtpSettings");
 
             migrationBuilder.DropTable(
@@ -1354,6 +1633,9 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
 
             migrationBuilder.DropTable(
                 name: "UserAttributesTemplates");
+
+            migrationBuilder.DropTable(
+                name: "BusinessRuleRuns");
 
             migrationBuilder.DropTable(
                 name: "DataDictionaries");
@@ -1374,10 +1656,16 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
                 name: "Roles");
 
             migrationBuilder.DropTable(
+                name: "Calendars");
+
+            migrationBuilder.DropTable(
+                name: "BusinessRules");
+
+            migrationBuilder.DropTable(
                 name: "OrderStatuses");
 
             migrationBuilder.DropTable(
-                name: "Projects");
+                name: "BusinessRuleTemplates");
 
             migrationBuilder.DropTable(
                 name: "OrderTemplates");
@@ -1386,13 +1674,16 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
                 name: "OrderTypes");
 
             migrationBuilder.DropTable(
+                name: "Projects");
+
+            migrationBuilder.DropTable(
                 name: "Companies");
 
             migrationBuilder.DropTable(
-                name: "Persons");
+                name: "ObjTemplates");
 
             migrationBuilder.DropTable(
-                name: "ObjTemplates");
+                name: "Persons");
         }
     }
 }
