@@ -97,6 +97,8 @@ namespace VALVINEX
             services.AddScoped<EmailSender>();
             services.AddScoped<IStorageService, StorageService>();
             services.AddScoped<IWorkflowService, WorkflowService>();
+            services.AddScoped<IHistoryService, HistoryService>();
+            services.AddScoped<IFileService, FileService>();
         }
 
         public void Configure(IApplicationBuilder app, IWebHostEnvironment env)

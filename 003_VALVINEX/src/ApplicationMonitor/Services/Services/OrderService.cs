@@ -469,7 +469,7 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
             {
                 if (fileData?.FileContent == null)
                     throw new BusinesException("No file");
-                artifact.FileName = System.IO.Path.GetFileName(fileData.FileName);
+                artifact.FileName = System.IO.Path.GetFileName(fileData.FileName?.Trim('"'));
                 artifact.ContentType = fileData.ContentType;
                 await ArtifactFiles.SaveAsync(_context, order, artifact, fileData.FileContent, cancellationToken);
             }
@@ -503,7 +503,7 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
         {
             var artifact = await FindArtifact(artifactId);
             if (artifact.Type == ArtifactType.Repo)
-                ArtifactFiles.Delete(_context, artifact);
+                await ArtifactFiles.DeleteAsync(_context, artifact);
             AddHistory(artifact.OrderId, HistoryAction.ArtifactRemoved, userId, artifact.Name);
             _context.OrderArtifacts.Remove(artifact);
             await _context.SaveChangesAsync();

@@ -38,7 +38,7 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
                 {
                     foreach (var artifact in context.OrderArtifacts.Where(a => a.OrderId == _orderId && a.Type == ArtifactType.Repo).ToList())
                     {
-                        ArtifactFiles.Delete(context, artifact);
+                        ArtifactFiles.DeleteAsync(context, artifact).GetAwaiter().GetResult();
                         context.OrderArtifacts.Remove(artifact);
                     }
                 }
