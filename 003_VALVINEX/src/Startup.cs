@@ -100,6 +100,7 @@ namespace VALVINEX
             services.AddScoped<IProjectDocumentService, ProjectDocumentService>();
             services.AddScoped<IStorageService, StorageService>();
             services.AddScoped<IWorkflowService, WorkflowService>();
+            services.AddScoped<IOrderService, OrderService>();
             services.AddScoped<IHistoryService, HistoryService>();
             services.AddScoped<IFileService, FileService>();
         }

@@ -47,7 +47,7 @@ namespace VALVINEX.Tests
             _client.DefaultRequestHeaders.Authorization = (await _app.SignInAsync()).DefaultRequestHeaders.Authorization;
             if (_project != 0)
                 return;
-            _project = (int)(await Call("POST", "api/Project", new { name = "Orders " + Guid.NewGuid(), shortName = "ORD" }))["id"];
+            _project = (int)(await Call("POST", "api/Project", new { name = "Orders " + Guid.NewGuid(), shortName = "ORD", companyName = "Orders " + Guid.NewGuid() }))["id"];
             await Call("POST", $"api/Project/{_project}/repository/artifacts/share", new { name = "Artifacts", path = Artifacts });
             _type = (int)(await Call("POST", $"api/Project/{_project}/type", new { name = "Bug" }))["id"];
             await Call("POST", $"api/Project/type/{_type}/attribute", new { name = "Priority", type = "String" });

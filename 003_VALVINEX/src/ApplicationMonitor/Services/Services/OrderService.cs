@@ -113,7 +113,7 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
 
         private static string ToText(JToken token)
         {
-            return token == null || token.Type == JTokenType.Null ? null : token.Type == JTokenType.String ? (string)token : token.ToString(Formatting.None);
+            return token == null || token.Type == JTokenType.Null ? null : token.Type == JTokenType.String ? (string)token : JsonConvert.SerializeObject(token);
         }
 
         private static bool IsEmpty(JToken token)
@@ -203,7 +203,7 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
                 if (IsEmpty(value) && attribute.IsRequired)
                     throw new BusinesException($"{attribute.Name} is required");
                 if (!IsEmpty(value))
-                    order.Values.Add(new OrderAttributeValue { Attribute = attribute, Value = value.ToString(Formatting.None) });
+                    order.Values.Add(new OrderAttributeValue { Attribute = attribute, Value = JsonConvert.SerializeObject(value) });
             }
             _context.Orders.Add(order);
             await _context.SaveChangesAsync();
@@ -230,9 +230,9 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
                 if (IsEmpty(pair.Value))
                     _context.OrderAttributeValues.Remove(value);
                 else if (value == null)
-                    entity.Values.Add(new OrderAttributeValue { Attribute = attribute, Value = pair.Value.ToString(Formatting.None) });
+                    entity.Values.Add(new OrderAttributeValue { Attribute = attribute, Value = JsonConvert.SerializeObject(pair.Value) });
                 else
-                    value.Value = pair.Value.ToString(Formatting.None);
+                    value.Value = JsonConvert.SerializeObject(pair.Value);
                 AddHistory(id, HistoryAction.AttributeChanged, userId, attribute.Name, oldText, ToText(pair.Value));
                 changed.Values[attribute.Name] = pair.Value;
             }
