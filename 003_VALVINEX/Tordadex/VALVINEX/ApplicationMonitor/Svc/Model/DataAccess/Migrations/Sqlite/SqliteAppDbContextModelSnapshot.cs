@@ -1127,12 +1127,6 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
                         .WithMany()
                         .HasForeignKey("ParentId");
 
-                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Project", "Project")
-                        .WithMany()
-                        .HasForeignKey("ProjectId")
-                        .OnDelete(DeleteBehavior.Cascade)
-                        .IsRequired();
-
                     b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Workflow.OrderStatus", "Status")
                         .WithMany()
                         .HasForeignKey("StatusId")
@@ -1140,8 +1134,6 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
                         .IsRequired();
 
                     b.Navigation("OrderType");
-
-                    b.Navigation("Project");
 
                     b.Navigation("Status");
                 });
