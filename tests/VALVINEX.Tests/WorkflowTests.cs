@@ -9,7 +9,6 @@ using Microsoft.AspNetCore.TestHost;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.DependencyInjection.Extensions;
 using Newtonsoft.Json.Linq;
-using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Order;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Interfaces;
 using Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess;
@@ -37,7 +36,7 @@ namespace VALVINEX.Tests
         {
             _host ??= _app.WithWebHostBuilder(b => b.ConfigureTestServices(s =>
             {
-                foreach (var t in new[] { typeof(IProjectService), typeof(IPackageService), typeof(IOrderService), typeof(IProjectDocumentService), typeof(IBusinessRuleService) })
+                foreach (var t in new[] { typeof(IPackageService), typeof(IOrderService), typeof(IBusinessRuleService), typeof(INotificationService) })
                     s.TryAddScoped(t, _ => DispatchProxy.Create(t, typeof(Missing)));
             }));
             _client = _host.CreateClient();
@@ -63,14 +62,12 @@ namespace VALVINEX.Tests
             return text.Length == 0 ? null : JToken.Parse(text);
         }
 
-        private async Task<int> NewProjectAsync()
+        private async Task<int> NewProjectAsync() => (int)(await NewProjectJsonAsync())["id"];
+
+        private async Task<JToken> NewProjectJsonAsync()
         {
-            using var scope = _app.Services.CreateScope();
-            var context = scope.ServiceProvider.GetRequiredService<AppDbContext>();
-            var project = new Project { Name = "Project " + Guid.NewGuid(), Company = new Company { Name = "Company " + Guid.NewGuid() } };
-            context.Add(project);
-            await context.SaveChangesAsync();
-            return project.Id;
+            var name = Guid.NewGuid().ToString("N").Substring(0, 10);
+            return await Call("POST", "api/Project", new { name = "P" + name, shortName = "S" + name, packagePrefix = "X" + name, companyName = "C" + name });
         }
 
         private async Task<int> AddTypeAsync(int project, string name = "Bug")
@@ -118,6 +115,21 @@ namespace VALVINEX.Tests
             await Call("DELETE", $"api/Project/type/attribute/{color["id"]}");
             Assert.DoesNotContain("Color", Names(await Call("GET", $"api/Project/type/{type}/attributes")));
             Assert.Equal(HttpStatusCode.NotFound, (await Send("GET", $"api/Data/domain/{color["domain"]}")).StatusCode);
+        }
+
+        [Fact]
+        public async Task AttributesOfAProjectPackageTemplateAreManagedAlike()
+        {
+            await ClientAsync();
+            var project = (int)(await NewProjectJsonAsync())["id"];
+            var added = await Call("POST", $"api/Project/{project}/package/attribute", new { name = "Vendor", displayName = "Vendor" });
+            Assert.Equal((int)added["id"], (int)(await Call("GET", $"api/Project/{project}/package/attributes/find?name=Vendor"))["id"]);
+            await Call("PUT", $"api/Project/package/attribute/{added["id"]}", new { isRequired = true });
+            Assert.True((bool)(await Call("GET", $"api/Project/{project}/package/attributes")).Single(a => (string)a["name"] == "Vendor")["isRequired"]);
+            var name = (await Call("GET", $"api/Project/{project}/package/attributes")).Single(a => (string)a["name"] == "Name");
+            Assert.Equal(HttpStatusCode.BadRequest, (await Send("PUT", $"api/Project/package/attribute/{name["id"]}", new { isHidden = true })).StatusCode);
+            await Call("DELETE", $"api/Project/package/attribute/{added["id"]}");
+            Assert.Null(await Call("GET", $"api/Project/{project}/package/attributes/find?name=Vendor"));
         }
 
         [Fact]
