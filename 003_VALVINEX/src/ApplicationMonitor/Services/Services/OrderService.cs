@@ -33,12 +33,12 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
             _taskQueue = taskQueue;
         }
 
-        private Expression<Func<TabOrder, OrderListItem>> ToListItem => o => new OrderListItem
+        private static readonly Expression<Func<TabOrder, OrderListItem>> ToListItem = o => new OrderListItem
         {
             Id = o.Id,
             Number = o.Number,
             ProjectId = o.ProjectId,
-            Project = _context.Projects.Where(p => p.Id == o.ProjectId).Select(p => p.Name).FirstOrDefault(),
+            Project = o.Project.Name,
             OrderTypeId = o.OrderTypeId,
             OrderType = o.OrderType.Name,
             StatusId = o.StatusId,

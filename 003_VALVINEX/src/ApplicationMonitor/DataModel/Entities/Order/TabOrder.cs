@@ -10,6 +10,7 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Order
         public int Id { get; set; }
         public int Number { get; set; }
         public int ProjectId { get; set; }
+        public Project Project { get; set; }
         public int OrderTypeId { get; set; }
         public OrderType OrderType { get; set; }
         public int StatusId { get; set; }

@@ -1131,6 +1131,12 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
                         .WithMany()
                         .HasForeignKey("ParentId");
 
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Project", "Project")
+                        .WithMany()
+                        .HasForeignKey("ProjectId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+
                     b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Workflow.OrderStatus", "Status")
                         .WithMany()
                         .HasForeignKey("StatusId")
@@ -1138,6 +1144,8 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
                         .IsRequired();
 
                     b.Navigation("OrderType");
+
+                    b.Navigation("Project");
 
                     b.Navigation("Status");
                 });
