@@ -102,6 +102,9 @@ namespace VALVINEX
             services.AddScoped<IWorkflowService, WorkflowService>();
             services.AddScoped<INotificationService, NotificationService>();
             services.AddScoped<ISlaTrackerService, SlaTrackerService>();
+            services.AddScoped<IOrderService, OrderService>();
+            services.AddScoped<IHistoryService, HistoryService>();
+            services.AddScoped<IFileService, FileService>();
         }
 
         public void Configure(IApplicationBuilder app, IWebHostEnvironment env)

@@ -115,7 +115,7 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
 
         private static string ToText(JToken token)
         {
-            return token == null || token.Type == JTokenType.Null ? null : token.Type == JTokenType.String ? (string)token : token.ToString(Formatting.None);
+            return token == null || token.Type == JTokenType.Null ? null : token.Type == JTokenType.String ? (string)token : JsonConvert.SerializeObject(token);
         }
 
         private static bool IsEmpty(JToken token)
@@ -205,7 +205,7 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
                 if (IsEmpty(value) && attribute.IsRequired)
                     throw new BusinesException($"{attribute.Name} is required");
                 if (!IsEmpty(value))
-                    order.Values.Add(new OrderAttributeValue { Attribute = attribute, Value = value.ToString(Formatting.None) });
+                    order.Values.Add(new OrderAttributeValue { Attribute = attribute, Value = JsonConvert.SerializeObject(value) });
             }
             _context.Orders.Add(order);
             await _context.SaveChangesAsync();
@@ -232,9 +232,9 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
                 if (IsEmpty(pair.Value))
                     _context.OrderAttributeValues.Remove(value);
                 else if (value == null)
-                    entity.Values.Add(new OrderAttributeValue { Attribute = attribute, Value = pair.Value.ToString(Formatting.None) });
+                    entity.Values.Add(new OrderAttributeValue { Attribute = attribute, Value = JsonConvert.SerializeObject(pair.Value) });
                 else
-                    value.Value = pair.Value.ToString(Formatting.None);
+                    value.Value = JsonConvert.SerializeObject(pair.Value);
                 AddHistory(id, HistoryAction.AttributeChanged, userId, attribute.Name, oldText, ToText(pair.Value));
                 changed.Values[attribute.Name] = pair.Value;
             }
@@ -471,7 +471,7 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
             {
                 if (fileData?.FileContent == null)
                     throw new BusinesException("No file");
-                artifact.FileName = System.IO.Path.GetFileName(fileData.FileName);
+                artifact.FileName = System.IO.Path.GetFileName(fileData.FileName?.Trim('"'));
                 artifact.ContentType = fileData.ContentType;
                 await ArtifactFiles.SaveAsync(_context, order, artifact, fileData.FileContent, cancellationToken);
             }
@@ -505,7 +505,7 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
         {
             var artifact = await FindArtifact(artifactId);
             if (artifact.Type == ArtifactType.Repo)
-                ArtifactFiles.Delete(_context, artifact);
+                await ArtifactFiles.DeleteAsync(_context, artifact);
             AddHistory(artifact.OrderId, HistoryAction.ArtifactRemoved, userId, artifact.Name);
             _context.OrderArtifacts.Remove(artifact);
             await _context.SaveChangesAsync();

@@ -11,7 +11,7 @@ using Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess;
 namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.Sqlite
 {
     [DbContext(typeof(SqliteAppDbContext))]
-    [Migration("20261214213647_InitialCreate")]
+    [Migration("20261214214520_InitialCreate")]
     partial class InitialCreate
     {
         /// <inheritdoc />
