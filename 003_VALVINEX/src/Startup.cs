@@ -100,6 +100,8 @@ namespace VALVINEX
             services.AddScoped<IProjectDocumentService, ProjectDocumentService>();
             services.AddScoped<IStorageService, StorageService>();
             services.AddScoped<IWorkflowService, WorkflowService>();
+            services.AddScoped<IPackageService, PackageService>();
+            services.AddScoped<IDeliveryService, DeliveryService>();
         }
 
         public void Configure(IApplicationBuilder app, IWebHostEnvironment env)
