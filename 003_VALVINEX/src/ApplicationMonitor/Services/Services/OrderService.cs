@@ -33,12 +33,12 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
             _taskQueue = taskQueue;
         }
 
-        private static readonly Expression<Func<TabOrder, OrderListItem>> ToListItem = o => new OrderListItem
+        private Expression<Func<TabOrder, OrderListItem>> ToListItem => o => new OrderListItem
         {
             Id = o.Id,
             Number = o.Number,
             ProjectId = o.ProjectId,
-            Project = o.Project.Name,
+            Project = _context.Projects.Where(p => p.Id == o.ProjectId).Select(p => p.Name).FirstOrDefault(),
             OrderTypeId = o.OrderTypeId,
             OrderType = o.OrderType.Name,
             StatusId = o.StatusId,
@@ -113,7 +113,7 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
 
         private static string ToText(JToken token)
         {
-            return token == null || token.Type == JTokenType.Null ? null : token.Type == JTokenType.String ? (string)token : token.ToString(Formatting.None);
+            return token == null || token.Type == JTokenType.Null ? null : token.Type == JTokenType.String ? (string)token : JsonConvert.SerializeObject(token);
         }
 
         private static bool IsEmpty(JToken token)
@@ -203,7 +203,7 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
                 if (IsEmpty(value) && attribute.IsRequired)
                     throw new BusinesException($"{attribute.Name} is required");
                 if (!IsEmpty(value))
-                    order.Values.Add(new OrderAttributeValue { Attribute = attribute, Value = value.ToString(Formatting.None) });
+                    order.Values.Add(new OrderAttributeValue { Attribute = attribute, Value = JsonConvert.SerializeObject(value) });
             }
             _context.Orders.Add(order);
             await _context.SaveChangesAsync();
@@ -230,9 +230,9 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
                 if (IsEmpty(pair.Value))
                     _context.OrderAttributeValues.Remove(value);
                 else if (value == null)
-                    entity.Values.Add(new OrderAttributeValue { Attribute = attribute, Value = pair.Value.ToString(Formatting.None) });
+                    entity.Values.Add(new OrderAttributeValue { Attribute = attribute, Value = JsonConvert.SerializeObject(pair.Value) });
                 else
-                    value.Value = pair.Value.ToString(Formatting.None);
+                    value.Value = JsonConvert.SerializeObject(pair.Value);
                 AddHistory(id, HistoryAction.AttributeChanged, userId, attribute.Name, oldText, ToText(pair.Value));
                 changed.Values[attribute.Name] = pair.Value;
             }
@@ -469,7 +469,7 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
             {
                 if (fileData?.FileContent == null)
                     throw new BusinesException("No file");
-                artifact.FileName = System.IO.Path.GetFileName(fileData.FileName);
+                artifact.FileName = System.IO.Path.GetFileName(fileData.FileName?.Trim('"'));
                 artifact.ContentType = fileData.ContentType;
                 await ArtifactFiles.SaveAsync(_context, order, artifact, fileData.FileContent, cancellationToken);
             }
@@ -503,7 +503,7 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
         {
             var artifact = await FindArtifact(artifactId);
             if (artifact.Type == ArtifactType.Repo)
-                ArtifactFiles.Delete(_context, artifact);
+                await ArtifactFiles.DeleteAsync(_context, artifact);
             AddHistory(artifact.OrderId, HistoryAction.ArtifactRemoved, userId, artifact.Name);
             _context.OrderArtifacts.Remove(artifact);
             await _context.SaveChangesAsync();
