@@ -102,6 +102,8 @@ namespace VALVINEX
             services.AddScoped<IWorkflowService, WorkflowService>();
             services.AddScoped<INotificationService, NotificationService>();
             services.AddScoped<ISlaTrackerService, SlaTrackerService>();
+            services.AddScoped<IPackageService, PackageService>();
+            services.AddScoped<IDeliveryService, DeliveryService>();
             services.AddScoped<IOrderService, OrderService>();
             services.AddScoped<IHistoryService, HistoryService>();
             services.AddScoped<IFileService, FileService>();
