@@ -32,13 +32,15 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
         private readonly IUserService _userService;
         private readonly IProjectService _projectService;
         private readonly ITaskQueue _taskQueue;
+        private readonly INotificationService _notificationService;
 
-        public PackageService(AppDbContext context, IUserService userService, IProjectService projectService, ITaskQueue taskQueue)
+        public PackageService(AppDbContext context, IUserService userService, IProjectService projectService, ITaskQueue taskQueue, INotificationService notificationService)
         {
             _context = context;
             _userService = userService;
             _projectService = projectService;
             _taskQueue = taskQueue;
+            _notificationService = notificationService;
         }
 
         public async Task<PackageListResult> GetAll(ODataQueryOptions<PackageShortData> options, string uid, int? clientId = null, int? projectId = null)
@@ -136,6 +138,7 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
                 await _context.Entry(package).Collection(p => p.Values).LoadAsync();
                 await SetValuesAsync(package, packageData.Values, false);
             }
+            _notificationService.NotifySubscribers(new HistoryEntry { Subject = ActionSubjectType.Package, EntityId = id, Action = HistoryAction.AttributeChanged, InitiatorId = userId, Name = package.Name });
             package.Modified = DateTime.UtcNow;
             package.ModifiedById = userId;
             await _context.SaveChangesAsync();

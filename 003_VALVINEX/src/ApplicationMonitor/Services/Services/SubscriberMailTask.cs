@@ -33,9 +33,9 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
             SendAsync(serviceProvider).GetAwaiter().GetResult();
         }
 
-        private static Task<string> ItemTemplateAsync(IEmailTemplatesService templates, HistoryAction action) => action switch
+        private static Task<string> ItemTemplateAsync(IEmailTemplatesService templates, HistoryEntry change) => change.Action switch
         {
-            HistoryAction.AttributeChanged or HistoryAction.StatusChanged => templates.GetOrderAttributeChangeItemTemplateAsync(),
+            HistoryAction.AttributeChanged or HistoryAction.StatusChanged when change.OldValue != null || change.NewValue != null => templates.GetOrderAttributeChangeItemTemplateAsync(),
             HistoryAction.LinkCreated or HistoryAction.LinkChanged or HistoryAction.LinkRemoved => templates.GetOrderLinkTemplateAsync(),
             _ => templates.GetOrderChangeTemplateAsync()
         };
@@ -61,7 +61,7 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
             var changes = "";
             foreach (var change in _changes)
             {
-                changes += (await ItemTemplateAsync(templates, change.Action)).Replace("{Action}", change.Action.ToString()).Replace("{Name}", WebUtility.HtmlEncode(change.Name))
+                changes += (await ItemTemplateAsync(templates, change)).Replace("{Action}", change.Action.ToString()).Replace("{Name}", WebUtility.HtmlEncode(change.Name))
                     .Replace("{OldValue}", WebUtility.HtmlEncode(change.OldValue)).Replace("{NewValue}", WebUtility.HtmlEncode(change.NewValue))
                     .Replace("{Initiator}", WebUtility.HtmlEncode(names.GetValueOrDefault(change.InitiatorId)));
             }
