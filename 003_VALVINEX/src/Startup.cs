@@ -101,6 +101,12 @@ namespace VALVINEX
             services.AddScoped<IStorageService, StorageService>();
             services.AddScoped<IWorkflowService, WorkflowService>();
             services.AddScoped<ISlaTrackerService, SlaTrackerService>();
+            services.AddScoped<IOrderService, OrderService>();
+            services.AddScoped<IHistoryService, HistoryService>();
+            services.AddScoped<IFileService, FileService>();
+            services.AddScoped<BusinessRuleActionRunner>();
+            services.AddScoped<IBusinessRuleService, BusinessRuleService>();
+            services.AddScoped<IBulkEditService, BulkEditService>();
         }
 
         public void Configure(IApplicationBuilder app, IWebHostEnvironment env)

@@ -51,7 +51,7 @@ namespace VALVINEX.Tests
         {
             _host ??= _app.WithWebHostBuilder(b => b.ConfigureTestServices(s =>
             {
-                foreach (var t in new[] { typeof(IPackageService), typeof(IProjectDocumentService) })
+                foreach (var t in new[] { typeof(IPackageService) })
                     s.TryAddScoped(t, _ => DispatchProxy.Create(t, typeof(WorkflowTests.Missing)));
             }));
             _client ??= _host.CreateClient();
@@ -71,9 +71,11 @@ namespace VALVINEX.Tests
                 var done = new OrderStatus { Name = "Done" };
                 open.Transitions.Add(new OrderTransition { Name = "Close", ToStatus = done });
                 var type = new OrderType { Project = project, Name = "Bug", IsEnabled = true, ObjTemplate = new ObjTemplate { Attributes = attributes }, Statuses = { open, done } };
+                c.OrderTypes.Add(type);
+                c.SaveChanges();
                 TabOrder Order(int number, OrderStatus status, params string[] values) => new TabOrder
                 {
-                    Project = project, OrderType = type, Status = status, Number = number, Created = DateTime.UtcNow, CreatedById = admin,
+                    ProjectId = project.Id, OrderType = type, Status = status, Number = number, Created = DateTime.UtcNow, CreatedById = admin,
                     Values = values.Select((v, i) => new OrderAttributeValue { Attribute = attributes[i], Value = v }).ToList()
                 };
                 var orders = new[] { Order(1, open, "\"high\"", "5"), Order(2, open, "\"low\"", "10"), Order(3, done) };

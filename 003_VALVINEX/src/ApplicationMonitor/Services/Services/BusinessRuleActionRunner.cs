@@ -67,7 +67,7 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
             }
 
             var done = results.Where(r => r.Result == OrderRuleExecutionResultType.Success).Select(r => r.OrderId).ToList();
-            var notified = await _context.Orders.AsNoTracking().Include(o => o.Project).Include(o => o.OrderType).Include(o => o.Status)
+            var notified = await _context.Orders.AsNoTracking().Include(o => o.OrderType).ThenInclude(t => t.Project).Include(o => o.Status)
                 .Where(o => done.Contains(o.Id)).OrderBy(o => o.Number).ToListAsync(token);
             foreach (var action in (actions ?? new List<BusinessRuleActionDto>()).Where(a => a.Type == BusinessRuleActionType.SendEmail || a.Type == BusinessRuleActionType.SendInAppNotification))
                 await NotifyAsync(notified, action, userId, ruleName);
@@ -152,7 +152,7 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
 
         private string Fill(string template, string ruleName, TabOrder order, int count)
         {
-            return template.Replace("{RuleName}", ruleName).Replace("{Project}", order.Project?.Name).Replace("{OrdersCount}", count.ToString())
+            return template.Replace("{RuleName}", ruleName).Replace("{Project}", order.OrderType?.Project?.Name).Replace("{OrdersCount}", count.ToString())
                 .Replace("{Number}", order.Number.ToString()).Replace("{OrderType}", order.OrderType?.Name).Replace("{Status}", order.Status?.Name)
                 .Replace("{Link}", $"{_systemSettingsService.GetServerBaseUrl()?.TrimEnd('/')}/order/{order.Id}");
         }
