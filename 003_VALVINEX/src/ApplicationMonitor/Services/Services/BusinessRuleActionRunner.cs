@@ -113,7 +113,8 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
             var recipients = new Dictionary<int, List<TabOrder>>();
             foreach (var order in orders)
             {
-                var value = await _context.OrderAttributeValues.Where(v => v.OrderId == order.Id && v.Attribute.Name == action.Attribute).Select(v => v.Value).FirstOrDefaultAsync();
+                var value = action.Attribute == null ? null
+                    : await _context.OrderAttributeValues.Where(v => v.OrderId == order.Id && v.Attribute.Name == action.Attribute).Select(v => v.Value).FirstOrDefaultAsync();
                 var assigned = int.TryParse(BusinessRuleService.ToText(value), out var id) ? new[] { id } : Array.Empty<int>();
                 foreach (var personId in (action.UserIds ?? new List<int>()).Concat(assigned).Distinct())
                     (recipients.TryGetValue(personId, out var list) ? list : recipients[personId] = new List<TabOrder>()).Add(order);
