@@ -107,6 +107,9 @@ namespace VALVINEX
             services.AddScoped<IOrderService, OrderService>();
             services.AddScoped<IHistoryService, HistoryService>();
             services.AddScoped<IFileService, FileService>();
+            services.AddScoped<BusinessRuleActionRunner>();
+            services.AddScoped<IBusinessRuleService, BusinessRuleService>();
+            services.AddScoped<IBulkEditService, BulkEditService>();
         }
 
         public void Configure(IApplicationBuilder app, IWebHostEnvironment env)

@@ -67,7 +67,7 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
             }
 
             var done = results.Where(r => r.Result == OrderRuleExecutionResultType.Success).Select(r => r.OrderId).ToList();
-            var notified = await _context.Orders.AsNoTracking().Include(o => o.Project).Include(o => o.OrderType).Include(o => o.Status)
+            var notified = await _context.Orders.AsNoTracking().Include(o => o.OrderType).ThenInclude(t => t.Project).Include(o => o.Status)
                 .Where(o => done.Contains(o.Id)).OrderBy(o => o.Number).ToListAsync(token);
             foreach (var action in (actions ?? new List<BusinessRuleActionDto>()).Where(a => a.Type == BusinessRuleActionType.SendEmail || a.Type == BusinessRuleActionType.SendInAppNotification))
                 await NotifyAsync(notified, action, userId, ruleName);
@@ -113,7 +113,8 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
             var recipients = new Dictionary<int, List<TabOrder>>();
             foreach (var order in orders)
             {
-                var value = await _context.OrderAttributeValues.Where(v => v.OrderId == order.Id && v.Attribute.Name == action.Attribute).Select(v => v.Value).FirstOrDefaultAsync();
+                var value = action.Attribute == null ? null
+                    : await _context.OrderAttributeValues.Where(v => v.OrderId == order.Id && v.Attribute.Name == action.Attribute).Select(v => v.Value).FirstOrDefaultAsync();
                 var assigned = int.TryParse(BusinessRuleService.ToText(value), out var id) ? new[] { id } : Array.Empty<int>();
                 foreach (var personId in (action.UserIds ?? new List<int>()).Concat(assigned).Distinct())
                     (recipients.TryGetValue(personId, out var list) ? list : recipients[personId] = new List<TabOrder>()).Add(order);
@@ -152,7 +153,7 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
 
         private string Fill(string template, string ruleName, TabOrder order, int count)
         {
-            return template.Replace("{RuleName}", ruleName).Replace("{Project}", order.Project?.Name).Replace("{OrdersCount}", count.ToString())
+            return template.Replace("{RuleName}", ruleName).Replace("{Project}", order.OrderType?.Project?.Name).Replace("{OrdersCount}", count.ToString())
                 .Replace("{Number}", order.Number.ToString()).Replace("{OrderType}", order.OrderType?.Name).Replace("{Status}", order.Status?.Name)
                 .Replace("{Link}", $"{_systemSettingsService.GetServerBaseUrl()?.TrimEnd('/')}/order/{order.Id}");
         }
