@@ -101,6 +101,8 @@ namespace VALVINEX
             services.AddScoped<IStorageService, StorageService>();
             services.AddScoped<IWorkflowService, WorkflowService>();
             services.AddScoped<ISlaTrackerService, SlaTrackerService>();
+            services.AddScoped<IPackageService, PackageService>();
+            services.AddScoped<IDeliveryService, DeliveryService>();
             services.AddScoped<IOrderService, OrderService>();
             services.AddScoped<IHistoryService, HistoryService>();
             services.AddScoped<IFileService, FileService>();

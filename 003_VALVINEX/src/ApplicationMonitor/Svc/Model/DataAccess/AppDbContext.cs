@@ -57,6 +57,11 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess
         public DbSet<CalendarException> CalendarExceptions { get; set; }
         public DbSet<SlaMetrics> SlaMetrics { get; set; }
         public DbSet<SlaMetricsTemplate> SlaMetricsTemplates { get; set; }
+        public DbSet<Package> Packages { get; set; }
+        public DbSet<PackageAttributeValue> PackageAttributeValues { get; set; }
+        public DbSet<PackageOrderLink> PackageOrderLinks { get; set; }
+        public DbSet<PackageDelivery> PackageDeliveries { get; set; }
+        public DbSet<PackageFolderAttribute> PackageFolderAttributes { get; set; }
 
         protected override void OnModelCreating(ModelBuilder modelBuilder)
         {
@@ -99,6 +104,8 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess
             modelBuilder.Entity<SlaMetrics>().HasIndex(m => m.OrderTypeId).IsUnique();
             modelBuilder.Entity<SlaMetrics>().HasOne<OrderType>().WithMany().HasForeignKey(m => m.OrderTypeId);
             modelBuilder.Entity<SlaMetrics>().HasOne<Calendar>().WithMany().HasForeignKey(m => m.CalendarId).OnDelete(DeleteBehavior.SetNull);
+            modelBuilder.Entity<Package>().HasIndex(p => new { p.ProjectId, p.Number });
+            modelBuilder.Entity<PackageAttributeValue>().HasOne<Package>().WithMany(p => p.Values).HasForeignKey(v => v.PackageId);
         }
     }
 
