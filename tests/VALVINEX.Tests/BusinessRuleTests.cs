@@ -2,19 +2,14 @@ using System;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Reflection;
 using System.Threading.Tasks;
-using Microsoft.AspNetCore.Mvc.Testing;
-using Microsoft.AspNetCore.TestHost;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
-using Microsoft.Extensions.DependencyInjection.Extensions;
 using Newtonsoft.Json.Linq;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Order;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Workflow;
-using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Interfaces;
 using Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess;
 using Xunit;
 
@@ -23,7 +18,6 @@ namespace VALVINEX.Tests
     [Collection("app")]
     public class BusinessRuleTests
     {
-        private static WebApplicationFactory<Program> _host;
         private readonly AppFixture _app;
         private HttpClient _client;
 
@@ -49,13 +43,7 @@ namespace VALVINEX.Tests
         /// </summary>
         private async Task<Data> SeedAsync()
         {
-            _host ??= _app.WithWebHostBuilder(b => b.ConfigureTestServices(s =>
-            {
-                foreach (var t in new[] { typeof(IPackageService) })
-                    s.TryAddScoped(t, _ => DispatchProxy.Create(t, typeof(WorkflowTests.Missing)));
-            }));
-            _client ??= _host.CreateClient();
-            _client.DefaultRequestHeaders.Authorization = (await _app.SignInAsync()).DefaultRequestHeaders.Authorization;
+            _client ??= await _app.SignInAsync();
             return Db(c =>
             {
                 var email = $"u{Guid.NewGuid():N}@test.local";

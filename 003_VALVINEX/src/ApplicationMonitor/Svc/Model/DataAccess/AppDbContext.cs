@@ -49,20 +49,20 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess
         public DbSet<OrderArtifact> OrderArtifacts { get; set; }
         public DbSet<FileResource> FileResources { get; set; }
         public DbSet<HistoryEntry> History { get; set; }
+        public DbSet<BusinessRule> BusinessRules { get; set; }
+        public DbSet<BusinessRuleTemplate> BusinessRuleTemplates { get; set; }
+        public DbSet<BusinessRuleRun> BusinessRuleRuns { get; set; }
+        public DbSet<NotificationMessage> NotificationMessages { get; set; }
+        public DbSet<Subscription> Subscriptions { get; set; }
+        public DbSet<Calendar> Calendars { get; set; }
+        public DbSet<CalendarException> CalendarExceptions { get; set; }
+        public DbSet<SlaMetrics> SlaMetrics { get; set; }
+        public DbSet<SlaMetricsTemplate> SlaMetricsTemplates { get; set; }
         public DbSet<Package> Packages { get; set; }
         public DbSet<PackageAttributeValue> PackageAttributeValues { get; set; }
         public DbSet<PackageOrderLink> PackageOrderLinks { get; set; }
         public DbSet<PackageDelivery> PackageDeliveries { get; set; }
         public DbSet<PackageFolderAttribute> PackageFolderAttributes { get; set; }
-        public DbSet<NotificationMessage> NotificationMessages { get; set; }
-        public DbSet<Subscription> Subscriptions { get; set; }
-        public DbSet<BusinessRule> BusinessRules { get; set; }
-        public DbSet<BusinessRuleTemplate> BusinessRuleTemplates { get; set; }
-        public DbSet<BusinessRuleRun> BusinessRuleRuns { get; set; }
-        public DbSet<Calendar> Calendars { get; set; }
-        public DbSet<CalendarException> CalendarExceptions { get; set; }
-        public DbSet<SlaMetrics> SlaMetrics { get; set; }
-        public DbSet<SlaMetricsTemplate> SlaMetricsTemplates { get; set; }
 
         protected override void OnModelCreating(ModelBuilder modelBuilder)
         {
@@ -96,18 +96,18 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess
             modelBuilder.Entity<OrderLink>().HasOne(l => l.From).WithMany().HasForeignKey(l => l.FromId);
             modelBuilder.Entity<OrderLink>().HasOne(l => l.To).WithMany().HasForeignKey(l => l.ToId);
             modelBuilder.Entity<HistoryEntry>().HasIndex(h => new { h.Subject, h.EntityId });
-            modelBuilder.Entity<Package>().HasIndex(p => new { p.ProjectId, p.Number });
-            modelBuilder.Entity<PackageAttributeValue>().HasOne<Package>().WithMany(p => p.Values).HasForeignKey(v => v.PackageId);
-            modelBuilder.Entity<NotificationMessage>().HasIndex(n => n.PersonId);
-            modelBuilder.Entity<Subscription>().HasIndex(s => new { s.Subject, s.EntityId, s.PersonId }).IsUnique();
             modelBuilder.Entity<BusinessRule>().HasIndex(r => new { r.ProjectId, r.Name });
             modelBuilder.Entity<BusinessRuleTemplate>().HasMany(t => t.Rules).WithOne().HasForeignKey(r => r.TemplateId).OnDelete(DeleteBehavior.Cascade);
             modelBuilder.Entity<BusinessRuleRun>().HasIndex(r => r.RunId).IsUnique();
+            modelBuilder.Entity<NotificationMessage>().HasIndex(n => n.PersonId);
+            modelBuilder.Entity<Subscription>().HasIndex(s => new { s.Subject, s.EntityId, s.PersonId }).IsUnique();
             modelBuilder.Entity<Calendar>().OwnsMany(c => c.WorkingDays, d => d.ToJson());
             modelBuilder.Entity<Calendar>().HasOne<Project>().WithMany().HasForeignKey(c => c.ProjectId).OnDelete(DeleteBehavior.Cascade);
             modelBuilder.Entity<SlaMetrics>().HasIndex(m => m.OrderTypeId).IsUnique();
             modelBuilder.Entity<SlaMetrics>().HasOne<OrderType>().WithMany().HasForeignKey(m => m.OrderTypeId);
             modelBuilder.Entity<SlaMetrics>().HasOne<Calendar>().WithMany().HasForeignKey(m => m.CalendarId).OnDelete(DeleteBehavior.SetNull);
+            modelBuilder.Entity<Package>().HasIndex(p => new { p.ProjectId, p.Number });
+            modelBuilder.Entity<PackageAttributeValue>().HasOne<Package>().WithMany(p => p.Values).HasForeignKey(v => v.PackageId);
         }
     }
 
