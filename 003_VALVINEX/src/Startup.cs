@@ -75,7 +75,10 @@ namespace VALVINEX
             });
             services.AddSingleton<Microsoft.AspNetCore.Authorization.IAuthorizationHandler, LicenseHandler>();
 
-            services.AddDbContext<AppDbContext, SqliteAppDbContext>(o => o.UseSqlite(Configuration.GetConnectionString("Sqlite")));
+            if (Configuration["ApplicationData:DatabaseType"] == "PostgreSQL")
+                services.AddDbContext<AppDbContext, NpgsqlAppDbContext>(o => o.UseNpgsql(Configuration.GetConnectionString("PostgreSQL")));
+            else
+                services.AddDbContext<AppDbContext, SqliteAppDbContext>(o => o.UseSqlite(Configuration.GetConnectionString("Sqlite")));
 
             services.AddSingleton<ILicenseService, LicenseService>();
             services.AddSingleton<ITaskQueue, TaskQueue>();

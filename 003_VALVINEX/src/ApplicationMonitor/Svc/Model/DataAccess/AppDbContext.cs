@@ -45,4 +45,17 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess
         {
         }
     }
+
+    public class NpgsqlAppDbContext : AppDbContext
+    {
+        static NpgsqlAppDbContext()
+        {
+            // The code stores local DateTime values, as SQLite does: keep them as timestamps without time zone.
+            System.AppContext.SetSwitch("Npgsql.EnableLegacyTimestampBehavior", true);
+        }
+
+        public NpgsqlAppDbContext(DbContextOptions<NpgsqlAppDbContext> options) : base(options)
+        {
+        }
+    }
 }
