@@ -41,6 +41,69 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.P
                     b.ToTable("Companies");
                 });
 
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.FileResource", b =>
+                {
+                    b.Property<int>("Id")
+                        .ValueGeneratedOnAdd()
+                        .HasColumnType("integer");
+
+                    NpgsqlPropertyBuilderExtensions.UseIdentityByDefaultColumn(b.Property<int>("Id"));
+
+                    b.Property<string>("ContentType")
+                        .HasColumnType("text");
+
+                    b.Property<byte[]>("Data")
+                        .HasColumnType("bytea");
+
+                    b.Property<string>("Name")
+                        .HasColumnType("text");
+
+                    b.HasKey("Id");
+
+                    b.ToTable("FileResources");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.HistoryEntry", b =>
+                {
+                    b.Property<int>("Id")
+                        .ValueGeneratedOnAdd()
+                        .HasColumnType("integer");
+
+                    NpgsqlPropertyBuilderExtensions.UseIdentityByDefaultColumn(b.Property<int>("Id"));
+
+                    b.Property<int>("Action")
+                        .HasColumnType("integer");
+
+                    b.Property<DateTime>("CreationDate")
+                        .HasColumnType("timestamp without time zone");
+
+                    b.Property<int>("EntityId")
+                        .HasColumnType("integer");
+
+                    b.Property<int>("InitiatorId")
+                        .HasColumnType("integer");
+
+                    b.Property<string>("Name")
+                        .HasColumnType("text");
+
+                    b.Property<string>("NewValue")
+                        .HasColumnType("text");
+
+                    b.Property<string>("OldValue")
+                        .HasColumnType("text");
+
+                    b.Property<int>("Subject")
+                        .HasColumnType("integer");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("InitiatorId");
+
+                    b.HasIndex("Subject", "EntityId");
+
+                    b.ToTable("History");
+                });
+
             modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Logon", b =>
                 {
                     b.Property<int>("Id")
@@ -67,6 +130,222 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.P
                         .IsUnique();
 
                     b.ToTable("Logons");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Order.OrderArtifact", b =>
+                {
+                    b.Property<int>("Id")
+                        .ValueGeneratedOnAdd()
+                        .HasColumnType("integer");
+
+                    NpgsqlPropertyBuilderExtensions.UseIdentityByDefaultColumn(b.Property<int>("Id"));
+
+                    b.Property<string>("ContentType")
+                        .HasColumnType("text");
+
+                    b.Property<DateTime>("Created")
+                        .HasColumnType("timestamp without time zone");
+
+                    b.Property<int>("CreatedById")
+                        .HasColumnType("integer");
+
+                    b.Property<string>("Description")
+                        .HasColumnType("text");
+
+                    b.Property<string>("FileName")
+                        .HasColumnType("text");
+
+                    b.Property<string>("Name")
+                        .HasColumnType("text");
+
+                    b.Property<int>("OrderId")
+                        .HasColumnType("integer");
+
+                    b.Property<string>("Path")
+                        .HasColumnType("text");
+
+                    b.Property<int?>("RepositoryId")
+                        .HasColumnType("integer");
+
+                    b.Property<int>("Type")
+                        .HasColumnType("integer");
+
+                    b.Property<string>("Url")
+                        .HasColumnType("text");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("CreatedById");
+
+                    b.ToTable("OrderArtifacts");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Order.OrderAttributeValue", b =>
+                {
+                    b.Property<int>("Id")
+                        .ValueGeneratedOnAdd()
+                        .HasColumnType("integer");
+
+                    NpgsqlPropertyBuilderExtensions.UseIdentityByDefaultColumn(b.Property<int>("Id"));
+
+                    b.Property<int>("AttributeId")
+                        .HasColumnType("integer");
+
+                    b.Property<int>("OrderId")
+                        .HasColumnType("integer");
+
+                    b.Property<string>("Value")
+                        .HasColumnType("text");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("AttributeId");
+
+                    b.HasIndex("OrderId");
+
+                    b.ToTable("OrderAttributeValues");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Order.OrderLink", b =>
+                {
+                    b.Property<int>("Id")
+                        .ValueGeneratedOnAdd()
+                        .HasColumnType("integer");
+
+                    NpgsqlPropertyBuilderExtensions.UseIdentityByDefaultColumn(b.Property<int>("Id"));
+
+                    b.Property<int>("FromId")
+                        .HasColumnType("integer");
+
+                    b.Property<int>("ToId")
+                        .HasColumnType("integer");
+
+                    b.Property<int>("Type")
+                        .HasColumnType("integer");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("FromId");
+
+                    b.HasIndex("ToId");
+
+                    b.ToTable("OrderLinks");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Order.OrderMessage", b =>
+                {
+                    b.Property<int>("Id")
+                        .ValueGeneratedOnAdd()
+                        .HasColumnType("integer");
+
+                    NpgsqlPropertyBuilderExtensions.UseIdentityByDefaultColumn(b.Property<int>("Id"));
+
+                    b.Property<DateTime>("Created")
+                        .HasColumnType("timestamp without time zone");
+
+                    b.Property<int>("CreatedById")
+                        .HasColumnType("integer");
+
+                    b.Property<DateTime?>("Modified")
+                        .HasColumnType("timestamp without time zone");
+
+                    b.Property<int>("OrderId")
+                        .HasColumnType("integer");
+
+                    b.Property<string>("Text")
+                        .HasColumnType("text");
+
+                    b.Property<int>("Type")
+                        .HasColumnType("integer");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("CreatedById");
+
+                    b.ToTable("OrderMessages");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Order.TabOrder", b =>
+                {
+                    b.Property<int>("Id")
+                        .ValueGeneratedOnAdd()
+                        .HasColumnType("integer");
+
+                    NpgsqlPropertyBuilderExtensions.UseIdentityByDefaultColumn(b.Property<int>("Id"));
+
+                    b.Property<DateTime>("Created")
+                        .HasColumnType("timestamp without time zone");
+
+                    b.Property<int>("CreatedById")
+                        .HasColumnType("integer");
+
+                    b.Property<bool>("IsRemoved")
+                        .HasColumnType("boolean");
+
+                    b.Property<DateTime?>("Modified")
+                        .HasColumnType("timestamp without time zone");
+
+                    b.Property<int?>("ModifiedById")
+                        .HasColumnType("integer");
+
+                    b.Property<int>("Number")
+                        .HasColumnType("integer");
+
+                    b.Property<int>("OrderTypeId")
+                        .HasColumnType("integer");
+
+                    b.Property<int?>("ParentId")
+                        .HasColumnType("integer");
+
+                    b.Property<int>("ProjectId")
+                        .HasColumnType("integer");
+
+                    b.Property<string>("RemovingError")
+                        .HasColumnType("text");
+
+                    b.Property<int?>("RemovingStatus")
+                        .HasColumnType("integer");
+
+                    b.Property<int>("StatusId")
+                        .HasColumnType("integer");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("OrderTypeId");
+
+                    b.HasIndex("ParentId");
+
+                    b.HasIndex("StatusId");
+
+                    b.HasIndex("ProjectId", "Number");
+
+                    b.ToTable("Orders");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.PackageFolder", b =>
+                {
+                    b.Property<int>("Id")
+                        .ValueGeneratedOnAdd()
+                        .HasColumnType("integer");
+
+                    NpgsqlPropertyBuilderExtensions.UseIdentityByDefaultColumn(b.Property<int>("Id"));
+
+                    b.Property<string>("Name")
+                        .HasColumnType("text");
+
+                    b.Property<int?>("ParentId")
+                        .HasColumnType("integer");
+
+                    b.Property<int>("ProjectId")
+                        .HasColumnType("integer");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("ParentId");
+
+                    b.HasIndex("ProjectId");
+
+                    b.ToTable("PackageFolders");
                 });
 
             modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Permission", b =>
@@ -172,10 +451,10 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.P
                     b.Property<int?>("CreatorId")
                         .HasColumnType("integer");
 
-                    b.Property<string>("Description")
-                        .HasColumnType("text");
-
                     b.Property<bool>("IsBlocked")
+                        .HasColumnType("boolean");
+
+                    b.Property<bool>("IsRemoved")
                         .HasColumnType("boolean");
 
                     b.Property<string>("Name")
@@ -196,7 +475,84 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.P
 
                     b.HasIndex("CreatorId");
 
+                    b.HasIndex("PackageTemplateId");
+
                     b.ToTable("Projects");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.ProjectAutomation", b =>
+                {
+                    b.Property<int>("Id")
+                        .ValueGeneratedOnAdd()
+                        .HasColumnType("integer");
+
+                    NpgsqlPropertyBuilderExtensions.UseIdentityByDefaultColumn(b.Property<int>("Id"));
+
+                    b.Property<bool>("IsEnabled")
+                        .HasColumnType("boolean");
+
+                    b.Property<string>("Name")
+                        .HasColumnType("text");
+
+                    b.Property<int>("ProjectId")
+                        .HasColumnType("integer");
+
+                    b.Property<int>("Type")
+                        .HasColumnType("integer");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("ProjectId");
+
+                    b.ToTable("ProjectAutomations");
+
+                    b.HasDiscriminator<int>("Type");
+
+                    b.UseTphMappingStrategy();
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.ProjectDocument", b =>
+                {
+                    b.Property<int>("Id")
+                        .ValueGeneratedOnAdd()
+                        .HasColumnType("integer");
+
+                    NpgsqlPropertyBuilderExtensions.UseIdentityByDefaultColumn(b.Property<int>("Id"));
+
+                    b.Property<byte[]>("Content")
+                        .HasColumnType("bytea");
+
+                    b.Property<string>("ContentType")
+                        .HasColumnType("text");
+
+                    b.Property<DateTime>("CreateDate")
+                        .HasColumnType("timestamp without time zone");
+
+                    b.Property<int>("CreatorId")
+                        .HasColumnType("integer");
+
+                    b.Property<string>("FileName")
+                        .HasColumnType("text");
+
+                    b.Property<bool>("IsInternal")
+                        .HasColumnType("boolean");
+
+                    b.Property<string>("Link")
+                        .HasColumnType("text");
+
+                    b.Property<string>("Name")
+                        .HasColumnType("text");
+
+                    b.Property<int>("ProjectId")
+                        .HasColumnType("integer");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("CreatorId");
+
+                    b.HasIndex("ProjectId");
+
+                    b.ToTable("ProjectDocuments");
                 });
 
             modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.ProjectMember", b =>
@@ -265,6 +621,37 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.P
                         .IsUnique();
 
                     b.ToTable("ApiTokens");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Settings.EmailTemplate", b =>
+                {
+                    b.Property<int>("Id")
+                        .ValueGeneratedOnAdd()
+                        .HasColumnType("integer");
+
+                    NpgsqlPropertyBuilderExtensions.UseIdentityByDefaultColumn(b.Property<int>("Id"));
+
+                    b.Property<string>("Footer")
+                        .HasColumnType("text");
+
+                    b.Property<string>("Header")
+                        .HasColumnType("text");
+
+                    b.Property<string>("Item")
+                        .HasColumnType("text");
+
+                    b.Property<int>("ProjectId")
+                        .HasColumnType("integer");
+
+                    b.Property<string>("Subject")
+                        .HasColumnType("text");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("ProjectId")
+                        .IsUnique();
+
+                    b.ToTable("EmailTemplates");
                 });
 
             modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Settings.SmtpSettings", b =>
@@ -344,6 +731,293 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.P
                         });
                 });
 
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.AttTemplate", b =>
+                {
+                    b.Property<int>("Id")
+                        .ValueGeneratedOnAdd()
+                        .HasColumnType("integer");
+
+                    NpgsqlPropertyBuilderExtensions.UseIdentityByDefaultColumn(b.Property<int>("Id"));
+
+                    b.Property<string>("DefaultValue")
+                        .HasColumnType("text");
+
+                    b.Property<string>("DisplayName")
+                        .HasColumnType("text");
+
+                    b.Property<int>("DisplayOrder")
+                        .HasColumnType("integer");
+
+                    b.Property<string>("Domain")
+                        .HasColumnType("text");
+
+                    b.Property<bool>("IsHidden")
+                        .HasColumnType("boolean");
+
+                    b.Property<bool>("IsRequired")
+                        .HasColumnType("boolean");
+
+                    b.Property<string>("Name")
+                        .HasColumnType("text");
+
+                    b.Property<int>("ObjTemplateId")
+                        .HasColumnType("integer");
+
+                    b.Property<int>("Type")
+                        .HasColumnType("integer");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("ObjTemplateId");
+
+                    b.ToTable("AttTemplates");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.DataDictionary", b =>
+                {
+                    b.Property<int>("Id")
+                        .ValueGeneratedOnAdd()
+                        .HasColumnType("integer");
+
+                    NpgsqlPropertyBuilderExtensions.UseIdentityByDefaultColumn(b.Property<int>("Id"));
+
+                    b.Property<string>("Name")
+                        .HasColumnType("text");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("Name")
+                        .IsUnique();
+
+                    b.ToTable("DataDictionaries");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.DataDictionaryValue", b =>
+                {
+                    b.Property<int>("Id")
+                        .ValueGeneratedOnAdd()
+                        .HasColumnType("integer");
+
+                    NpgsqlPropertyBuilderExtensions.UseIdentityByDefaultColumn(b.Property<int>("Id"));
+
+                    b.Property<int>("DataDictionaryId")
+                        .HasColumnType("integer");
+
+                    b.Property<int>("DisplayOrder")
+                        .HasColumnType("integer");
+
+                    b.Property<string>("Value")
+                        .HasColumnType("text");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("DataDictionaryId");
+
+                    b.ToTable("DataDictionaryValue");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.ObjTemplate", b =>
+                {
+                    b.Property<int>("Id")
+                        .ValueGeneratedOnAdd()
+                        .HasColumnType("integer");
+
+                    NpgsqlPropertyBuilderExtensions.UseIdentityByDefaultColumn(b.Property<int>("Id"));
+
+                    b.HasKey("Id");
+
+                    b.ToTable("ObjTemplates");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.ProjectRepository", b =>
+                {
+                    b.Property<int>("Id")
+                        .ValueGeneratedOnAdd()
+                        .HasColumnType("integer");
+
+                    NpgsqlPropertyBuilderExtensions.UseIdentityByDefaultColumn(b.Property<int>("Id"));
+
+                    b.Property<string>("Address")
+                        .HasColumnType("text");
+
+                    b.Property<int>("DisplayOrder")
+                        .HasColumnType("integer");
+
+                    b.Property<string>("Login")
+                        .HasColumnType("text");
+
+                    b.Property<string>("Name")
+                        .HasColumnType("text");
+
+                    b.Property<string>("Password")
+                        .HasColumnType("text");
+
+                    b.Property<string>("Path")
+                        .HasColumnType("text");
+
+                    b.Property<int>("ProjectId")
+                        .HasColumnType("integer");
+
+                    b.Property<int>("StoreType")
+                        .HasColumnType("integer");
+
+                    b.Property<int>("Type")
+                        .HasColumnType("integer");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("ProjectId");
+
+                    b.ToTable("ProjectRepositories");
+
+                    b.HasDiscriminator<int>("StoreType");
+
+                    b.UseTphMappingStrategy();
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.UserAttributesTemplate", b =>
+                {
+                    b.Property<int>("Id")
+                        .ValueGeneratedOnAdd()
+                        .HasColumnType("integer");
+
+                    NpgsqlPropertyBuilderExtensions.UseIdentityByDefaultColumn(b.Property<int>("Id"));
+
+                    b.Property<string>("Name")
+                        .HasColumnType("text");
+
+                    b.Property<int>("ObjTemplateId")
+                        .HasColumnType("integer");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("ObjTemplateId");
+
+                    b.ToTable("UserAttributesTemplates");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Workflow.OrderStatus", b =>
+                {
+                    b.Property<int>("Id")
+                        .ValueGeneratedOnAdd()
+                        .HasColumnType("integer");
+
+                    NpgsqlPropertyBuilderExtensions.UseIdentityByDefaultColumn(b.Property<int>("Id"));
+
+                    b.Property<int?>("AppliedStatusId")
+                        .HasColumnType("integer");
+
+                    b.Property<string>("Color")
+                        .HasColumnType("text");
+
+                    b.Property<string>("Description")
+                        .HasColumnType("text");
+
+                    b.Property<bool>("IsDraft")
+                        .HasColumnType("boolean");
+
+                    b.Property<bool>("IsFinal")
+                        .HasColumnType("boolean");
+
+                    b.Property<bool>("IsInitial")
+                        .HasColumnType("boolean");
+
+                    b.Property<string>("Name")
+                        .HasColumnType("text");
+
+                    b.Property<int?>("OrderTemplateId")
+                        .HasColumnType("integer");
+
+                    b.Property<int?>("OrderTypeId")
+                        .HasColumnType("integer");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("OrderTemplateId");
+
+                    b.HasIndex("OrderTypeId");
+
+                    b.ToTable("OrderStatuses");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Workflow.OrderTemplate", b =>
+                {
+                    b.Property<int>("Id")
+                        .ValueGeneratedOnAdd()
+                        .HasColumnType("integer");
+
+                    NpgsqlPropertyBuilderExtensions.UseIdentityByDefaultColumn(b.Property<int>("Id"));
+
+                    b.Property<string>("Name")
+                        .HasColumnType("text");
+
+                    b.Property<int>("ProjectId")
+                        .HasColumnType("integer");
+
+                    b.HasKey("Id");
+
+                    b.ToTable("OrderTemplates");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Workflow.OrderTransition", b =>
+                {
+                    b.Property<int>("Id")
+                        .ValueGeneratedOnAdd()
+                        .HasColumnType("integer");
+
+                    NpgsqlPropertyBuilderExtensions.UseIdentityByDefaultColumn(b.Property<int>("Id"));
+
+                    b.Property<int>("FromStatusId")
+                        .HasColumnType("integer");
+
+                    b.Property<string>("Name")
+                        .HasColumnType("text");
+
+                    b.Property<int>("ToStatusId")
+                        .HasColumnType("integer");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("FromStatusId");
+
+                    b.HasIndex("ToStatusId");
+
+                    b.ToTable("OrderTransitions");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Workflow.OrderType", b =>
+                {
+                    b.Property<int>("Id")
+                        .ValueGeneratedOnAdd()
+                        .HasColumnType("integer");
+
+                    NpgsqlPropertyBuilderExtensions.UseIdentityByDefaultColumn(b.Property<int>("Id"));
+
+                    b.Property<string>("Color")
+                        .HasColumnType("text");
+
+                    b.Property<bool>("IsEnabled")
+                        .HasColumnType("boolean");
+
+                    b.Property<bool>("IsRemoved")
+                        .HasColumnType("boolean");
+
+                    b.Property<string>("Name")
+                        .HasColumnType("text");
+
+                    b.Property<int?>("ObjTemplateId")
+                        .HasColumnType("integer");
+
+                    b.Property<int>("ProjectId")
+                        .HasColumnType("integer");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("ObjTemplateId");
+
+                    b.ToTable("OrderTypes");
+                });
+
             modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.License", b =>
                 {
                     b.Property<int>("Id")
@@ -372,6 +1046,73 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.P
                     b.ToTable("Licenses");
                 });
 
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.ProjectCommandLineAutomation", b =>
+                {
+                    b.HasBaseType("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.ProjectAutomation");
+
+                    b.Property<string>("CommandLine")
+                        .HasColumnType("text");
+
+                    b.HasDiscriminator().HasValue(1);
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.ProjectScriptAutomation", b =>
+                {
+                    b.HasBaseType("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.ProjectAutomation");
+
+                    b.Property<string>("FileName")
+                        .HasColumnType("text");
+
+                    b.Property<string>("Script")
+                        .HasColumnType("text");
+
+                    b.HasDiscriminator().HasValue(0);
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.NetworkShareRepository", b =>
+                {
+                    b.HasBaseType("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.ProjectRepository");
+
+                    b.HasDiscriminator().HasValue(1);
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.ProjectFtpRepository", b =>
+                {
+                    b.HasBaseType("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.ProjectRepository");
+
+                    b.Property<int>("Port")
+                        .HasColumnType("integer");
+
+                    b.HasDiscriminator().HasValue(0);
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.ProjectSftpRepository", b =>
+                {
+                    b.HasBaseType("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.ProjectRepository");
+
+                    b.Property<int>("Port")
+                        .HasColumnType("integer");
+
+                    b.ToTable("ProjectRepositories", t =>
+                        {
+                            t.Property("Port")
+                                .HasColumnName("ProjectSftpRepository_Port");
+                        });
+
+                    b.HasDiscriminator().HasValue(2);
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.HistoryEntry", b =>
+                {
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Person", "Initiator")
+                        .WithMany()
+                        .HasForeignKey("InitiatorId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+
+                    b.Navigation("Initiator");
+                });
+
             modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Logon", b =>
                 {
                     b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Person", "Person")
@@ -381,6 +1122,100 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.P
                         .IsRequired();
 
                     b.Navigation("Person");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Order.OrderArtifact", b =>
+                {
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Person", "CreatedBy")
+                        .WithMany()
+                        .HasForeignKey("CreatedById")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+
+                    b.Navigation("CreatedBy");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Order.OrderAttributeValue", b =>
+                {
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.AttTemplate", "Attribute")
+                        .WithMany()
+                        .HasForeignKey("AttributeId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Order.TabOrder", null)
+                        .WithMany("Values")
+                        .HasForeignKey("OrderId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+
+                    b.Navigation("Attribute");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Order.OrderLink", b =>
+                {
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Order.TabOrder", "From")
+                        .WithMany()
+                        .HasForeignKey("FromId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Order.TabOrder", "To")
+                        .WithMany()
+                        .HasForeignKey("ToId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+
+                    b.Navigation("From");
+
+                    b.Navigation("To");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Order.OrderMessage", b =>
+                {
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Person", "CreatedBy")
+                        .WithMany()
+                        .HasForeignKey("CreatedById")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+
+                    b.Navigation("CreatedBy");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Order.TabOrder", b =>
+                {
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Workflow.OrderType", "OrderType")
+                        .WithMany()
+                        .HasForeignKey("OrderTypeId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Order.TabOrder", null)
+                        .WithMany()
+                        .HasForeignKey("ParentId");
+
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Workflow.OrderStatus", "Status")
+                        .WithMany()
+                        .HasForeignKey("StatusId")
+                        .OnDelete(DeleteBehavior.Restrict)
+                        .IsRequired();
+
+                    b.Navigation("OrderType");
+
+                    b.Navigation("Status");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.PackageFolder", b =>
+                {
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.PackageFolder", null)
+                        .WithMany("Folders")
+                        .HasForeignKey("ParentId");
+
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Project", null)
+                        .WithMany()
+                        .HasForeignKey("ProjectId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
                 });
 
             modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.PersonRole", b =>
@@ -425,9 +1260,43 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.P
                         .WithMany()
                         .HasForeignKey("CreatorId");
 
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.ObjTemplate", "PackageTemplate")
+                        .WithMany()
+                        .HasForeignKey("PackageTemplateId");
+
                     b.Navigation("Company");
 
                     b.Navigation("Creator");
+
+                    b.Navigation("PackageTemplate");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.ProjectAutomation", b =>
+                {
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Project", null)
+                        .WithMany()
+                        .HasForeignKey("ProjectId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.ProjectDocument", b =>
+                {
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Person", "Creator")
+                        .WithMany()
+                        .HasForeignKey("CreatorId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Project", "Project")
+                        .WithMany()
+                        .HasForeignKey("ProjectId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+
+                    b.Navigation("Creator");
+
+                    b.Navigation("Project");
                 });
 
             modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.ProjectMember", b =>
@@ -468,9 +1337,113 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.P
                     b.Navigation("Role");
                 });
 
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Settings.EmailTemplate", b =>
+                {
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Project", null)
+                        .WithOne()
+                        .HasForeignKey("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Settings.EmailTemplate", "ProjectId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.AttTemplate", b =>
+                {
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.ObjTemplate", "ObjTemplate")
+                        .WithMany("Attributes")
+                        .HasForeignKey("ObjTemplateId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+
+                    b.Navigation("ObjTemplate");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.DataDictionaryValue", b =>
+                {
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.DataDictionary", null)
+                        .WithMany("Values")
+                        .HasForeignKey("DataDictionaryId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.ProjectRepository", b =>
+                {
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Project", null)
+                        .WithMany()
+                        .HasForeignKey("ProjectId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.UserAttributesTemplate", b =>
+                {
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.ObjTemplate", "ObjTemplate")
+                        .WithMany()
+                        .HasForeignKey("ObjTemplateId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+
+                    b.Navigation("ObjTemplate");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Workflow.OrderStatus", b =>
+                {
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Workflow.OrderTemplate", "OrderTemplate")
+                        .WithMany("Statuses")
+                        .HasForeignKey("OrderTemplateId")
+                        .OnDelete(DeleteBehavior.Cascade);
+
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Workflow.OrderType", "OrderType")
+                        .WithMany("Statuses")
+                        .HasForeignKey("OrderTypeId")
+                        .OnDelete(DeleteBehavior.Cascade);
+
+                    b.Navigation("OrderTemplate");
+
+                    b.Navigation("OrderType");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Workflow.OrderTransition", b =>
+                {
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Workflow.OrderStatus", "FromStatus")
+                        .WithMany("Transitions")
+                        .HasForeignKey("FromStatusId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Workflow.OrderStatus", "ToStatus")
+                        .WithMany()
+                        .HasForeignKey("ToStatusId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+
+                    b.Navigation("FromStatus");
+
+                    b.Navigation("ToStatus");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Workflow.OrderType", b =>
+                {
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.ObjTemplate", "ObjTemplate")
+                        .WithMany()
+                        .HasForeignKey("ObjTemplateId");
+
+                    b.Navigation("ObjTemplate");
+                });
+
             modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Company", b =>
                 {
                     b.Navigation("Projects");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Order.TabOrder", b =>
+                {
+                    b.Navigation("Values");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.PackageFolder", b =>
+                {
+                    b.Navigation("Folders");
                 });
 
             modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Person", b =>
@@ -488,6 +1461,31 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.P
             modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Role", b =>
                 {
                     b.Navigation("Permissions");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.DataDictionary", b =>
+                {
+                    b.Navigation("Values");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.ObjTemplate", b =>
+                {
+                    b.Navigation("Attributes");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Workflow.OrderStatus", b =>
+                {
+                    b.Navigation("Transitions");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Workflow.OrderTemplate", b =>
+                {
+                    b.Navigation("Statuses");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Workflow.OrderType", b =>
+                {
+                    b.Navigation("Statuses");
                 });
 #pragma warning restore 612, 618
         }
