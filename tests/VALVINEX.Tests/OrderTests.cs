@@ -100,6 +100,13 @@ namespace VALVINEX.Tests
             Assert.Equal(("Open", "Two", first), ((string)order["status"], (string)order["order"]["Title"], (int)order["parentId"]));
             Assert.Equal((int)order["number"], (int)(await Call("GET", $"api/Order/{first}/item"))["number"] + 1);
             Assert.Equal((int)order["number"], (int)await Call("GET", $"api/Order/orderlastnumber?projectId={_project}"));
+            using (var scope = _app.Services.CreateScope())
+            {
+                var context = scope.ServiceProvider.GetRequiredService<AppDbContext>();
+                context.Packages.Add(new Package { ProjectId = _project, Number = 7, Created = DateTime.UtcNow, CreatedById = context.Logons.First(l => l.Login == "admin").PersonId });
+                await context.SaveChangesAsync();
+            }
+            Assert.Equal(7, (int)await Call("GET", $"api/Order/packagelastnumber?projectId={_project}"));
 
             var changed = await Call("PUT", $"api/Order/{second}", new { order = new { Priority = "Low", Title = "Two" } });
             Assert.Equal(new JObject { ["Priority"] = "Low" }, changed["values"]);

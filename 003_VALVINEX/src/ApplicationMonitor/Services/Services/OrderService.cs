@@ -528,9 +528,9 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
             return await _context.Orders.Where(o => o.ProjectId == projectId).MaxAsync(o => (int?)o.Number) ?? 0;
         }
 
-        public Task<int> GetPackageLastNumberAsync(int projectId)
+        public async Task<int> GetPackageLastNumberAsync(int projectId)
         {
-            throw new NotImplementedException();
+            return await _context.Packages.Where(p => p.ProjectId == projectId).MaxAsync(p => (int?)p.Number) ?? 0;
         }
 
         private async Task<IQueryable<TabOrder>> ScopedOrders(int? projectId, int? organizationId, string uid)
