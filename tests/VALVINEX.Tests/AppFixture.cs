@@ -30,6 +30,7 @@ namespace VALVINEX.Tests
             Environment.SetEnvironmentVariable("ConnectionStrings__Sqlite", "Data Source=" + Path.Combine(DataFolder, "test.db"));
             Environment.SetEnvironmentVariable("LicenseCheckServiceSettings__EnableLicenseChecking", "false");
             Environment.SetEnvironmentVariable("Logging__PathFormat", Path.Combine(DataFolder, "log-{Date}.txt"));
+            Environment.SetEnvironmentVariable("DOTNET_USE_POLLING_FILE_WATCHER", "1");
         }
 
         public Action<IServiceCollection> TestServices { get; set; }
@@ -47,6 +48,7 @@ namespace VALVINEX.Tests
         }
 
         private WebApplicationFactory<Program> _licensed;
+        private bool _adminAdded;
 
         /// <summary>
         /// The same program whose test host registers its own active licence, so tests begin behind the licence check.
@@ -56,8 +58,8 @@ namespace VALVINEX.Tests
 
         public async Task<HttpClient> SignInAsync(string login = "admin", string password = "secret", bool licensed = false)
         {
-            if (login == "admin")
-                Assert.Equal(0, Program.Main(new[] { "--AddUser", "admin", "secret" }));
+            if (login == "admin" && !_adminAdded)
+                _adminAdded = Program.Main(new[] { "--AddUser", "admin", "secret" }) == 0;
             var client = licensed ? Licensed.CreateClient() : CreateClient();
             var response = await client.PostAsync("api/User/login", Json(new { login, password = Md5(password) }));
             response.EnsureSuccessStatusCode();

@@ -2,13 +2,14 @@ using System.Collections.Generic;
 using System.Linq;
 using Microsoft.EntityFrameworkCore;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities;
+using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Settings;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Interfaces;
 using Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess;
 
 namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
 {
     /// <summary>
-    /// Seeds the permissions and the roles that hold them; the permission ids become the role claims of a token.
+    /// Seeds the permissions, the roles that hold them and the single rows of the system settings; the permission ids become the role claims of a token.
     /// </summary>
     public class StartupService : IStartupService
     {
@@ -50,6 +51,11 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
                     role.Permissions.Add(new RolePermission { PermissionId = permissionId });
                 }
             }
+
+            if (!_context.SystemSettings.Any())
+                _context.SystemSettings.Add(new SystemSettings { DateFormat = "dd.MM.yyyy", TimeFormat = "HH:mm" });
+            if (!_context.SmtpSettings.Any())
+                _context.SmtpSettings.Add(new SmtpSettings { Port = 25 });
 
             _context.SaveChanges();
         }

@@ -66,8 +66,6 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess
             modelBuilder.Entity<PackageFolder>().HasOne<Project>().WithMany().HasForeignKey(f => f.ProjectId);
             modelBuilder.Entity<PackageFolder>().HasMany(f => f.Folders).WithOne().HasForeignKey(f => f.ParentId);
             modelBuilder.Entity<EmailTemplate>().HasOne<Project>().WithOne().HasForeignKey<EmailTemplate>(t => t.ProjectId);
-            modelBuilder.Entity<SystemSettings>().HasData(new SystemSettings { Id = 1, DateFormat = "dd.MM.yyyy", TimeFormat = "HH:mm" });
-            modelBuilder.Entity<SmtpSettings>().HasData(new SmtpSettings { Id = 1, Port = 25 });
             modelBuilder.Entity<DataDictionary>().HasIndex(d => d.Name).IsUnique();
             modelBuilder.Entity<OrderStatus>().HasOne(s => s.OrderType).WithMany(t => t.Statuses).OnDelete(DeleteBehavior.Cascade);
             modelBuilder.Entity<OrderStatus>().HasOne(s => s.OrderTemplate).WithMany(t => t.Statuses).OnDelete(DeleteBehavior.Cascade);

@@ -800,16 +800,6 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
                         onDelete: ReferentialAction.Cascade);
                 });
 
-            migrationBuilder.InsertData(
-                table: "SmtpSettings",
-                columns: new[] { "Id", "EnableSsl", "Host", "Password", "Port", "SenderEmail", "UserName" },
-                values: new object[] { 1, false, null, null, 25, null, null });
-
-            migrationBuilder.InsertData(
-                table: "SystemSettings",
-                columns: new[] { "Id", "DateFormat", "EnableApi", "EnableEmailNotifications", "ServerBaseUrl", "TimeFormat" },
-                values: new object[] { 1, "dd.MM.yyyy", false, false, null, "HH:mm" });
-
             migrationBuilder.CreateIndex(
                 name: "IX_ApiTokens_Token",
                 table: "ApiTokens",
