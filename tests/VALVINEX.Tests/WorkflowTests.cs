@@ -36,7 +36,7 @@ namespace VALVINEX.Tests
         {
             _host ??= _app.WithWebHostBuilder(b => b.ConfigureTestServices(s =>
             {
-                foreach (var t in new[] { typeof(IProjectService), typeof(IPackageService), typeof(IOrderService), typeof(IProjectDocumentService), typeof(IBusinessRuleService) })
+                foreach (var t in new[] { typeof(IPackageService), typeof(IOrderService), typeof(IBusinessRuleService), typeof(INotificationService) })
                     s.TryAddScoped(t, _ => DispatchProxy.Create(t, typeof(Missing)));
             }));
             _client = _host.CreateClient();
@@ -62,7 +62,13 @@ namespace VALVINEX.Tests
             return text.Length == 0 ? null : JToken.Parse(text);
         }
 
-        private static int NewProjectId() => Random.Shared.Next(100000, int.MaxValue);
+        private async Task<int> NewProjectAsync() => (int)(await NewProjectJsonAsync())["id"];
+
+        private async Task<JToken> NewProjectJsonAsync()
+        {
+            var name = Guid.NewGuid().ToString("N").Substring(0, 10);
+            return await Call("POST", "api/Project", new { name = "P" + name, shortName = "S" + name, packagePrefix = "X" + name, companyName = "C" + name });
+        }
 
         private async Task<int> AddTypeAsync(int project, string name = "Bug")
         {
@@ -75,7 +81,7 @@ namespace VALVINEX.Tests
         public async Task OrderTypesAreAddedFoundUpdatedListedAndRemoved()
         {
             await ClientAsync();
-            var project = NewProjectId();
+            var project = await NewProjectAsync();
             var type = await Call("POST", $"api/Project/{project}/type", new { name = "Bug", color = "#f00" });
             Assert.NotNull((int?)type["objTemplateId"]);
             Assert.Equal((int)type["id"], (int)(await Call("GET", $"api/Project/{project}/types/find?name=Bug"))["id"]);
@@ -93,7 +99,7 @@ namespace VALVINEX.Tests
         public async Task AttributesOfAnOrderTypeAreAddedUpdatedOrderedFoundAndRemoved()
         {
             await ClientAsync();
-            var type = await AddTypeAsync(NewProjectId());
+            var type = await AddTypeAsync(await NewProjectAsync());
             Assert.Equal(new[] { "Title", "CreateDate", "CompletionDate", "Creator" }, Names(await Call("GET", $"api/Project/type/{type}/attributes")));
 
             var color = await Call("POST", $"api/Project/type/{type}/attribute", new { name = "Color", displayName = "Colour", type = "List", values = new[] { "red", "green" } });
@@ -112,10 +118,25 @@ namespace VALVINEX.Tests
         }
 
         [Fact]
+        public async Task AttributesOfAProjectPackageTemplateAreManagedAlike()
+        {
+            await ClientAsync();
+            var project = (int)(await NewProjectJsonAsync())["id"];
+            var added = await Call("POST", $"api/Project/{project}/package/attribute", new { name = "Vendor", displayName = "Vendor" });
+            Assert.Equal((int)added["id"], (int)(await Call("GET", $"api/Project/{project}/package/attributes/find?name=Vendor"))["id"]);
+            await Call("PUT", $"api/Project/package/attribute/{added["id"]}", new { isRequired = true });
+            Assert.True((bool)(await Call("GET", $"api/Project/{project}/package/attributes")).Single(a => (string)a["name"] == "Vendor")["isRequired"]);
+            var name = (await Call("GET", $"api/Project/{project}/package/attributes")).Single(a => (string)a["name"] == "Name");
+            Assert.Equal(HttpStatusCode.BadRequest, (await Send("PUT", $"api/Project/package/attribute/{name["id"]}", new { isHidden = true })).StatusCode);
+            await Call("DELETE", $"api/Project/package/attribute/{added["id"]}");
+            Assert.Null(await Call("GET", $"api/Project/{project}/package/attributes/find?name=Vendor"));
+        }
+
+        [Fact]
         public async Task UserAttributeTemplatesAreMadeListedAppliedAndRemoved()
         {
             await ClientAsync();
-            var source = await AddTypeAsync(NewProjectId());
+            var source = await AddTypeAsync(await NewProjectAsync());
             var severity = await Call("POST", $"api/Project/type/{source}/attribute", new { name = "Severity", type = "List", values = new[] { "low", "high" } });
             var title = (await Call("GET", $"api/Project/type/{source}/attributes"))[0]["id"];
             var name = "Template " + Guid.NewGuid();
@@ -124,7 +145,7 @@ namespace VALVINEX.Tests
             var attributes = await Call("GET", $"api/UserAttributesTemplate/{template}/attributes");
             Assert.Equal(new[] { "Title", "Severity" }, Names(attributes));
 
-            var target = await AddTypeAsync(NewProjectId());
+            var target = await AddTypeAsync(await NewProjectAsync());
             var result = await Call("POST", $"api/Project/type/{target}/usertemplateattributes", attributes.Select(a => (int)a["id"]).ToArray());
             Assert.Equal(("Severity", "Title"), ((string)result["added"].Single(), (string)result["skipped"].Single()));
             var copied = (await Call("GET", $"api/Project/type/{target}/attributes")).Single(a => (string)a["name"] == "Severity");
@@ -139,7 +160,7 @@ namespace VALVINEX.Tests
         public async Task DraftWorkflowIsEditedAndApplied()
         {
             await ClientAsync();
-            var type = await AddTypeAsync(NewProjectId());
+            var type = await AddTypeAsync(await NewProjectAsync());
             var open = await Call("POST", $"api/Project/type/{type}/status", new { name = "Open", isInitial = true });
             var done = await Call("POST", $"api/Project/type/{type}/status", new { name = "Done", isFinal = true });
             var close = await Call("POST", $"api/Project/status/{open["id"]}/transition", new { name = "Close", toStatusId = done["id"] });
@@ -170,7 +191,7 @@ namespace VALVINEX.Tests
         public async Task ApplyingMovesOrdersOfRemovedStatusesAndRefusesUnmapped()
         {
             await ClientAsync();
-            var project = NewProjectId();
+            var project = await NewProjectAsync();
             var type = await AddTypeAsync(project);
             await Call("POST", $"api/Project/type/{type}/status", new { name = "Old" });
             await Call("PUT", $"api/Project/type/{type}/workflow/apply", Array.Empty<object>());
@@ -199,7 +220,7 @@ namespace VALVINEX.Tests
         public async Task WorkflowTemplatesAreSavedReadCopiedAndRemovedAndDraftsCleared()
         {
             await ClientAsync();
-            var project = NewProjectId();
+            var project = await NewProjectAsync();
             var source = await AddTypeAsync(project);
             var a = await Call("POST", $"api/Project/type/{source}/status", new { name = "A" });
             var b = await Call("POST", $"api/Project/type/{source}/status", new { name = "B" });
@@ -223,7 +244,7 @@ namespace VALVINEX.Tests
         public async Task ErrorPaths()
         {
             await ClientAsync();
-            var project = NewProjectId();
+            var project = await NewProjectAsync();
             var type = await AddTypeAsync(project);
             var other = await AddTypeAsync(project, "Other");
             Assert.Equal(HttpStatusCode.BadRequest, (await Send("POST", $"api/Project/{project}/type", new { name = "Bug" })).StatusCode);
