@@ -103,11 +103,15 @@ namespace VALVINEX
             services.AddScoped<IProjectDocumentService, ProjectDocumentService>();
             services.AddScoped<IStorageService, StorageService>();
             services.AddScoped<IWorkflowService, WorkflowService>();
+            services.AddScoped<ISlaTrackerService, SlaTrackerService>();
             services.AddScoped<IPackageService, PackageService>();
             services.AddScoped<IDeliveryService, DeliveryService>();
             services.AddScoped<IOrderService, OrderService>();
             services.AddScoped<IHistoryService, HistoryService>();
             services.AddScoped<IFileService, FileService>();
+            services.AddScoped<BusinessRuleActionRunner>();
+            services.AddScoped<IBusinessRuleService, BusinessRuleService>();
+            services.AddScoped<IBulkEditService, BulkEditService>();
         }
 
         public void Configure(IApplicationBuilder app, IWebHostEnvironment env)
