@@ -98,6 +98,7 @@ namespace VALVINEX
             services.AddScoped<IStorageService, StorageService>();
             services.AddScoped<IWorkflowService, WorkflowService>();
             services.AddScoped<ISlaTrackerService, SlaTrackerService>();
+            services.AddScoped<IKpiTrackerService, KpiTrackerService>();
         }
 
         public void Configure(IApplicationBuilder app, IWebHostEnvironment env)

@@ -2,6 +2,7 @@ using Microsoft.EntityFrameworkCore;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Settings;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.SLA;
+using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.KPI;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Order;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Workflow;
@@ -47,6 +48,8 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess
         public DbSet<CalendarException> CalendarExceptions { get; set; }
         public DbSet<SlaMetrics> SlaMetrics { get; set; }
         public DbSet<SlaMetricsTemplate> SlaMetricsTemplates { get; set; }
+        public DbSet<KpiMetrics> KpiMetrics { get; set; }
+        public DbSet<KpiMetricsTemplate> KpiMetricsTemplates { get; set; }
 
         protected override void OnModelCreating(ModelBuilder modelBuilder)
         {
@@ -76,6 +79,9 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess
             modelBuilder.Entity<SlaMetrics>().HasIndex(m => m.OrderTypeId).IsUnique();
             modelBuilder.Entity<SlaMetrics>().HasOne<OrderType>().WithMany().HasForeignKey(m => m.OrderTypeId);
             modelBuilder.Entity<SlaMetrics>().HasOne<Calendar>().WithMany().HasForeignKey(m => m.CalendarId).OnDelete(DeleteBehavior.SetNull);
+            modelBuilder.Entity<KpiMetrics>().HasIndex(m => m.OrderTypeId).IsUnique();
+            modelBuilder.Entity<KpiMetrics>().HasOne<OrderType>().WithMany().HasForeignKey(m => m.OrderTypeId);
+            modelBuilder.Entity<KpiMetrics>().HasOne<Calendar>().WithMany().HasForeignKey(m => m.CalendarId).OnDelete(DeleteBehavior.SetNull);
         }
     }
 
