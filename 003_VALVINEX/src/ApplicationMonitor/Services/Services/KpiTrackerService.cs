@@ -255,7 +255,7 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
                     spent += calculator.GetWorkingTime(timeline[i].At, i + 1 < timeline.Count ? timeline[i + 1].At : now);
             }
             metric.SpentHours = spent.TotalHours;
-            metric.State = !entered ? KpiState.NotApplicable : spent > TimeSpan.FromHours(metric.TargetHours) ? KpiState.Missed
+            metric.State = !entered ? KpiState.NotApplicable : metric.SpentHours > metric.TargetHours ? KpiState.Missed
                 : inside ? KpiState.InProgress : KpiState.Met;
         }
 
