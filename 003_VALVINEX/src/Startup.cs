@@ -112,6 +112,7 @@ namespace VALVINEX
             services.AddScoped<BusinessRuleActionRunner>();
             services.AddScoped<IBusinessRuleService, BusinessRuleService>();
             services.AddScoped<IBulkEditService, BulkEditService>();
+            services.AddScoped<IKpiTrackerService, KpiTrackerService>();
         }
 
         public void Configure(IApplicationBuilder app, IWebHostEnvironment env)

@@ -3,6 +3,7 @@ using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.BusinessRules;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Settings;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.SLA;
+using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.KPI;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Order;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Workflow;
@@ -62,6 +63,8 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess
         public DbSet<PackageOrderLink> PackageOrderLinks { get; set; }
         public DbSet<PackageDelivery> PackageDeliveries { get; set; }
         public DbSet<PackageFolderAttribute> PackageFolderAttributes { get; set; }
+        public DbSet<KpiMetrics> KpiMetrics { get; set; }
+        public DbSet<KpiMetricsTemplate> KpiMetricsTemplates { get; set; }
 
         protected override void OnModelCreating(ModelBuilder modelBuilder)
         {
@@ -104,6 +107,9 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess
             modelBuilder.Entity<SlaMetrics>().HasOne<Calendar>().WithMany().HasForeignKey(m => m.CalendarId).OnDelete(DeleteBehavior.SetNull);
             modelBuilder.Entity<Package>().HasIndex(p => new { p.ProjectId, p.Number });
             modelBuilder.Entity<PackageAttributeValue>().HasOne<Package>().WithMany(p => p.Values).HasForeignKey(v => v.PackageId);
+            modelBuilder.Entity<KpiMetrics>().HasIndex(m => m.OrderTypeId).IsUnique();
+            modelBuilder.Entity<KpiMetrics>().HasOne<OrderType>().WithMany().HasForeignKey(m => m.OrderTypeId);
+            modelBuilder.Entity<KpiMetrics>().HasOne<Calendar>().WithMany().HasForeignKey(m => m.CalendarId).OnDelete(DeleteBehavior.SetNull);
         }
     }
 
