@@ -98,6 +98,10 @@ namespace VALVINEX
             services.AddHttpContextAccessor();
             services.AddScoped<ISystemSettingsService, SystemSettingsService>();
             services.AddScoped<EmailSender>();
+            services.AddScoped<IStorageService, StorageService>();
+            services.AddScoped<IWorkflowService, WorkflowService>();
+            services.AddScoped<ISlaTrackerService, SlaTrackerService>();
+            services.AddScoped<IKpiTrackerService, KpiTrackerService>();
         }
 
         public void Configure(IApplicationBuilder app, IWebHostEnvironment env)
