@@ -377,6 +377,32 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.P
                     b.ToTable("Orders");
                 });
 
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.PackageFolder", b =>
+                {
+                    b.Property<int>("Id")
+                        .ValueGeneratedOnAdd()
+                        .HasColumnType("integer");
+
+                    NpgsqlPropertyBuilderExtensions.UseIdentityByDefaultColumn(b.Property<int>("Id"));
+
+                    b.Property<string>("Name")
+                        .HasColumnType("text");
+
+                    b.Property<int?>("ParentId")
+                        .HasColumnType("integer");
+
+                    b.Property<int>("ProjectId")
+                        .HasColumnType("integer");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("ParentId");
+
+                    b.HasIndex("ProjectId");
+
+                    b.ToTable("PackageFolders");
+                });
+
             modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Permission", b =>
                 {
                     b.Property<string>("Id")
@@ -480,10 +506,10 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.P
                     b.Property<int?>("CreatorId")
                         .HasColumnType("integer");
 
-                    b.Property<string>("Description")
-                        .HasColumnType("text");
-
                     b.Property<bool>("IsBlocked")
+                        .HasColumnType("boolean");
+
+                    b.Property<bool>("IsRemoved")
                         .HasColumnType("boolean");
 
                     b.Property<string>("Name")
@@ -504,7 +530,84 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.P
 
                     b.HasIndex("CreatorId");
 
+                    b.HasIndex("PackageTemplateId");
+
                     b.ToTable("Projects");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.ProjectAutomation", b =>
+                {
+                    b.Property<int>("Id")
+                        .ValueGeneratedOnAdd()
+                        .HasColumnType("integer");
+
+                    NpgsqlPropertyBuilderExtensions.UseIdentityByDefaultColumn(b.Property<int>("Id"));
+
+                    b.Property<bool>("IsEnabled")
+                        .HasColumnType("boolean");
+
+                    b.Property<string>("Name")
+                        .HasColumnType("text");
+
+                    b.Property<int>("ProjectId")
+                        .HasColumnType("integer");
+
+                    b.Property<int>("Type")
+                        .HasColumnType("integer");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("ProjectId");
+
+                    b.ToTable("ProjectAutomations");
+
+                    b.HasDiscriminator<int>("Type");
+
+                    b.UseTphMappingStrategy();
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.ProjectDocument", b =>
+                {
+                    b.Property<int>("Id")
+                        .ValueGeneratedOnAdd()
+                        .HasColumnType("integer");
+
+                    NpgsqlPropertyBuilderExtensions.UseIdentityByDefaultColumn(b.Property<int>("Id"));
+
+                    b.Property<byte[]>("Content")
+                        .HasColumnType("bytea");
+
+                    b.Property<string>("ContentType")
+                        .HasColumnType("text");
+
+                    b.Property<DateTime>("CreateDate")
+                        .HasColumnType("timestamp without time zone");
+
+                    b.Property<int>("CreatorId")
+                        .HasColumnType("integer");
+
+                    b.Property<string>("FileName")
+                        .HasColumnType("text");
+
+                    b.Property<bool>("IsInternal")
+                        .HasColumnType("boolean");
+
+                    b.Property<string>("Link")
+                        .HasColumnType("text");
+
+                    b.Property<string>("Name")
+                        .HasColumnType("text");
+
+                    b.Property<int>("ProjectId")
+                        .HasColumnType("integer");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("CreatorId");
+
+                    b.HasIndex("ProjectId");
+
+                    b.ToTable("ProjectDocuments");
                 });
 
             modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.ProjectMember", b =>
@@ -690,6 +793,37 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.P
                     b.ToTable("ApiTokens");
                 });
 
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Settings.EmailTemplate", b =>
+                {
+                    b.Property<int>("Id")
+                        .ValueGeneratedOnAdd()
+                        .HasColumnType("integer");
+
+                    NpgsqlPropertyBuilderExtensions.UseIdentityByDefaultColumn(b.Property<int>("Id"));
+
+                    b.Property<string>("Footer")
+                        .HasColumnType("text");
+
+                    b.Property<string>("Header")
+                        .HasColumnType("text");
+
+                    b.Property<string>("Item")
+                        .HasColumnType("text");
+
+                    b.Property<int>("ProjectId")
+                        .HasColumnType("integer");
+
+                    b.Property<string>("Subject")
+                        .HasColumnType("text");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("ProjectId")
+                        .IsUnique();
+
+                    b.ToTable("EmailTemplates");
+                });
+
             modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Settings.SmtpSettings", b =>
                 {
                     b.Property<int>("Id")
@@ -863,6 +997,52 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.P
                     b.HasKey("Id");
 
                     b.ToTable("ObjTemplates");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.ProjectRepository", b =>
+                {
+                    b.Property<int>("Id")
+                        .ValueGeneratedOnAdd()
+                        .HasColumnType("integer");
+
+                    NpgsqlPropertyBuilderExtensions.UseIdentityByDefaultColumn(b.Property<int>("Id"));
+
+                    b.Property<string>("Address")
+                        .HasColumnType("text");
+
+                    b.Property<int>("DisplayOrder")
+                        .HasColumnType("integer");
+
+                    b.Property<string>("Login")
+                        .HasColumnType("text");
+
+                    b.Property<string>("Name")
+                        .HasColumnType("text");
+
+                    b.Property<string>("Password")
+                        .HasColumnType("text");
+
+                    b.Property<string>("Path")
+                        .HasColumnType("text");
+
+                    b.Property<int>("ProjectId")
+                        .HasColumnType("integer");
+
+                    b.Property<int>("StoreType")
+                        .HasColumnType("integer");
+
+                    b.Property<int>("Type")
+                        .HasColumnType("integer");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("ProjectId");
+
+                    b.ToTable("ProjectRepositories");
+
+                    b.HasDiscriminator<int>("StoreType");
+
+                    b.UseTphMappingStrategy();
                 });
 
             modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.UserAttributesTemplate", b =>
@@ -1040,6 +1220,62 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.P
                     b.ToTable("Licenses");
                 });
 
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.ProjectCommandLineAutomation", b =>
+                {
+                    b.HasBaseType("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.ProjectAutomation");
+
+                    b.Property<string>("CommandLine")
+                        .HasColumnType("text");
+
+                    b.HasDiscriminator().HasValue(1);
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.ProjectScriptAutomation", b =>
+                {
+                    b.HasBaseType("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.ProjectAutomation");
+
+                    b.Property<string>("FileName")
+                        .HasColumnType("text");
+
+                    b.Property<string>("Script")
+                        .HasColumnType("text");
+
+                    b.HasDiscriminator().HasValue(0);
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.NetworkShareRepository", b =>
+                {
+                    b.HasBaseType("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.ProjectRepository");
+
+                    b.HasDiscriminator().HasValue(1);
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.ProjectFtpRepository", b =>
+                {
+                    b.HasBaseType("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.ProjectRepository");
+
+                    b.Property<int>("Port")
+                        .HasColumnType("integer");
+
+                    b.HasDiscriminator().HasValue(0);
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.ProjectSftpRepository", b =>
+                {
+                    b.HasBaseType("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.ProjectRepository");
+
+                    b.Property<int>("Port")
+                        .HasColumnType("integer");
+
+                    b.ToTable("ProjectRepositories", t =>
+                        {
+                            t.Property("Port")
+                                .HasColumnName("ProjectSftpRepository_Port");
+                        });
+
+                    b.HasDiscriminator().HasValue(2);
+                });
+
             modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.HistoryEntry", b =>
                 {
                     b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Person", "Initiator")
@@ -1165,6 +1401,19 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.P
                     b.Navigation("Status");
                 });
 
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.PackageFolder", b =>
+                {
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.PackageFolder", null)
+                        .WithMany("Folders")
+                        .HasForeignKey("ParentId");
+
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Project", null)
+                        .WithMany()
+                        .HasForeignKey("ProjectId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+                });
+
             modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.PersonRole", b =>
                 {
                     b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Person", "Person")
@@ -1207,9 +1456,43 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.P
                         .WithMany()
                         .HasForeignKey("CreatorId");
 
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.ObjTemplate", "PackageTemplate")
+                        .WithMany()
+                        .HasForeignKey("PackageTemplateId");
+
                     b.Navigation("Company");
 
                     b.Navigation("Creator");
+
+                    b.Navigation("PackageTemplate");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.ProjectAutomation", b =>
+                {
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Project", null)
+                        .WithMany()
+                        .HasForeignKey("ProjectId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.ProjectDocument", b =>
+                {
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Person", "Creator")
+                        .WithMany()
+                        .HasForeignKey("CreatorId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Project", "Project")
+                        .WithMany()
+                        .HasForeignKey("ProjectId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+
+                    b.Navigation("Creator");
+
+                    b.Navigation("Project");
                 });
 
             modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.ProjectMember", b =>
@@ -1308,6 +1591,15 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.P
                         .IsRequired();
                 });
 
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Settings.EmailTemplate", b =>
+                {
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Project", null)
+                        .WithOne()
+                        .HasForeignKey("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Settings.EmailTemplate", "ProjectId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+                });
+
             modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.AttTemplate", b =>
                 {
                     b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.ObjTemplate", "ObjTemplate")
@@ -1324,6 +1616,15 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.P
                     b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.DataDictionary", null)
                         .WithMany("Values")
                         .HasForeignKey("DataDictionaryId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.ProjectRepository", b =>
+                {
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Project", null)
+                        .WithMany()
+                        .HasForeignKey("ProjectId")
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
                 });
@@ -1411,6 +1712,11 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.P
             modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Order.TabOrder", b =>
                 {
                     b.Navigation("Values");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.PackageFolder", b =>
+                {
+                    b.Navigation("Folders");
                 });
 
             modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Person", b =>
