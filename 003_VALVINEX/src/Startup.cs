@@ -105,6 +105,8 @@ namespace VALVINEX
             services.AddScoped<IWorkflowService, WorkflowService>();
             services.AddScoped<ISlaTrackerService, SlaTrackerService>();
             services.AddScoped<IKpiTrackerService, KpiTrackerService>();
+            services.AddScoped<IDashboardService, DashboardService>();
+            services.AddScoped<IExportService, ExportService>();
         }
 
         public void Configure(IApplicationBuilder app, IWebHostEnvironment env)

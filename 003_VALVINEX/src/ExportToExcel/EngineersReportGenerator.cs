@@ -350,12 +350,11 @@ namespace VALVINEX.ExportToExcel
             footerCell.StyleIndex = 0;
 
             // With StartIndex 5 and 3 engineers, the footer lands on row 8. Rows 5 to 7 hold the
-            // data.
-            var currentRowIndex = EngineersReportExcelStructure.StartIndex + count;
+            // data. With zero engineers the empty data row stays and the footer goes below it.
+            var currentRowIndex = EngineersReportExcelStructure.StartIndex + Math.Max(count, 1);
 
-            // This position counts the count - 1 rows inserted by CreateNewRows. With zero
-            // engineers it resolves to StartIndex - 1, one element earlier than the data row.
-            var lastExtendedRow = sheetData.Elements<Row>().ElementAt(EngineersReportExcelStructure.StartIndex + count - 1);
+            // This position counts the count - 1 rows inserted by CreateNewRows.
+            var lastExtendedRow = sheetData.Elements<Row>().ElementAt(currentRowIndex - 1);
 
             var footerRow = new Row
             {

@@ -3,6 +3,7 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Dto.Reporting
     public class ReportingTeamWorkload
     {
         public int EngineerId { get; set; }
+        public string Engineer { get; set; }
         public int ActiveOrdersCount { get; set; }
         public int CompletedOrdersCount { get; set; }
     }
@@ -10,6 +11,7 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Dto.Reporting
     public class ReportingSlaCompliance
     {
         public int EngineerId { get; set; }
+        public string Engineer { get; set; }
         public double? Index { get; set; }
         public int FailedCount { get; set; }
         public int SuccessCount { get; set; }
@@ -18,6 +20,7 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Dto.Reporting
     public class ReportingQualityIndexItem
     {
         public int EngineerId { get; set; }
+        public string Engineer { get; set; }
         public double? Index { get; set; }
         public int FailedCount { get; set; }
         public int SuccessCount { get; set; }
@@ -26,6 +29,7 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Dto.Reporting
     public class ReportingKpiIndexItem
     {
         public int EngineerId { get; set; }
+        public string Engineer { get; set; }
         public double? Index { get; set; }
         public int FailedCount { get; set; }
         public int SuccessCount { get; set; }

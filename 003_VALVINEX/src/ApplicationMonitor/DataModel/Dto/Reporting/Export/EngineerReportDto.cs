@@ -6,6 +6,8 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Dto.Reporting.Export
 {
     public class EngineerReportDto
     {
+        public int? CompanyId { get; set; }
+        public int? ProjectId { get; set; }
         public DateTime? FromDate { get; set; }
         public DateTime? ToDate { get; set; }
         public string DateFormat { get; set; }
