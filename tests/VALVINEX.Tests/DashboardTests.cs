@@ -113,6 +113,24 @@ namespace VALVINEX.Tests
         }
 
         [Fact]
+        public async Task AnEngineerSeesOnlyOrdersOfTheProjectsHeIsAMemberOf()
+        {
+            var admin = await _app.SignInAsync();
+            var roleId = JArray.Parse(await admin.GetStringAsync("api/User/roles")).First(r => (string)r["name"] == "Engineer")["id"];
+            var email = $"d{Guid.NewGuid():N}@test.local";
+            var user = JObject.Parse(await (await admin.PostAsync("api/User", AppFixture.Json(new { email, fullName = email, password = AppFixture.Md5("pw"), roleId }))).Content.ReadAsStringAsync());
+            _client = await _app.SignInAsync(email, "pw", licensed: true);
+            Assert.Empty(await Get("active"));
+            using (var scope = _app.Services.CreateScope())
+            {
+                var context = scope.ServiceProvider.GetRequiredService<AppDbContext>();
+                context.ProjectMembers.Add(new ProjectMember { ProjectId = S.Project, PersonId = (int)user["id"] });
+                context.SaveChanges();
+            }
+            Assert.Equal(1, (int)(await Get("active")).Single()["count"]);
+        }
+
+        [Fact]
         public async Task TeamWorkloadCountsActiveOrdersByPackagingEngineerQaEngineerAndAssignee()
         {
             Assert.Equal(new[] { $"{S.E1}:1" }, Pairs(await Get("workload"), "engineerId", "count"));
