@@ -107,6 +107,11 @@ namespace VALVINEX
             services.AddScoped<IKpiTrackerService, KpiTrackerService>();
             services.AddScoped<IDashboardService, DashboardService>();
             services.AddScoped<IExportService, ExportService>();
+            services.AddScoped<IPackageService, PackageService>();
+            services.AddScoped<IDeliveryService, DeliveryService>();
+            services.AddScoped<IOrderService, OrderService>();
+            services.AddScoped<IHistoryService, HistoryService>();
+            services.AddScoped<IFileService, FileService>();
         }
 
         public void Configure(IApplicationBuilder app, IWebHostEnvironment env)

@@ -377,6 +377,136 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.P
                     b.ToTable("Orders");
                 });
 
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Package", b =>
+                {
+                    b.Property<int>("Id")
+                        .ValueGeneratedOnAdd()
+                        .HasColumnType("integer");
+
+                    NpgsqlPropertyBuilderExtensions.UseIdentityByDefaultColumn(b.Property<int>("Id"));
+
+                    b.Property<string>("Architecture")
+                        .HasColumnType("text");
+
+                    b.Property<DateTime>("Created")
+                        .HasColumnType("timestamp without time zone");
+
+                    b.Property<int>("CreatedById")
+                        .HasColumnType("integer");
+
+                    b.Property<bool>("IsRemoved")
+                        .HasColumnType("boolean");
+
+                    b.Property<DateTime?>("Modified")
+                        .HasColumnType("timestamp without time zone");
+
+                    b.Property<int?>("ModifiedById")
+                        .HasColumnType("integer");
+
+                    b.Property<string>("Name")
+                        .HasColumnType("text");
+
+                    b.Property<int>("Number")
+                        .HasColumnType("integer");
+
+                    b.Property<string>("PackagingTechnology")
+                        .HasColumnType("text");
+
+                    b.Property<string>("Path")
+                        .HasColumnType("text");
+
+                    b.Property<int>("ProjectId")
+                        .HasColumnType("integer");
+
+                    b.Property<string>("Reboot")
+                        .HasColumnType("text");
+
+                    b.Property<string>("RemovingError")
+                        .HasColumnType("text");
+
+                    b.Property<int?>("RemovingStatus")
+                        .HasColumnType("integer");
+
+                    b.Property<int?>("RepositoryId")
+                        .HasColumnType("integer");
+
+                    b.Property<string>("SupportedOs")
+                        .HasColumnType("text");
+
+                    b.Property<int?>("TemplateId")
+                        .HasColumnType("integer");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("CreatedById");
+
+                    b.HasIndex("ProjectId", "Number");
+
+                    b.ToTable("Packages");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.PackageAttributeValue", b =>
+                {
+                    b.Property<int>("Id")
+                        .ValueGeneratedOnAdd()
+                        .HasColumnType("integer");
+
+                    NpgsqlPropertyBuilderExtensions.UseIdentityByDefaultColumn(b.Property<int>("Id"));
+
+                    b.Property<int>("AttributeId")
+                        .HasColumnType("integer");
+
+                    b.Property<int>("PackageId")
+                        .HasColumnType("integer");
+
+                    b.Property<string>("Value")
+                        .HasColumnType("text");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("AttributeId");
+
+                    b.HasIndex("PackageId");
+
+                    b.ToTable("PackageAttributeValues");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.PackageDelivery", b =>
+                {
+                    b.Property<int>("Id")
+                        .ValueGeneratedOnAdd()
+                        .HasColumnType("integer");
+
+                    NpgsqlPropertyBuilderExtensions.UseIdentityByDefaultColumn(b.Property<int>("Id"));
+
+                    b.Property<string>("Comment")
+                        .HasColumnType("text");
+
+                    b.Property<DateTime>("Created")
+                        .HasColumnType("timestamp without time zone");
+
+                    b.Property<DateTime?>("Modified")
+                        .HasColumnType("timestamp without time zone");
+
+                    b.Property<int>("Number")
+                        .HasColumnType("integer");
+
+                    b.Property<int>("PackageId")
+                        .HasColumnType("integer");
+
+                    b.Property<string>("Path")
+                        .HasColumnType("text");
+
+                    b.Property<int>("RepositoryId")
+                        .HasColumnType("integer");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("PackageId");
+
+                    b.ToTable("PackageDeliveries");
+                });
+
             modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.PackageFolder", b =>
                 {
                     b.Property<int>("Id")
@@ -401,6 +531,53 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.P
                     b.HasIndex("ProjectId");
 
                     b.ToTable("PackageFolders");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.PackageFolderAttribute", b =>
+                {
+                    b.Property<int>("Id")
+                        .ValueGeneratedOnAdd()
+                        .HasColumnType("integer");
+
+                    NpgsqlPropertyBuilderExtensions.UseIdentityByDefaultColumn(b.Property<int>("Id"));
+
+                    b.Property<bool>("IsDelivered")
+                        .HasColumnType("boolean");
+
+                    b.Property<string>("Name")
+                        .HasColumnType("text");
+
+                    b.Property<int>("PackageId")
+                        .HasColumnType("integer");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("PackageId");
+
+                    b.ToTable("PackageFolderAttributes");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.PackageOrderLink", b =>
+                {
+                    b.Property<int>("Id")
+                        .ValueGeneratedOnAdd()
+                        .HasColumnType("integer");
+
+                    NpgsqlPropertyBuilderExtensions.UseIdentityByDefaultColumn(b.Property<int>("Id"));
+
+                    b.Property<int>("OrderId")
+                        .HasColumnType("integer");
+
+                    b.Property<int>("PackageId")
+                        .HasColumnType("integer");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("OrderId");
+
+                    b.HasIndex("PackageId");
+
+                    b.ToTable("PackageOrderLinks");
                 });
 
             modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Permission", b =>
@@ -1401,6 +1578,53 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.P
                     b.Navigation("Status");
                 });
 
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Package", b =>
+                {
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Person", "CreatedBy")
+                        .WithMany()
+                        .HasForeignKey("CreatedById")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Project", "Project")
+                        .WithMany()
+                        .HasForeignKey("ProjectId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+
+                    b.Navigation("CreatedBy");
+
+                    b.Navigation("Project");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.PackageAttributeValue", b =>
+                {
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage.AttTemplate", "Attribute")
+                        .WithMany()
+                        .HasForeignKey("AttributeId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Package", null)
+                        .WithMany("Values")
+                        .HasForeignKey("PackageId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+
+                    b.Navigation("Attribute");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.PackageDelivery", b =>
+                {
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Package", "Package")
+                        .WithMany("Deliveries")
+                        .HasForeignKey("PackageId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+
+                    b.Navigation("Package");
+                });
+
             modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.PackageFolder", b =>
                 {
                     b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.PackageFolder", null)
@@ -1412,6 +1636,34 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.P
                         .HasForeignKey("ProjectId")
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.PackageFolderAttribute", b =>
+                {
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Package", null)
+                        .WithMany("Folders")
+                        .HasForeignKey("PackageId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.PackageOrderLink", b =>
+                {
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Order.TabOrder", "Order")
+                        .WithMany()
+                        .HasForeignKey("OrderId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+
+                    b.HasOne("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Package", "Package")
+                        .WithMany("Orders")
+                        .HasForeignKey("PackageId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+
+                    b.Navigation("Order");
+
+                    b.Navigation("Package");
                 });
 
             modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.PersonRole", b =>
@@ -1711,6 +1963,17 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.P
 
             modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Order.TabOrder", b =>
                 {
+                    b.Navigation("Values");
+                });
+
+            modelBuilder.Entity("Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Package", b =>
+                {
+                    b.Navigation("Deliveries");
+
+                    b.Navigation("Folders");
+
+                    b.Navigation("Orders");
+
                     b.Navigation("Values");
                 });
 
