@@ -104,6 +104,9 @@ namespace VALVINEX
             services.AddScoped<IStorageService, StorageService>();
             services.AddScoped<IWorkflowService, WorkflowService>();
             services.AddScoped<ISlaTrackerService, SlaTrackerService>();
+            services.AddScoped<IKpiTrackerService, KpiTrackerService>();
+            services.AddScoped<IDashboardService, DashboardService>();
+            services.AddScoped<IExportService, ExportService>();
             services.AddScoped<IPackageService, PackageService>();
             services.AddScoped<IDeliveryService, DeliveryService>();
             services.AddScoped<IOrderService, OrderService>();

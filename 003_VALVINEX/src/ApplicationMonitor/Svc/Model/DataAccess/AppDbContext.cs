@@ -58,6 +58,8 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess
         public DbSet<CalendarException> CalendarExceptions { get; set; }
         public DbSet<SlaMetrics> SlaMetrics { get; set; }
         public DbSet<SlaMetricsTemplate> SlaMetricsTemplates { get; set; }
+        public DbSet<KpiMetrics> KpiMetrics { get; set; }
+        public DbSet<KpiMetricsTemplate> KpiMetricsTemplates { get; set; }
         public DbSet<Package> Packages { get; set; }
         public DbSet<PackageAttributeValue> PackageAttributeValues { get; set; }
         public DbSet<PackageOrderLink> PackageOrderLinks { get; set; }
@@ -110,6 +112,8 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess
             modelBuilder.Entity<KpiMetrics>().HasIndex(m => m.OrderTypeId).IsUnique();
             modelBuilder.Entity<KpiMetrics>().HasOne<OrderType>().WithMany().HasForeignKey(m => m.OrderTypeId);
             modelBuilder.Entity<KpiMetrics>().HasOne<Calendar>().WithMany().HasForeignKey(m => m.CalendarId).OnDelete(DeleteBehavior.SetNull);
+            modelBuilder.Entity<Package>().HasIndex(p => new { p.ProjectId, p.Number });
+            modelBuilder.Entity<PackageAttributeValue>().HasOne<Package>().WithMany(p => p.Values).HasForeignKey(v => v.PackageId);
         }
     }
 
