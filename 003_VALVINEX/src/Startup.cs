@@ -95,6 +95,9 @@ namespace VALVINEX
             services.AddHttpContextAccessor();
             services.AddScoped<ISystemSettingsService, SystemSettingsService>();
             services.AddScoped<EmailSender>();
+            services.AddScoped<IStorageService, StorageService>();
+            services.AddScoped<IWorkflowService, WorkflowService>();
+            services.AddScoped<ISlaTrackerService, SlaTrackerService>();
         }
 
         public void Configure(IApplicationBuilder app, IWebHostEnvironment env)
