@@ -95,9 +95,16 @@ namespace VALVINEX
             services.AddHttpContextAccessor();
             services.AddScoped<ISystemSettingsService, SystemSettingsService>();
             services.AddScoped<EmailSender>();
+            services.AddScoped<ICompanyService, CompanyService>();
+            services.AddScoped<IProjectService, ProjectService>();
+            services.AddScoped<IProjectDocumentService, ProjectDocumentService>();
             services.AddScoped<IStorageService, StorageService>();
             services.AddScoped<IWorkflowService, WorkflowService>();
             services.AddScoped<ISlaTrackerService, SlaTrackerService>();
+            services.AddScoped<IOrderService, OrderService>();
+            services.AddScoped<IHistoryService, HistoryService>();
+            services.AddScoped<IFileService, FileService>();
+            services.AddScoped<PublicApiService>();
         }
 
         public void Configure(IApplicationBuilder app, IWebHostEnvironment env)

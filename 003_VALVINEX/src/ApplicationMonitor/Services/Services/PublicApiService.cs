@@ -47,10 +47,10 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
             _slaTrackerService = slaTrackerService;
         }
 
-        private static readonly Expression<Func<TabOrder, PublicApiOrderListItem>> ToListItem = o => new PublicApiOrderListItem
+        private Expression<Func<TabOrder, PublicApiOrderListItem>> ToListItem => o => new PublicApiOrderListItem
         {
             Id = o.Id,
-            RecordId = o.Project.ShortName + "-" + o.Number,
+            RecordId = _context.Projects.Where(p => p.Id == o.ProjectId).Select(p => p.ShortName).FirstOrDefault() + "-" + o.Number,
             Number = o.Number,
             OrderTypeId = o.OrderTypeId,
             OrderType = o.OrderType.Name,
@@ -69,8 +69,8 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
 
         public async Task<IEnumerable<PublicApiProjectListItem>> GetProjects(CancellationToken cancellationToken)
         {
-            return await _context.Projects.OrderBy(p => p.Name)
-                .Select(p => new PublicApiProjectListItem { Id = p.Id, Name = p.Name, ShortName = p.ShortName, Company = p.Company.Name }).ToListAsync(cancellationToken);
+            return await _projectService.GetProjects().OrderBy(p => p.Name)
+                .Select(p => new PublicApiProjectListItem { Id = p.Id, Name = p.Name, ShortName = p.ShortName, Company = p.CompanyName }).ToListAsync(cancellationToken);
         }
 
         public async Task<IEnumerable<PublicApiUserListItem>> GetUsers(CancellationToken cancellationToken)
