@@ -47,10 +47,10 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
             _slaTrackerService = slaTrackerService;
         }
 
-        private Expression<Func<TabOrder, PublicApiOrderListItem>> ToListItem => o => new PublicApiOrderListItem
+        private static readonly Expression<Func<TabOrder, PublicApiOrderListItem>> ToListItem = o => new PublicApiOrderListItem
         {
             Id = o.Id,
-            RecordId = _context.Projects.Where(p => p.Id == o.ProjectId).Select(p => p.ShortName).FirstOrDefault() + "-" + o.Number,
+            RecordId = o.Project.ShortName + "-" + o.Number,
             Number = o.Number,
             OrderTypeId = o.OrderTypeId,
             OrderType = o.OrderType.Name,
