@@ -116,6 +116,7 @@ namespace VALVINEX
             services.AddScoped<IBusinessRuleService, BusinessRuleService>();
             services.AddScoped<IBulkEditService, BulkEditService>();
             services.AddScoped<IKpiTrackerService, KpiTrackerService>();
+            services.AddScoped<PublicApiService>();
         }
 
         public void Configure(IApplicationBuilder app, IWebHostEnvironment env)
