@@ -115,7 +115,6 @@ namespace VALVINEX
             services.AddScoped<BusinessRuleActionRunner>();
             services.AddScoped<IBusinessRuleService, BusinessRuleService>();
             services.AddScoped<IBulkEditService, BulkEditService>();
-            services.AddScoped<IKpiTrackerService, KpiTrackerService>();
             services.AddScoped<PublicApiService>();
         }
 

@@ -65,8 +65,6 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess
         public DbSet<PackageOrderLink> PackageOrderLinks { get; set; }
         public DbSet<PackageDelivery> PackageDeliveries { get; set; }
         public DbSet<PackageFolderAttribute> PackageFolderAttributes { get; set; }
-        public DbSet<KpiMetrics> KpiMetrics { get; set; }
-        public DbSet<KpiMetricsTemplate> KpiMetricsTemplates { get; set; }
 
         protected override void OnModelCreating(ModelBuilder modelBuilder)
         {
@@ -112,8 +110,6 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess
             modelBuilder.Entity<KpiMetrics>().HasIndex(m => m.OrderTypeId).IsUnique();
             modelBuilder.Entity<KpiMetrics>().HasOne<OrderType>().WithMany().HasForeignKey(m => m.OrderTypeId);
             modelBuilder.Entity<KpiMetrics>().HasOne<Calendar>().WithMany().HasForeignKey(m => m.CalendarId).OnDelete(DeleteBehavior.SetNull);
-            modelBuilder.Entity<Package>().HasIndex(p => new { p.ProjectId, p.Number });
-            modelBuilder.Entity<PackageAttributeValue>().HasOne<Package>().WithMany(p => p.Values).HasForeignKey(v => v.PackageId);
         }
     }
 

@@ -4,14 +4,15 @@ using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Infrastructure;
 using Microsoft.EntityFrameworkCore.Migrations;
 using Microsoft.EntityFrameworkCore.Storage.ValueConversion;
+using Npgsql.EntityFrameworkCore.PostgreSQL.Metadata;
 using Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess;
 
 #nullable disable
 
-namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.Sqlite
+namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.PostgreSQL
 {
-    [DbContext(typeof(SqliteAppDbContext))]
-    [Migration("20261214214955_InitialCreate")]
+    [DbContext(typeof(NpgsqlAppDbContext))]
+    [Migration("20261214215120_InitialCreate")]
     partial class InitialCreate
     {
     }
