@@ -115,6 +115,7 @@ namespace VALVINEX
             services.AddScoped<BusinessRuleActionRunner>();
             services.AddScoped<IBusinessRuleService, BusinessRuleService>();
             services.AddScoped<IBulkEditService, BulkEditService>();
+            services.AddScoped<ISearchService, SearchService>();
             services.AddScoped<PublicApiService>();
         }
 
