@@ -105,6 +105,9 @@ namespace VALVINEX
             services.AddScoped<IWorkflowService, WorkflowService>();
             services.AddScoped<INotificationService, NotificationService>();
             services.AddScoped<ISlaTrackerService, SlaTrackerService>();
+            services.AddScoped<IKpiTrackerService, KpiTrackerService>();
+            services.AddScoped<IDashboardService, DashboardService>();
+            services.AddScoped<IExportService, ExportService>();
             services.AddScoped<IPackageService, PackageService>();
             services.AddScoped<IDeliveryService, DeliveryService>();
             services.AddScoped<IOrderService, OrderService>();
@@ -113,6 +116,8 @@ namespace VALVINEX
             services.AddScoped<BusinessRuleActionRunner>();
             services.AddScoped<IBusinessRuleService, BusinessRuleService>();
             services.AddScoped<IBulkEditService, BulkEditService>();
+            services.AddScoped<ISearchService, SearchService>();
+            services.AddScoped<PublicApiService>();
         }
 
         public void Configure(IApplicationBuilder app, IWebHostEnvironment env)

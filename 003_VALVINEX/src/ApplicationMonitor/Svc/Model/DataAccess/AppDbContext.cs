@@ -3,6 +3,7 @@ using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.BusinessRules;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Settings;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.SLA;
+using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.KPI;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Order;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Storage;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Workflow;
@@ -58,6 +59,8 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess
         public DbSet<CalendarException> CalendarExceptions { get; set; }
         public DbSet<SlaMetrics> SlaMetrics { get; set; }
         public DbSet<SlaMetricsTemplate> SlaMetricsTemplates { get; set; }
+        public DbSet<KpiMetrics> KpiMetrics { get; set; }
+        public DbSet<KpiMetricsTemplate> KpiMetricsTemplates { get; set; }
         public DbSet<Package> Packages { get; set; }
         public DbSet<PackageAttributeValue> PackageAttributeValues { get; set; }
         public DbSet<PackageOrderLink> PackageOrderLinks { get; set; }
@@ -82,8 +85,6 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess
             modelBuilder.Entity<PackageFolder>().HasOne<Project>().WithMany().HasForeignKey(f => f.ProjectId);
             modelBuilder.Entity<PackageFolder>().HasMany(f => f.Folders).WithOne().HasForeignKey(f => f.ParentId);
             modelBuilder.Entity<EmailTemplate>().HasOne<Project>().WithOne().HasForeignKey<EmailTemplate>(t => t.ProjectId);
-            modelBuilder.Entity<SystemSettings>().HasData(new SystemSettings { Id = 1, DateFormat = "dd.MM.yyyy", TimeFormat = "HH:mm" });
-            modelBuilder.Entity<SmtpSettings>().HasData(new SmtpSettings { Id = 1, Port = 25 });
             modelBuilder.Entity<DataDictionary>().HasIndex(d => d.Name).IsUnique();
             modelBuilder.Entity<OrderStatus>().HasOne(s => s.OrderType).WithMany(t => t.Statuses).OnDelete(DeleteBehavior.Cascade);
             modelBuilder.Entity<OrderStatus>().HasOne(s => s.OrderTemplate).WithMany(t => t.Statuses).OnDelete(DeleteBehavior.Cascade);
@@ -108,6 +109,9 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess
             modelBuilder.Entity<SlaMetrics>().HasOne<Calendar>().WithMany().HasForeignKey(m => m.CalendarId).OnDelete(DeleteBehavior.SetNull);
             modelBuilder.Entity<Package>().HasIndex(p => new { p.ProjectId, p.Number });
             modelBuilder.Entity<PackageAttributeValue>().HasOne<Package>().WithMany(p => p.Values).HasForeignKey(v => v.PackageId);
+            modelBuilder.Entity<KpiMetrics>().HasIndex(m => m.OrderTypeId).IsUnique();
+            modelBuilder.Entity<KpiMetrics>().HasOne<OrderType>().WithMany().HasForeignKey(m => m.OrderTypeId);
+            modelBuilder.Entity<KpiMetrics>().HasOne<Calendar>().WithMany().HasForeignKey(m => m.CalendarId).OnDelete(DeleteBehavior.SetNull);
         }
     }
 

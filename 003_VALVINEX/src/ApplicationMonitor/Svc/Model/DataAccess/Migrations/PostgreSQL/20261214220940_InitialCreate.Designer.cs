@@ -12,7 +12,7 @@ using Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess;
 namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.PostgreSQL
 {
     [DbContext(typeof(NpgsqlAppDbContext))]
-    [Migration("20261214215126_InitialCreate")]
+    [Migration("20261214220940_InitialCreate")]
     partial class InitialCreate
     {
     }

@@ -81,6 +81,20 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
                 });
 
             migrationBuilder.CreateTable(
+                name: "KpiMetricsTemplates",
+                columns: table => new
+                {
+                    Id = table.Column<int>(type: "INTEGER", nullable: false)
+                        .Annotation("Sqlite:Autoincrement", true),
+                    Name = table.Column<string>(type: "TEXT", nullable: true),
+                    Structure = table.Column<string>(type: "TEXT", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("PK_KpiMetricsTemplates", x => x.Id);
+                });
+
+            migrationBuilder.CreateTable(
                 name: "Licenses",
                 columns: table => new
                 {
@@ -904,6 +918,35 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
                 });
 
             migrationBuilder.CreateTable(
+                name: "KpiMetrics",
+                columns: table => new
+                {
+                    Id = table.Column<int>(type: "INTEGER", nullable: false)
+                        .Annotation("Sqlite:Autoincrement", true),
+                    OrderTypeId = table.Column<int>(type: "INTEGER", nullable: false),
+                    CalendarId = table.Column<int>(type: "INTEGER", nullable: true),
+                    EffectiveDate = table.Column<DateTime>(type: "TEXT", nullable: false),
+                    Structure = table.Column<string>(type: "TEXT", nullable: true),
+                    Draft = table.Column<string>(type: "TEXT", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("PK_KpiMetrics", x => x.Id);
+                    table.ForeignKey(
+                        name: "FK_KpiMetrics_Calendars_CalendarId",
+                        column: x => x.CalendarId,
+                        principalTable: "Calendars",
+                        principalColumn: "Id",
+                        onDelete: ReferentialAction.SetNull);
+                    table.ForeignKey(
+                        name: "FK_KpiMetrics_OrderTypes_OrderTypeId",
+                        column: x => x.OrderTypeId,
+                        principalTable: "OrderTypes",
+                        principalColumn: "Id",
+                        onDelete: ReferentialAction.Cascade);
+                });
+
+            migrationBuilder.CreateTable(
                 name: "OrderStatuses",
                 columns: table => new
                 {
@@ -1192,16 +1235,6 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
                         onDelete: ReferentialAction.Cascade);
                 });
 
-            migrationBuilder.InsertData(
-                table: "SmtpSettings",
-                columns: new[] { "Id", "EnableSsl", "Host", "Password", "Port", "SenderEmail", "UserName" },
-                values: new object[] { 1, false, null, null, 25, null, null });
-
-            migrationBuilder.InsertData(
-                table: "SystemSettings",
-                columns: new[] { "Id", "DateFormat", "EnableApi", "EnableEmailNotifications", "ServerBaseUrl", "TimeFormat" },
-                values: new object[] { 1, "dd.MM.yyyy", false, false, null, "HH:mm" });
-
             migrationBuilder.CreateIndex(
                 name: "IX_ApiTokens_Token",
                 table: "ApiTokens",
@@ -1291,6 +1324,17 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
                 name: "IX_History_Subject_EntityId",
                 table: "History",
                 columns: new[] { "Subject", "EntityId" });
+
+            migrationBuilder.CreateIndex(
+                name: "IX_KpiMetrics_CalendarId",
+                table: "KpiMetrics",
+                column: "CalendarId");
+
+            migrationBuilder.CreateIndex(
+                name: "IX_KpiMetrics_OrderTypeId",
+                table: "KpiMetrics",
+                column: "OrderTypeId",
+                unique: true);
 
             migrationBuilder.CreateIndex(
                 name: "IX_Logons_Login",
@@ -1555,6 +1599,12 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.S
 
             migrationBuilder.DropTable(
                 name: "History");
+
+            migrationBuilder.DropTable(
+                name: "KpiMetrics");
+
+            migrationBuilder.DropTable(
+                name: "KpiMetricsTemplates");
 
             migrationBuilder.DropTable(
                 name: "Licenses");

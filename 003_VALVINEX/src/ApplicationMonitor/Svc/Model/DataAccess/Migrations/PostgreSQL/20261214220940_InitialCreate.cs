@@ -82,6 +82,20 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.P
                 });
 
             migrationBuilder.CreateTable(
+                name: "KpiMetricsTemplates",
+                columns: table => new
+                {
+                    Id = table.Column<int>(type: "integer", nullable: false)
+                        .Annotation("Npgsql:ValueGenerationStrategy", NpgsqlValueGenerationStrategy.IdentityByDefaultColumn),
+                    Name = table.Column<string>(type: "text", nullable: true),
+                    Structure = table.Column<string>(type: "text", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("PK_KpiMetricsTemplates", x => x.Id);
+                });
+
+            migrationBuilder.CreateTable(
                 name: "Licenses",
                 columns: table => new
                 {
@@ -905,6 +919,35 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.P
                 });
 
             migrationBuilder.CreateTable(
+                name: "KpiMetrics",
+                columns: table => new
+                {
+                    Id = table.Column<int>(type: "integer", nullable: false)
+                        .Annotation("Npgsql:ValueGenerationStrategy", NpgsqlValueGenerationStrategy.IdentityByDefaultColumn),
+                    OrderTypeId = table.Column<int>(type: "integer", nullable: false),
+                    CalendarId = table.Column<int>(type: "integer", nullable: true),
+                    EffectiveDate = table.Column<DateTime>(type: "timestamp without time zone", nullable: false),
+                    Structure = table.Column<string>(type: "text", nullable: true),
+                    Draft = table.Column<string>(type: "text", nullable: true)
+                },
+                constraints: table =>
+                {
+                    table.PrimaryKey("PK_KpiMetrics", x => x.Id);
+                    table.ForeignKey(
+                        name: "FK_KpiMetrics_Calendars_CalendarId",
+                        column: x => x.CalendarId,
+                        principalTable: "Calendars",
+                        principalColumn: "Id",
+                        onDelete: ReferentialAction.SetNull);
+                    table.ForeignKey(
+                        name: "FK_KpiMetrics_OrderTypes_OrderTypeId",
+                        column: x => x.OrderTypeId,
+                        principalTable: "OrderTypes",
+                        principalColumn: "Id",
+                        onDelete: ReferentialAction.Cascade);
+                });
+
+            migrationBuilder.CreateTable(
                 name: "OrderStatuses",
                 columns: table => new
                 {
@@ -1193,16 +1236,6 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.P
                         onDelete: ReferentialAction.Cascade);
                 });
 
-            migrationBuilder.InsertData(
-                table: "SmtpSettings",
-                columns: new[] { "Id", "EnableSsl", "Host", "Password", "Port", "SenderEmail", "UserName" },
-                values: new object[] { 1, false, null, null, 25, null, null });
-
-            migrationBuilder.InsertData(
-                table: "SystemSettings",
-                columns: new[] { "Id", "DateFormat", "EnableApi", "EnableEmailNotifications", "ServerBaseUrl", "TimeFormat" },
-                values: new object[] { 1, "dd.MM.yyyy", false, false, null, "HH:mm" });
-
             migrationBuilder.CreateIndex(
                 name: "IX_ApiTokens_Token",
                 table: "ApiTokens",
@@ -1292,6 +1325,17 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.P
                 name: "IX_History_Subject_EntityId",
                 table: "History",
                 columns: new[] { "Subject", "EntityId" });
+
+            migrationBuilder.CreateIndex(
+                name: "IX_KpiMetrics_CalendarId",
+                table: "KpiMetrics",
+                column: "CalendarId");
+
+            migrationBuilder.CreateIndex(
+                name: "IX_KpiMetrics_OrderTypeId",
+                table: "KpiMetrics",
+                column: "OrderTypeId",
+                unique: true);
 
             migrationBuilder.CreateIndex(
                 name: "IX_Logons_Login",
@@ -1556,6 +1600,12 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess.Migrations.P
 
             migrationBuilder.DropTable(
                 name: "History");
+
+            migrationBuilder.DropTable(
+                name: "KpiMetrics");
+
+            migrationBuilder.DropTable(
+                name: "KpiMetricsTemplates");
 
             migrationBuilder.DropTable(
                 name: "Licenses");
