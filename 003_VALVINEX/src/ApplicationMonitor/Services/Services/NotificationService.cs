@@ -134,8 +134,9 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
         private async Task<IEnumerable<UserListItem>> FindAvailableSubscribersAsync(ActionSubjectType subject, int entityId, string uid, string term)
         {
             var query = MayFollow(await ProjectOfAsync(subject, entityId, uid)).Where(p => !Subscriptions(subject, entityId).Any(s => s.PersonId == p.Id));
-            if (!string.IsNullOrWhiteSpace(term))
-                query = query.Where(p => EF.Functions.Like(p.FullName, $"%{term}%") || EF.Functions.Like(p.Email, $"%{term}%"));
+            var lower = term?.ToLower();
+            if (!string.IsNullOrWhiteSpace(lower))
+                query = query.Where(p => p.FullName.ToLower().Contains(lower) || p.Email.ToLower().Contains(lower));
             return await query.OrderBy(p => p.FullName).Select(p => new UserListItem { Id = p.Id, FullName = p.FullName, Email = p.Email, Phone = p.Phone }).ToListAsync();
         }
 
