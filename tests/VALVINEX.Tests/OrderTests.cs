@@ -3,13 +3,9 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Reflection;
 using System.Text;
 using System.Threading.Tasks;
-using Microsoft.AspNetCore.Mvc.Testing;
-using Microsoft.AspNetCore.TestHost;
 using Microsoft.Extensions.DependencyInjection;
-using Microsoft.Extensions.DependencyInjection.Extensions;
 using Newtonsoft.Json.Linq;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Interfaces;
@@ -21,7 +17,6 @@ namespace VALVINEX.Tests
     [Collection("app")]
     public class OrderTests
     {
-        private static WebApplicationFactory<Program> _host;
         private static int _project, _type, _work, _done;
         private static readonly string Artifacts = Path.Combine(AppFixture.DataFolder, "artifacts");
         private readonly AppFixture _app;
@@ -34,17 +29,11 @@ namespace VALVINEX.Tests
 
         /// <summary>
         /// Behind the licence check, with a project (an Artifacts folder repository) and an order type whose applied
-        /// workflow is Open -> Work, Done. Services of issues not yet joined answer with proxies that throw.
+        /// workflow is Open -> Work, Done.
         /// </summary>
         private async Task InitAsync()
         {
-            _host ??= _app.Licensed.WithWebHostBuilder(b => b.ConfigureTestServices(s =>
-            {
-                foreach (var t in new[] { typeof(INotificationService), typeof(IPackageService), typeof(IProjectDocumentService), typeof(IBusinessRuleService) })
-                    s.TryAddScoped(t, _ => DispatchProxy.Create(t, typeof(WorkflowTests.Missing)));
-            }));
-            _client = _host.CreateClient();
-            _client.DefaultRequestHeaders.Authorization = (await _app.SignInAsync()).DefaultRequestHeaders.Authorization;
+            _client = await _app.SignInAsync(licensed: true);
             if (_project != 0)
                 return;
             _project = (int)(await Call("POST", "api/Project", new { name = "Orders " + Guid.NewGuid(), shortName = "ORD", companyName = "Orders " + Guid.NewGuid() }))["id"];

@@ -3,12 +3,8 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Reflection;
 using System.Threading.Tasks;
-using Microsoft.AspNetCore.Mvc.Testing;
-using Microsoft.AspNetCore.TestHost;
 using Microsoft.Extensions.DependencyInjection;
-using Microsoft.Extensions.DependencyInjection.Extensions;
 using Newtonsoft.Json.Linq;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Order;
@@ -28,7 +24,6 @@ namespace VALVINEX.Tests
     [Collection("app")]
     public class PackageTests
     {
-        private static WebApplicationFactory<Program> _host;
         private static (int Company, int Project, int Order, string Operational, string Delivery) _seed;
         private readonly AppFixture _app;
         private HttpClient _client;
@@ -38,16 +33,9 @@ namespace VALVINEX.Tests
             _app = app;
         }
 
-        /// <summary>
-        /// The licensed host; PackageController also needs the notification service of another issue, answered by a
-        /// proxy that throws until it is registered.
-        /// </summary>
         private async Task<HttpClient> ClientAsync(string login = "admin", string password = "secret")
         {
-            _host ??= _app.Licensed.WithWebHostBuilder(b => b.ConfigureTestServices(s =>
-                s.TryAddScoped(typeof(INotificationService), _ => DispatchProxy.Create(typeof(INotificationService), typeof(WorkflowTests.Missing)))));
-            _client = _host.CreateClient();
-            _client.DefaultRequestHeaders.Authorization = (await _app.SignInAsync(login, password)).DefaultRequestHeaders.Authorization;
+            _client = await _app.SignInAsync(login, password, licensed: true);
             if (_seed.Project == 0)
                 _seed = Seed();
             return _client;
@@ -55,7 +43,7 @@ namespace VALVINEX.Tests
 
         private (int, int, int, string, string) Seed()
         {
-            using var scope = _host.Services.CreateScope();
+            using var scope = _app.Services.CreateScope();
             var context = scope.ServiceProvider.GetRequiredService<AppDbContext>();
             var template = new ObjTemplate();
             template.Attributes.Add(new AttTemplate { Name = "Title", DisplayName = "Title", IsRequired = true });

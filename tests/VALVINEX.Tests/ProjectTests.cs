@@ -3,13 +3,9 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Reflection;
 using System.Text;
 using System.Threading.Tasks;
-using Microsoft.AspNetCore.Mvc.Testing;
-using Microsoft.AspNetCore.TestHost;
 using Microsoft.Extensions.DependencyInjection;
-using Microsoft.Extensions.DependencyInjection.Extensions;
 using Newtonsoft.Json.Linq;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Interfaces;
 using Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess;
@@ -21,28 +17,14 @@ namespace VALVINEX.Tests
     [Collection("app")]
     public class ProjectTests
     {
-        private static WebApplicationFactory<Program> _host;
         private readonly AppFixture _app;
 
         public ProjectTests(AppFixture app)
         {
             _app = app;
-            _host ??= _app.Licensed.WithWebHostBuilder(b => b.ConfigureTestServices(s =>
-            {
-                foreach (var t in new[] { typeof(IPackageService), typeof(IOrderService), typeof(IBusinessRuleService), typeof(INotificationService) })
-                    s.TryAddScoped(t, _ => DispatchProxy.Create(t, typeof(WorkflowTests.Missing)));
-            }));
         }
 
-        /// <summary>
-        /// A client of the host where ProjectController resolves, signed in as the given user.
-        /// </summary>
-        private async Task<HttpClient> ClientAsync(string login = "admin", string password = "secret")
-        {
-            var client = _host.CreateClient();
-            client.DefaultRequestHeaders.Authorization = (await _app.SignInAsync(login, password)).DefaultRequestHeaders.Authorization;
-            return client;
-        }
+        private Task<HttpClient> ClientAsync(string login = "admin", string password = "secret") => _app.SignInAsync(login, password, licensed: true);
 
         private static async Task<JToken> Call(HttpClient client, string method, string url, object body = null)
         {

@@ -2,12 +2,8 @@ using System;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Reflection;
 using System.Threading.Tasks;
-using Microsoft.AspNetCore.Mvc.Testing;
-using Microsoft.AspNetCore.TestHost;
 using Microsoft.Extensions.DependencyInjection;
-using Microsoft.Extensions.DependencyInjection.Extensions;
 using Newtonsoft.Json.Linq;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.Order;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Interfaces;
@@ -19,7 +15,6 @@ namespace VALVINEX.Tests
     [Collection("app")]
     public class WorkflowTests
     {
-        private static WebApplicationFactory<Program> _host;
         private readonly AppFixture _app;
         private HttpClient _client;
 
@@ -28,25 +23,10 @@ namespace VALVINEX.Tests
             _app = app;
         }
 
-        /// <summary>
-        /// ProjectController also needs services of other issues; until they are registered, the host answers them
-        /// with proxies that throw.
-        /// </summary>
         private async Task<HttpClient> ClientAsync()
         {
-            _host ??= _app.WithWebHostBuilder(b => b.ConfigureTestServices(s =>
-            {
-                foreach (var t in new[] { typeof(IPackageService), typeof(IOrderService), typeof(IBusinessRuleService), typeof(INotificationService) })
-                    s.TryAddScoped(t, _ => DispatchProxy.Create(t, typeof(Missing)));
-            }));
-            _client = _host.CreateClient();
-            _client.DefaultRequestHeaders.Authorization = (await _app.SignInAsync()).DefaultRequestHeaders.Authorization;
+            _client = await _app.SignInAsync();
             return _client;
-        }
-
-        public class Missing : DispatchProxy
-        {
-            protected override object Invoke(MethodInfo targetMethod, object[] args) => throw new NotImplementedException();
         }
 
         private async Task<HttpResponseMessage> Send(string method, string url, object body = null)
