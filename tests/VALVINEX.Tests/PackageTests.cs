@@ -113,6 +113,16 @@ namespace VALVINEX.Tests
         }
 
         [Fact]
+        public async Task PackageOfAProjectMadeThroughTheApiTakesNameAndTechnologyFromItsGeneralData()
+        {
+            await ClientAsync();
+            var unique = Guid.NewGuid().ToString("N").Substring(0, 8);
+            var project = await Call("POST", "api/Project", new { name = "P" + unique, shortName = "S" + unique, packagePrefix = "X" + unique, companyName = "C" + unique });
+            var package = await Call("POST", "api/Package", new { general = new { projectId = (int)project["id"], name = "Viewer", packagingTechnology = "MSIX" }, package = new { } });
+            Assert.Equal(("Viewer", "MSIX"), ((string)package["package"]["Name"], (string)package["package"]["Type"]));
+        }
+
+        [Fact]
         public async Task PackagesAreListedAndTheirValuesCollected()
         {
             await ClientAsync();

@@ -413,7 +413,11 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
                 if (values.TryGetValue(attribute.Name, out var token))
                     value = token == null || token.Type == JTokenType.Null ? null : JsonConvert.SerializeObject(token);
                 else if (isNew)
-                    value = attribute.DefaultValue == null ? null : JsonConvert.SerializeObject(attribute.DefaultValue);
+                {
+                    // The project's protected Name and Type (Technology) attributes start from the general data.
+                    var initial = attribute.DefaultValue ?? (attribute.Name == "Name" ? package.Name : attribute.Name == "Type" ? package.PackagingTechnology : null);
+                    value = initial == null ? null : JsonConvert.SerializeObject(initial);
+                }
                 else
                     value = stored?.Value;
                 if (attribute.IsRequired && string.IsNullOrWhiteSpace(value?.Trim('"')))
