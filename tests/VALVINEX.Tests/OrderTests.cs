@@ -100,6 +100,7 @@ namespace VALVINEX.Tests
             var changed = await Call("PUT", $"api/Order/{second}", new { order = new { Priority = "Low", Title = "Two" } });
             Assert.Equal(new JObject { ["Priority"] = "Low" }, changed["values"]);
             Assert.Equal("Low", (string)(await Call("GET", $"api/Order/{second}"))["order"]["Priority"]);
+            Assert.Empty((await Call("PUT", $"api/Order/{second}", new { order = new { Assignee = "" } }))["values"]);
             Assert.Equal("Open", (string)(await Call("GET", $"api/Order/{second}/info"))["status"]);
             Assert.Contains("Priority", Values(await Call("GET", $"api/Order/{second}/attributes")));
         }

@@ -227,7 +227,7 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
                     throw new BusinesException($"{attribute.Name} is required");
                 var value = entity.Values.FirstOrDefault(v => v.AttributeId == attribute.Id);
                 var oldText = value == null ? null : ToText(JToken.Parse(value.Value));
-                if (oldText == ToText(pair.Value))
+                if (oldText == ToText(pair.Value) || value == null && IsEmpty(pair.Value))
                     continue;
                 if (IsEmpty(pair.Value))
                     _context.OrderAttributeValues.Remove(value);
