@@ -110,6 +110,7 @@ namespace VALVINEX.Tests
             await Call(admin, "POST", $"api/Project/{id}/folders", new { foldersTemplate = new[] { new { name = "bin", folders = new[] { new { name = "x64" } } } } });
             await Call(admin, "POST", $"api/Project/{id}/automation/cmd", new { name = "build", commandLine = "make" });
             await Call(admin, "PUT", $"api/Project/{id}/orderemailtemplate", new { subject = "S", header = "H", item = "I", footer = "F" });
+            var list = await Call(admin, "POST", $"api/Project/{id}/package/attribute", new { name = "L", displayName = "L", type = 5, values = new[] { "a" } });
 
             var name = Unique();
             var copy = (int)(await Call(admin, "POST", $"api/Project/{id}", new { name, shortName = name, companyName = "C" + name }))["id"];
@@ -118,6 +119,9 @@ namespace VALVINEX.Tests
             Assert.Equal("x64", (string)(await Call(admin, "GET", $"api/Project/{copy}/folders"))[0]["folders"][0]["name"]);
             Assert.Equal("make", (string)(await Call(admin, "GET", $"api/Project/{copy}/automations"))["items"][0]["commandLine"]);
             Assert.Equal("I", (string)(await Call(admin, "GET", $"api/Project/{copy}/orderemailtemplate"))["item"]);
+            await Call(admin, "DELETE", $"api/Project/package/attribute/{list["id"]}");
+            var domain = (await Call(admin, "GET", $"api/Project/{copy}/package/attributes")).Single(a => (string)a["name"] == "L")["domain"];
+            Assert.Equal("a", (string)(await Call(admin, "GET", $"api/Data/domain/{domain}"))[0]["value"]);
         }
 
         [Fact]

@@ -165,6 +165,7 @@ namespace VALVINEX.Tests
                 var reset = _app.CreateClient();
                 reset.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token);
                 Assert.Equal(HttpStatusCode.Forbidden, (await reset.GetAsync("api/User/info")).StatusCode);
+                Assert.Equal(HttpStatusCode.NotFound, (await reset.GetAsync($"api/User/1/resetPassword?passwordHash={Md5("pw3")}")).StatusCode);
                 (await reset.GetAsync($"api/User/{id}/resetPassword?passwordHash={Md5("pw3")}")).EnsureSuccessStatusCode();
                 await _app.SignInAsync(email, "pw3");
 

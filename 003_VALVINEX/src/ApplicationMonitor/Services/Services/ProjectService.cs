@@ -113,6 +113,12 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
                     }).ToList()
                 }
             };
+            foreach (var attribute in copy.PackageTemplate?.Attributes.Where(a => a.Domain != null) ?? Enumerable.Empty<AttTemplate>())
+            {
+                var values = await _context.DataDictionaries.Where(d => d.Name == attribute.Domain).SelectMany(d => d.Values)
+                    .Select(v => new DataDictionaryValue { Value = v.Value, DisplayOrder = v.DisplayOrder }).ToListAsync();
+                _context.DataDictionaries.Add(new DataDictionary { Name = attribute.Domain = Guid.NewGuid().ToString("N"), Values = values });
+            }
             await ApplyAsync(copy, project);
             _context.Projects.Add(copy);
             await _context.SaveChangesAsync();

@@ -7,6 +7,7 @@ using System.Security.Claims;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using Microsoft.AspNetCore.Http;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging;
@@ -31,9 +32,11 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
         private readonly ISystemSettingsService _systemSettingsService;
         private readonly IConfiguration _configuration;
         private readonly ILogger<UserService> _logger;
+        private readonly IHttpContextAccessor _httpContextAccessor;
 
         public UserService(AppDbContext context, EmailSender emailSender, IEmailTemplatesService emailTemplatesService,
-            ISystemSettingsService systemSettingsService, IConfiguration configuration, ILogger<UserService> logger)
+            ISystemSettingsService systemSettingsService, IConfiguration configuration, ILogger<UserService> logger,
+            IHttpContextAccessor httpContextAccessor)
         {
             _context = context;
             _emailSender = emailSender;
@@ -41,6 +44,7 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
             _systemSettingsService = systemSettingsService;
             _configuration = configuration;
             _logger = logger;
+            _httpContextAccessor = httpContextAccessor;
         }
 
         private IQueryable<Person> PersonsWithRoles => _context.Persons
@@ -129,6 +133,8 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
         public async Task ResetPassword(int id, string passwordHash)
         {
             var person = await FindPersonAsync(id);
+            if (person.Logon.Login != _httpContextAccessor.HttpContext?.User.FindFirstValue("id"))
+                throw new ForbidenException("Access denied");
             person.Logon.Password = passwordHash;
             await _context.SaveChangesAsync();
         }
