@@ -252,6 +252,7 @@ namespace VALVINEX.Tests
                 ("DELETE", "calendar/template/0"), ("PUT", "project/0/calendar?calendarId=0"), ("GET", "orderType/0/metrics"),
                 ("PUT", "metrics/template/0?orderTypeId=0"), ("GET", "order/0/status"), ("PUT", "order/0/dueDate?dueDate=2025-01-01") })
                 Assert.Equal(HttpStatusCode.NotFound, (await Send(method, url)).StatusCode);
+            Assert.Equal(HttpStatusCode.NotFound, (await Send("POST", "create/calendar", new { projectId = 0, name = "X" })).StatusCode);
             var type = NewOrderType(NewProject()).Id;
             await Call("POST", "metrics/create", new { orderTypeId = type });
             Assert.Equal(HttpStatusCode.BadRequest, (await Send("POST", "metrics/create", new { orderTypeId = type })).StatusCode);

@@ -188,6 +188,7 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
         {
             var template = await _context.Calendars.Include(c => c.Exceptions).FirstOrDefaultAsync(c => c.Id == templateId && c.ProjectId == null, cancellationToken)
                 ?? throw new NotFoundEntityException("Calendar template is not found");
+            await FindProjectAsync(projectId, cancellationToken);
             var name = calendarName ?? template.Name;
             var calendars = await _context.Calendars.Include(c => c.Exceptions).Where(c => c.ProjectId == projectId).ToListAsync(cancellationToken);
             var calendar = calendars.FirstOrDefault(c => c.Name == name);
@@ -206,6 +207,7 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
         /// </summary>
         public async Task<int> CreateCalendarAsync(CreateCalendardDto dto, CancellationToken cancellationToken)
         {
+            await FindProjectAsync(dto.ProjectId, cancellationToken);
             var source = await FindCalendarAsync(dto.TemplateId ?? await GetSystemCalendarIdAsync(cancellationToken), true, cancellationToken);
             var calendar = Copy(source, new Calendar { ProjectId = dto.ProjectId, Name = dto.Name });
             _context.Calendars.Add(calendar);
@@ -218,6 +220,12 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
             IQueryable<Calendar> calendars = withExceptions ? _context.Calendars.Include(c => c.Exceptions) : _context.Calendars;
             return await calendars.FirstOrDefaultAsync(c => c.Id == calendarId, cancellationToken)
                 ?? throw new NotFoundEntityException("Calendar is not found");
+        }
+
+        private async Task FindProjectAsync(int projectId, CancellationToken cancellationToken)
+        {
+            if (!await _context.Projects.AnyAsync(p => p.Id == projectId, cancellationToken))
+                throw new NotFoundEntityException("Project is not found");
         }
 
         private async Task<int> GetProjectCalendarIdAsync(int projectId, CancellationToken cancellationToken)
