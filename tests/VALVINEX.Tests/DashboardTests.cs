@@ -30,7 +30,7 @@ namespace VALVINEX.Tests
             _app = app;
         }
 
-        private record Seed(int Project, int E1, int E2, int Qa, string E1Name, string Type);
+        private record Seed(int Project, int E1, int E2, int Qa, string E1Name, string Type, DateTime Now);
 
         /// <summary>
         /// A project working round the clock with orders of type New -> Work -> Done (SLA New..Done 48 h, KPI Work 8 h):
@@ -71,7 +71,7 @@ namespace VALVINEX.Tests
             Order(3, people[1], null, null, ("New", "Work", new DateTime(2025, 1, 6, 9, 0, 0)), ("Work", "New", new DateTime(2025, 1, 7, 9, 0, 0)), ("New", "Work", new DateTime(2025, 1, 8, 9, 0, 0)),
                 ("Work", "Done", new DateTime(2025, 1, 9, 9, 0, 0)), ("Done", "Work", new DateTime(2025, 1, 10, 9, 0, 0)), ("Work", "Done", new DateTime(2025, 1, 10, 12, 0, 0)));
             c.SaveChanges();
-            return new Seed(type.ProjectId, people[0].Id, people[1].Id, people[2].Id, people[0].FullName, type.Name);
+            return new Seed(type.ProjectId, people[0].Id, people[1].Id, people[2].Id, people[0].FullName, type.Name, now);
         }
 
         private Seed S => _seed ??= Create();
@@ -142,9 +142,9 @@ namespace VALVINEX.Tests
         [Fact]
         public async Task ActiveOrdersAreCountedByDueDateAndBySlaTargetDate()
         {
-            Assert.Equal(new[] { $"{DateTime.UtcNow.Date.AddDays(1):yyyy-MM-dd}:1" }, (await Get("duedates")).Select(i => $"{(DateTime)i["date"]:yyyy-MM-dd}:{i["count"]}"));
+            Assert.Equal(new[] { $"{S.Now.Date.AddDays(1):yyyy-MM-dd}:1" }, (await Get("duedates")).Select(i => $"{(DateTime)i["date"]:yyyy-MM-dd}:{i["count"]}"));
             Assert.Equal(7, (await Get("duedates?showEmptyItem=true")).Count);
-            Assert.Equal(new[] { $"{DateTime.UtcNow.AddHours(47):yyyy-MM-dd}:1" }, (await Get("sla/targetdate")).Select(i => $"{(DateTime)i["date"]:yyyy-MM-dd}:{i["count"]}"));
+            Assert.Equal(new[] { $"{S.Now.AddHours(47):yyyy-MM-dd}:1" }, (await Get("sla/targetdate")).Select(i => $"{(DateTime)i["date"]:yyyy-MM-dd}:{i["count"]}"));
             var left = (await Get("sla/timeLeft/project")).Single();
             Assert.Equal((1, 0, 47.0), ((int)left["ordersCount"], (int)left["violatedCount"], Math.Round((double)left["hoursLeft"])));
         }

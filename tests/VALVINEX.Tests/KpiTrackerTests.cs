@@ -127,8 +127,10 @@ namespace VALVINEX.Tests
             Assert.Equal((int)template["id"], (int)(await Call("GET", $"metrics/template/find?templateName={name}"))["id"]);
             Assert.Contains(name, (await Call("GET", "metrics/templates")).Select(t => (string)t["name"]));
             var type = NewOrderType().Id;
+            var before = DateTime.UtcNow.Date;
             var applied = await Call("PUT", $"metrics/template/{template["id"]}?orderTypeId={type}");
-            Assert.Equal((DateTime.UtcNow.Date, 4.0), ((DateTime)applied["effectiveDate"], (double)applied["metrics"].Single()["targetHours"]));
+            Assert.InRange((DateTime)applied["effectiveDate"], before, DateTime.UtcNow.Date);
+            Assert.Equal(4.0, (double)applied["metrics"].Single()["targetHours"]);
             await Call("DELETE", $"metrics/template/{template["id"]}");
             Assert.Equal(HttpStatusCode.NoContent, (await Send("GET", $"metrics/template/find?templateName={name}")).StatusCode);
         }
