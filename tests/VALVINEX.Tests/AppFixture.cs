@@ -13,6 +13,7 @@ using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json.Linq;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Dto;
 using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Interfaces;
+using Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.DataAccess;
 using Xunit;
 
 namespace VALVINEX.Tests
@@ -66,6 +67,18 @@ namespace VALVINEX.Tests
             var token = JObject.Parse(await response.Content.ReadAsStringAsync())["token"].ToString();
             client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token);
             return client;
+        }
+
+        /// <summary>
+        /// Runs the action on the test host's database and saves what it changed.
+        /// </summary>
+        public T Db<T>(Func<AppDbContext, T> action)
+        {
+            using var scope = Services.CreateScope();
+            var context = scope.ServiceProvider.GetRequiredService<AppDbContext>();
+            var result = action(context);
+            context.SaveChanges();
+            return result;
         }
 
         public static StringContent Json(object body) => new StringContent(JToken.FromObject(body).ToString(), Encoding.UTF8, "application/json");

@@ -28,15 +28,6 @@ namespace VALVINEX.Tests
 
         private record Data(int Project, int Type, int User, string Email, int[] Orders);
 
-        private T Db<T>(Func<AppDbContext, T> action)
-        {
-            using var scope = _app.Services.CreateScope();
-            var context = scope.ServiceProvider.GetRequiredService<AppDbContext>();
-            var result = action(context);
-            context.SaveChanges();
-            return result;
-        }
-
         /// <summary>
         /// A project of admin and a user, with order type Bug (Severity: low/high, Points, Assignee; Open -> Done) and
         /// orders 1 (high, 5 points, Open), 2 (low, 10 points, Open) and 3 (Done).
@@ -44,7 +35,7 @@ namespace VALVINEX.Tests
         private async Task<Data> SeedAsync()
         {
             _client ??= await _app.SignInAsync();
-            return Db(c =>
+            return _app.Db(c =>
             {
                 var email = $"u{Guid.NewGuid():N}@test.local";
                 var user = new Person { FullName = "User " + email, Email = email };
@@ -92,7 +83,7 @@ namespace VALVINEX.Tests
 
         private string[] Names(JToken list, string name = "name") => list.Select(t => (string)t[name]).ToArray();
 
-        private (string Status, string Severity, string Assignee) State(int order) => Db(c =>
+        private (string Status, string Severity, string Assignee) State(int order) => _app.Db(c =>
         {
             var o = c.Orders.Include(x => x.Status).Include(x => x.Values).ThenInclude(v => v.Attribute).Single(x => x.Id == order);
             string Value(string name) => o.Values.SingleOrDefault(v => v.Attribute.Name == name)?.Value;
@@ -137,9 +128,9 @@ namespace VALVINEX.Tests
                 var result = (await Call("POST", $"api/BusinessRule/{id}/execute")).Single();
                 Assert.Equal((d.Orders[0], 0), ((int)result["orderId"], (int)result["result"]));
                 Assert.Equal(("Done", "\"high\"", d.User.ToString()), State(d.Orders[0]));
-                Assert.Equal(2, Db(c => c.History.Count(h => h.EntityId == d.Orders[0] && h.Subject == ActionSubjectType.Order)));
+                Assert.Equal(2, _app.Db(c => c.History.Count(h => h.EntityId == d.Orders[0] && h.Subject == ActionSubjectType.Order)));
                 smtp.WaitFor(d.Email, "Subject: Business rule \"Assign high\": 1 order(s)");
-                Assert.Contains("#1", Db(c => c.NotificationMessages.Single(n => n.PersonId == d.User)).Text);
+                Assert.Contains("#1", _app.Db(c => c.NotificationMessages.Single(n => n.PersonId == d.User)).Text);
 
                 Assert.Equal(1, (int)await Call("POST", $"api/BusinessRule/{id}/executebyorderid/{d.Orders[1]}"));
                 var runs = (await Call("GET", $"api/BusinessRule/{id}/history?fromDate={DateTime.UtcNow.AddHours(-1):s}"))["runs"];
@@ -243,7 +234,7 @@ namespace VALVINEX.Tests
             Assert.Equal(("Bugs", "All"), ((string)applied["added"].Single(), (string)applied["skipped"].Single()));
             var copy = (int)(await Call("GET", $"api/BusinessRule/{e.Project}/find?name=Bugs"))["id"];
             Assert.Equal(e.Type.ToString(), (string)(await Call("GET", $"api/BusinessRule/{copy}"))["conditions"][0]["values"][0]);
-            var bare = Db(c => c.Projects.Add(new Project { Name = "P" + Guid.NewGuid(), Company = new Company { Name = "C" + Guid.NewGuid() } }).Entity);
+            var bare = _app.Db(c => c.Projects.Add(new Project { Name = "P" + Guid.NewGuid(), Company = new Company { Name = "C" + Guid.NewGuid() } }).Entity);
             Assert.Equal(new[] { "Bugs" }, (await Call("POST", $"api/BusinessRulesTemplate/project/{bare.Id}/apply", new[] { id }))["skipped"].Values<string>());
 
             await Call("DELETE", $"api/BusinessRulesTemplate/{id}");

@@ -40,19 +40,10 @@ namespace VALVINEX.Tests
             return text.Length == 0 ? null : JToken.Parse(text);
         }
 
-        private T Db<T>(Func<AppDbContext, T> action)
-        {
-            using var scope = _app.Services.CreateScope();
-            var context = scope.ServiceProvider.GetRequiredService<AppDbContext>();
-            var result = action(context);
-            context.SaveChanges();
-            return result;
-        }
-
         /// <summary>
         /// An order type of a new project with statuses New, Work, Review, Done and an attribute Priority.
         /// </summary>
-        private OrderType NewOrderType() => Db(c =>
+        private OrderType NewOrderType() => _app.Db(c =>
         {
             var type = new OrderType { Project = new Project { Name = "P" + Guid.NewGuid(), Company = new Company { Name = "C" + Guid.NewGuid() } }, Name = "T", ObjTemplate = new ObjTemplate() };
             type.ObjTemplate.Attributes.Add(new AttTemplate { Name = "Priority", Type = AttributeType.List });
@@ -65,7 +56,7 @@ namespace VALVINEX.Tests
         /// <summary>
         /// A Low order created Fri 2025-01-10 17:00: Work until Mon 09:30, Review until 11:00, Work until Done at 11:15.
         /// </summary>
-        private int NewOrder(OrderType type, DateTime created) => Db(c =>
+        private int NewOrder(OrderType type, DateTime created) => _app.Db(c =>
         {
             var person = c.Persons.First().Id;
             var order = new TabOrder { ProjectId = type.ProjectId, OrderTypeId = type.Id, StatusId = type.Statuses.Last().Id, Created = created };

@@ -80,16 +80,7 @@ namespace VALVINEX.Tests
             return text.Length == 0 ? null : JToken.Parse(text);
         }
 
-        private T Db<T>(Func<AppDbContext, T> action)
-        {
-            using var scope = _app.Services.CreateScope();
-            var context = scope.ServiceProvider.GetRequiredService<AppDbContext>();
-            var result = action(context);
-            context.SaveChanges();
-            return result;
-        }
-
-        private int NewProject() => Db(c =>
+        private int NewProject() => _app.Db(c =>
         {
             var project = new Project { Name = "P" + Guid.NewGuid(), Company = new Company { Name = "C" + Guid.NewGuid() } };
             c.Projects.Add(project);
@@ -100,7 +91,7 @@ namespace VALVINEX.Tests
         /// <summary>
         /// An order type with statuses New, Work, Wait, Done and a list attribute Priority (High, Low).
         /// </summary>
-        private OrderType NewOrderType(int project) => Db(c =>
+        private OrderType NewOrderType(int project) => _app.Db(c =>
         {
             var domain = Guid.NewGuid().ToString("N");
             c.DataDictionaries.Add(new DataDictionary { Name = domain, Values = { new DataDictionaryValue { Value = "High" }, new DataDictionaryValue { Value = "Low", DisplayOrder = 1 } } });
@@ -226,7 +217,7 @@ namespace VALVINEX.Tests
                 metrics = new object[] { new { name = "Reaction", targetHours = 2, statuses }, new { name = "Resolution", targetHours = 1, statuses },
                     new { name = "Urgent", targetHours = 1, attribute = "Priority", attributeValue = "High", statuses } }
             });
-            var order = Db(c =>
+            var order = _app.Db(c =>
             {
                 var person = c.Persons.First().Id;
                 var o = new TabOrder { ProjectId = type.ProjectId, OrderTypeId = type.Id, StatusId = type.Statuses.Last().Id, Created = new DateTime(2025, 1, 10, 17, 0, 0) };
