@@ -113,13 +113,32 @@ namespace VALVINEX.Tests
         }
 
         [Fact]
-        public async Task PackageOfAProjectMadeThroughTheApiTakesNameAndTechnologyFromItsGeneralData()
+        public async Task PackageOfAProjectMadeThroughTheApiHasItsNameAndTechnologyAsNameAndTypeWhicheverIsChanged()
         {
             await ClientAsync();
             var unique = Guid.NewGuid().ToString("N").Substring(0, 8);
             var project = await Call("POST", "api/Project", new { name = "P" + unique, shortName = "S" + unique, packagePrefix = "X" + unique, companyName = "C" + unique });
             var package = await Call("POST", "api/Package", new { general = new { projectId = (int)project["id"], name = "Viewer", packagingTechnology = "MSIX" }, package = new { } });
             Assert.Equal(("Viewer", "MSIX"), ((string)package["package"]["Name"], (string)package["package"]["Type"]));
+
+            package = await Call("PUT", $"api/Package/{package["id"]}", new { general = new { name = "Chromium", packagingTechnology = "APPX" } });
+            Assert.Equal(("Chromium", "APPX"), ((string)package["package"]["Name"], (string)package["package"]["Type"]));
+            package = await Call("PUT", $"api/Package/{package["id"]}", new { package = new { Name = "Edge" } });
+            Assert.Equal(("Edge", "APPX"), ((string)package["general"]["name"], (string)package["general"]["packagingTechnology"]));
+        }
+
+        [Fact]
+        public async Task PackageCreationChangesAndRemovalAreKeptInHistory()
+        {
+            await ClientAsync();
+            var package = await CreateAsync();
+            var id = (int)package["id"];
+            await Call("PUT", $"api/Package/{id}", new { general = new { name = "Pkg", reboot = "Yes" }, package = new { Title = "T2" } });
+            await Call("DELETE", $"api/Package/{id}?operational=true&delivery=false");
+            for (var i = 0; i < 100 && (await Call("GET", $"api/Package/{id}/rstatus"))["status"].ToObject<RemovingStatus>() != RemovingStatus.Completed; i++)
+                await Task.Delay(100);
+            var expected = new[] { (HistoryAction.Removed, null, null), (HistoryAction.AttributeChanged, "Title", "T2"), (HistoryAction.AttributeChanged, "Reboot", "Yes"), (HistoryAction.Created, null, (string)package["number"]) };
+            Assert.Equal(expected, (await Call("GET", $"api/History/{id}?type=2"))["items"].Select(h => ((HistoryAction)(int)h["action"], (string)h["name"], (string)h["newValue"])));
         }
 
         [Fact]

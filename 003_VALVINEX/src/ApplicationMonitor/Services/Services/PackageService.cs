@@ -103,7 +103,7 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
                 Created = DateTime.UtcNow, CreatedById = userId
             };
             ApplyGeneral(package, generalData);
-            await SetValuesAsync(package, packageData?.Values ?? new Dictionary<string, JToken>(), true);
+            await SetValuesAsync(package, packageData?.Values ?? new Dictionary<string, JToken>(), true, userId);
             if (order != null)
                 package.Orders.Add(new PackageOrderLink { OrderId = order.Id });
 
@@ -112,6 +112,8 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
             foreach (var folder in await GetTemplateFoldersAsync(project.Id))
                 package.Folders.Add(new PackageFolderAttribute { Name = folder });
             _context.Packages.Add(package);
+            await _context.SaveChangesAsync();
+            AddHistory(package.Id, HistoryAction.Created, userId, null, null, package.Number.ToString());
             await _context.SaveChangesAsync();
 
             if (repository != null)
@@ -129,16 +131,12 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
             var package = await FindAsync(id, userId);
             if (generalData != null)
             {
-                ApplyGeneral(package, generalData);
+                ApplyGeneral(package, generalData, userId);
                 if (string.IsNullOrWhiteSpace(package.Name))
                     throw new BusinesException("Package name is required");
             }
-            if (packageData != null)
-            {
-                await _context.Entry(package).Collection(p => p.Values).LoadAsync();
-                await SetValuesAsync(package, packageData.Values, false);
-            }
-            _notificationService.NotifySubscribers(new HistoryEntry { Subject = ActionSubjectType.Package, EntityId = id, Action = HistoryAction.AttributeChanged, InitiatorId = userId, Name = package.Name });
+            await _context.Entry(package).Collection(p => p.Values).LoadAsync();
+            await SetValuesAsync(package, packageData?.Values ?? new Dictionary<string, JToken>(), false, userId);
             package.Modified = DateTime.UtcNow;
             package.ModifiedById = userId;
             await _context.SaveChangesAsync();
@@ -167,7 +165,7 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
         public async Task<bool> RemovePackage(int id, int userId, bool operational, bool delivery)
         {
             await SetPackageAsRemoving(id, userId);
-            _taskQueue.QueueTask(new PackageRemovalTask(id, operational, delivery));
+            _taskQueue.QueueTask(new PackageRemovalTask(id, userId, operational, delivery));
             return true;
         }
 
@@ -383,25 +381,40 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
             return package;
         }
 
-        private static void ApplyGeneral(Package package, PackageGeneralData general)
+        private void AddHistory(int packageId, HistoryAction action, int userId, string name, string oldValue = null, string newValue = null)
         {
-            if (general.IsChanged(nameof(general.Name)))
-                package.Name = general.Name;
-            if (general.IsChanged(nameof(general.PackagingTechnology)))
-                package.PackagingTechnology = general.PackagingTechnology;
-            if (general.IsChanged(nameof(general.SupportedOs)))
-                package.SupportedOs = general.SupportedOs;
-            if (general.IsChanged(nameof(general.Architecture)))
-                package.Architecture = general.Architecture;
-            if (general.IsChanged(nameof(general.Reboot)))
-                package.Reboot = general.Reboot;
+            _notificationService.NotifySubscribers(_context.History.Add(new HistoryEntry
+            {
+                Subject = ActionSubjectType.Package, EntityId = packageId, Action = action, InitiatorId = userId, CreationDate = DateTime.UtcNow,
+                Name = name, OldValue = oldValue, NewValue = newValue
+            }).Entity);
+        }
+
+        /// <summary>
+        /// Sets the general fields sent; with a user, each change is recorded in the package's history.
+        /// </summary>
+        private void ApplyGeneral(Package package, PackageGeneralData general, int? userId = null)
+        {
+            string Set(string name, string old, string value)
+            {
+                if (!general.IsChanged(name))
+                    return old;
+                if (userId.HasValue && old != value)
+                    AddHistory(package.Id, HistoryAction.AttributeChanged, userId.Value, name, old, value);
+                return value;
+            }
+            package.Name = Set(nameof(general.Name), package.Name, general.Name);
+            package.PackagingTechnology = Set(nameof(general.PackagingTechnology), package.PackagingTechnology, general.PackagingTechnology);
+            package.SupportedOs = Set(nameof(general.SupportedOs), package.SupportedOs, general.SupportedOs);
+            package.Architecture = Set(nameof(general.Architecture), package.Architecture, general.Architecture);
+            package.Reboot = Set(nameof(general.Reboot), package.Reboot, general.Reboot);
         }
 
         /// <summary>
         /// Sets the given values by attribute name; a new package also takes the defaults of the attributes not given.
-        /// A required attribute must end with a value.
+        /// A required attribute must end with a value. The changes of a package that is not new are recorded in its history.
         /// </summary>
-        private async Task SetValuesAsync(Package package, IDictionary<string, JToken> values, bool isNew)
+        private async Task SetValuesAsync(Package package, IDictionary<string, JToken> values, bool isNew, int userId)
         {
             var attributes = await _context.AttTemplates.Where(a => a.ObjTemplateId == package.TemplateId).ToListAsync();
             foreach (var name in values.Keys.Where(n => attributes.All(a => a.Name != n)))
@@ -409,19 +422,27 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
             foreach (var attribute in attributes)
             {
                 var stored = package.Values.FirstOrDefault(v => v.AttributeId == attribute.Id);
+                // The project's protected Name and Type (Technology) attributes are the general name and technology.
+                var general = attribute.Name == "Name" ? package.Name : attribute.Name == "Type" ? package.PackagingTechnology : null;
+                var given = values.TryGetValue(attribute.Name, out var token);
                 string value;
-                if (values.TryGetValue(attribute.Name, out var token))
+                if (given)
                     value = token == null || token.Type == JTokenType.Null ? null : JsonConvert.SerializeObject(token);
-                else if (isNew)
+                else if (isNew || general != null)
                 {
-                    // The project's protected Name and Type (Technology) attributes start from the general data.
-                    var initial = attribute.DefaultValue ?? (attribute.Name == "Name" ? package.Name : attribute.Name == "Type" ? package.PackagingTechnology : null);
+                    var initial = isNew ? attribute.DefaultValue ?? general : general;
                     value = initial == null ? null : JsonConvert.SerializeObject(initial);
                 }
                 else
                     value = stored?.Value;
                 if (attribute.IsRequired && string.IsNullOrWhiteSpace(value?.Trim('"')))
                     throw new BusinesException($"Attribute {attribute.DisplayName ?? attribute.Name} is required");
+                if (given && attribute.Name == "Name")
+                    package.Name = BusinessRuleService.ToText(value);
+                else if (given && attribute.Name == "Type")
+                    package.PackagingTechnology = BusinessRuleService.ToText(value);
+                if (given && !isNew && value != stored?.Value)
+                    AddHistory(package.Id, HistoryAction.AttributeChanged, userId, attribute.Name, BusinessRuleService.ToText(stored?.Value), BusinessRuleService.ToText(value));
                 if (stored == null)
                     package.Values.Add(new PackageAttributeValue { AttributeId = attribute.Id, Value = value });
                 else
@@ -447,12 +468,14 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
         private class PackageRemovalTask : IQueueTask
         {
             private readonly int _id;
+            private readonly int _userId;
             private readonly bool _operational;
             private readonly bool _delivery;
 
-            public PackageRemovalTask(int id, bool operational, bool delivery)
+            public PackageRemovalTask(int id, int userId, bool operational, bool delivery)
             {
                 _id = id;
+                _userId = userId;
                 _operational = operational;
                 _delivery = delivery;
             }
@@ -481,6 +504,10 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
                     context.PackageOrderLinks.RemoveRange(package.Orders);
                     package.IsRemoved = true;
                     package.RemovingStatus = RemovingStatus.Completed;
+                    serviceProvider.GetRequiredService<INotificationService>().NotifySubscribers(context.History.Add(new HistoryEntry
+                    {
+                        Subject = ActionSubjectType.Package, EntityId = _id, Action = HistoryAction.Removed, InitiatorId = _userId, CreationDate = DateTime.UtcNow
+                    }).Entity);
                 }
                 catch (Exception ex)
                 {
