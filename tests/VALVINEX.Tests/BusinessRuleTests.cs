@@ -144,6 +144,41 @@ namespace VALVINEX.Tests
         }
 
         [Fact]
+        public async Task RunWhoseMailCantBeSentGoesOnWithTheOtherActionsAndIsRecorded()
+        {
+            var d = await SeedAsync();
+            int port;
+            using (var closed = new SmtpListener())
+                port = closed.Port;
+            await Call("PUT", "api/SystemSettings/smtp", new { host = "127.0.0.1", port, senderEmail = "valvinex@test.local" });
+            await Call("PUT", "api/SystemSettings/enableemailnotifications");
+            try
+            {
+                var id = await RuleAsync(d.Project, "Mail fails", new[] { If("Attribute", "Equals", "high", "Severity") },
+                    new { type = "SetAttribute", attribute = "Assignee", value = d.User.ToString() }, new { type = "SendEmail", attribute = "Assignee" },
+                    new { type = "SendInAppNotification", userIds = new[] { d.User } });
+                Assert.Equal(0, (int)(await Call("POST", $"api/BusinessRule/{id}/execute")).Single()["result"]);
+                Assert.Equal(1, _app.Db(c => c.NotificationMessages.Count(n => n.PersonId == d.User)));
+                Assert.Single((await Call("GET", $"api/BusinessRule/{id}/history"))["runs"]);
+            }
+            finally
+            {
+                await Call("DELETE", "api/SystemSettings/enableemailnotifications");
+            }
+        }
+
+        [Fact]
+        public async Task RuleReadShowsItsLastRunAsTheListDoes()
+        {
+            var d = await SeedAsync();
+            var id = await RuleAsync(d.Project, "Runs", null);
+            await Call("POST", $"api/BusinessRule/{id}/execute");
+            await Call("POST", $"api/BusinessRule/{id}/execute");
+            var listed = (await Call("GET", $"api/Project/{d.Project}/businessrules"))["items"].Single()["lastRun"];
+            Assert.Equal((DateTime)listed, (DateTime)(await Call("GET", $"api/BusinessRule/{id}"))["lastRun"]);
+        }
+
+        [Fact]
         public async Task ConditionsOfEachKindSelectOrdersAndDisabledRulesDoNotRun()
         {
             var d = await SeedAsync();

@@ -138,6 +138,45 @@ namespace VALVINEX.Tests
         }
 
         [Fact]
+        public async Task AnAddressThatCantBeMailedStopsNoOtherSubscribersMail()
+        {
+            using var smtp = new SmtpListener();
+            var admin = await _app.SignInAsync(licensed: true);
+            var order = await OrderAsync(admin);
+            var (badId, _) = await UserAsync(admin);
+            var (userId, email) = await UserAsync(admin);
+            _app.Db(c => c.Persons.Find(badId).Email = "bob");
+            foreach (var id in new[] { badId, userId })
+                await Call(admin, "POST", $"api/Order/{order}/subscriber", new { userId = id });
+            await Call(admin, "PUT", "api/SystemSettings/smtp", new { host = "127.0.0.1", port = smtp.Port, senderEmail = "valvinex@test.local" });
+            await Call(admin, "PUT", "api/SystemSettings/enableemailnotifications");
+            try
+            {
+                await Call(admin, "PUT", $"api/Order/{order}", new { order = new { Priority = "High" } });
+                smtp.WaitFor(email, "Subject: Order");
+            }
+            finally
+            {
+                await admin.DeleteAsync("api/SystemSettings/enableemailnotifications");
+            }
+        }
+
+        [Fact]
+        public async Task RemovedOrderNotifiesItsSubscribers()
+        {
+            var admin = await _app.SignInAsync(licensed: true);
+            var order = await OrderAsync(admin);
+            var (userId, email) = await UserAsync(admin);
+            await Call(admin, "POST", $"api/Order/{order}/subscriber", new { userId });
+            await Call(admin, "DELETE", $"api/Order/{order}");
+            var user = await _app.SignInAsync(email, "pw");
+            JToken notes = null;
+            for (var i = 0; i < 50 && !(notes = await Call(user, "GET", "api/Notification")).Any(); i++)
+                await Task.Delay(100);
+            Assert.Equal((order, "Removed"), ((int)notes.Single()["entityId"], (string)notes.Single()["text"]));
+        }
+
+        [Fact]
         public async Task NotificationsAreCountedAndMarkedReadOneSeveralAndAll()
         {
             var admin = await _app.SignInAsync(licensed: true);

@@ -187,6 +187,23 @@ namespace VALVINEX.Tests
         }
 
         [Fact]
+        public async Task SlaDraftKeepsItsCalendarUntilAppliedAndOrdersAreMeasuredOnTheActualOne()
+        {
+            var type = NewOrderType(NewProject());
+            var actual = (int)await Call("GET", "system/calendar");
+            var office = (int)await Call("POST", "create/calendar", new { projectId = type.ProjectId, name = "Office" });
+            var metrics = new[] { new { name = "Reaction", targetHours = 2 } };
+            await Call("POST", "metrics/create", new { orderTypeId = type.Id, calendarId = actual, metrics });
+            var order = _app.Db(c => c.Orders.Add(new TabOrder { ProjectId = type.ProjectId, OrderTypeId = type.Id, StatusId = type.Statuses.First().Id, Created = DateTime.UtcNow }).Entity).Id;
+            var draft = new { orderTypeId = type.Id, calendarId = office, metrics };
+            await Call("PUT", "metrics/draft", draft);
+            Assert.Equal(office, (int)(await Call("GET", $"orderType/{type.Id}/metrics"))["calendarId"]);
+            Assert.Equal(actual, (int)(await Call("GET", $"order/{order}/metrics"))["calendarId"]);
+            Assert.Equal(actual, (int)(await Call("PUT", $"orderType/{type.Id}/metrics/discard"))["calendarId"]);
+            Assert.Equal(office, (int)(await Call("PUT", "metrics/apply", draft))["calendarId"]);
+        }
+
+        [Fact]
         public async Task SlaMetricsTemplateIsMadeFoundAppliedToAnOrderTypeAndDeleted()
         {
             var name = "Sla " + Guid.NewGuid();

@@ -125,7 +125,9 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
 
         public async Task<BusinessRuleDetailedDto> LoadBusinessRuleDetailedDtoAsync(int businessRuleId, CancellationToken cancellationToken)
         {
-            return ToDetailed(await FindRule(businessRuleId));
+            var rule = ToDetailed(await FindRule(businessRuleId));
+            rule.LastRun = await _context.BusinessRuleRuns.Where(r => r.BusinessRuleId == businessRuleId).MaxAsync(r => (DateTime?)r.Date, cancellationToken);
+            return rule;
         }
 
         public async Task DisableBusinessRuleAsync(int businessRuleId, bool disable, int userId)

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
@@ -10,7 +11,8 @@ using Tordadex.VALVINEX.ApplicationMonitor.DataModel.Interfaces;
 namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
 {
     /// <summary>
-    /// Sends HTML mails over SMTP with the stored settings, only while e-mail notifications are switched on.
+    /// Sends HTML mails over SMTP with the stored settings, only while e-mail notifications are switched on; a mail that
+    /// can't be sent is logged with its recipients.
     /// </summary>
     public class EmailSender
     {
@@ -36,7 +38,14 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
                 return;
             }
 
-            await SendAsync(settings, recipients, subject, body);
+            try
+            {
+                await SendAsync(settings, recipients, subject, body);
+            }
+            catch (Exception e)
+            {
+                _logger.LogError(e, "The mail \"{0}\" to {1} is not sent.", subject, string.Join(", ", recipients));
+            }
         }
 
         public static async Task SendAsync(SmtpSettings settings, IEnumerable<string> to, string subject, string body)

@@ -44,7 +44,10 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
                 }
                 order.IsRemoved = true;
                 order.RemovingStatus = RemovingStatus.Completed;
-                context.History.Add(new HistoryEntry { Subject = ActionSubjectType.Order, EntityId = _orderId, Action = HistoryAction.Removed, InitiatorId = _userId, CreationDate = DateTime.UtcNow });
+                serviceProvider.GetRequiredService<INotificationService>().NotifySubscribers(context.History.Add(new HistoryEntry
+                {
+                    Subject = ActionSubjectType.Order, EntityId = _orderId, Action = HistoryAction.Removed, InitiatorId = _userId, CreationDate = DateTime.UtcNow
+                }).Entity);
                 context.SaveChanges();
             }
             catch (Exception ex)

@@ -430,25 +430,27 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Services
         private async Task<SlaMetricsDto> SaveMetricsAsync(SlaMetricsDto dto, bool draft, CancellationToken cancellationToken)
         {
             var metrics = await FindSlaMetricsAsync(dto.OrderTypeId, cancellationToken);
-            var structure = JsonConvert.SerializeObject(dto.Metrics);
-            metrics.CalendarId = dto.CalendarId;
-            metrics.Draft = draft ? structure : null;
+            metrics.Draft = draft ? JsonConvert.SerializeObject(dto) : null;
             if (!draft)
-                metrics.Structure = structure;
+            {
+                metrics.CalendarId = dto.CalendarId;
+                metrics.Structure = JsonConvert.SerializeObject(dto.Metrics);
+            }
             await _context.SaveChangesAsync(cancellationToken);
             return ToDto(metrics, draft);
         }
 
         private static SlaMetricsDto ToDto(SlaMetrics metrics, bool draft)
         {
-            return new SlaMetricsDto
+            var dto = draft ? JsonConvert.DeserializeObject<SlaMetricsDto>(metrics.Draft) : new SlaMetricsDto
             {
-                Id = metrics.Id,
-                OrderTypeId = metrics.OrderTypeId,
                 CalendarId = metrics.CalendarId,
-                IsDraft = draft,
-                Metrics = JsonConvert.DeserializeObject<List<SlaMetricDto>>(draft ? metrics.Draft : metrics.Structure)
+                Metrics = JsonConvert.DeserializeObject<List<SlaMetricDto>>(metrics.Structure)
             };
+            dto.Id = metrics.Id;
+            dto.OrderTypeId = metrics.OrderTypeId;
+            dto.IsDraft = draft;
+            return dto;
         }
 
         private static string MeasuredPart(SlaMetricDto metric)

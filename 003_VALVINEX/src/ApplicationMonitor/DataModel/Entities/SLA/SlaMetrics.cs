@@ -1,7 +1,8 @@
 namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.SLA
 {
     /// <summary>
-    /// The SLA metrics of an order type: the actual structure and an unapplied draft, both JSON lists of SlaMetricDto.
+    /// The SLA metrics of an order type: the actual structure (a JSON list of SlaMetricDto) and an unapplied draft (a JSON
+    /// SlaMetricsDto with its calendar).
     /// </summary>
     public class SlaMetrics
     {
