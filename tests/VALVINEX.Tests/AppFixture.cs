@@ -1,8 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
+using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading.Tasks;
@@ -79,6 +81,32 @@ namespace VALVINEX.Tests
             var result = action(context);
             context.SaveChanges();
             return result;
+        }
+
+        /// <summary>
+        /// Runs the action with e-mail notifications on, sent to the SMTP server on 127.0.0.1 at the port.
+        /// </summary>
+        public static async Task MailOnAsync(HttpClient admin, int port, Func<Task> action)
+        {
+            (await admin.PutAsync("api/SystemSettings/smtp", Json(new { host = "127.0.0.1", port, senderEmail = "valvinex@test.local" }))).EnsureSuccessStatusCode();
+            (await admin.PutAsync("api/SystemSettings/enableemailnotifications", null)).EnsureSuccessStatusCode();
+            try
+            {
+                await action();
+            }
+            finally
+            {
+                await admin.DeleteAsync("api/SystemSettings/enableemailnotifications");
+            }
+        }
+
+        public static int ClosedPort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
         }
 
         public static StringContent Json(object body) => new StringContent(JToken.FromObject(body).ToString(), Encoding.UTF8, "application/json");

@@ -116,9 +116,7 @@ namespace VALVINEX.Tests
         {
             using var smtp = new SmtpListener();
             var d = await SeedAsync();
-            await Call("PUT", "api/SystemSettings/smtp", new { host = "127.0.0.1", port = smtp.Port, senderEmail = "valvinex@test.local" });
-            await Call("PUT", "api/SystemSettings/enableemailnotifications");
-            try
+            await AppFixture.MailOnAsync(_client, smtp.Port, async () =>
             {
                 var id = await RuleAsync(d.Project, "Assign high", new[] { If("Attribute", "Equals", "high", "Severity") },
                     new { type = "SetStatus", value = "Done" }, new { type = "SetAttribute", attribute = "Assignee", value = d.User.ToString() },
@@ -136,23 +134,14 @@ namespace VALVINEX.Tests
                 var runs = (await Call("GET", $"api/BusinessRule/{id}/history?fromDate={DateTime.UtcNow.AddHours(-1):s}"))["runs"];
                 Assert.Equal(new[] { 0, 1 }, runs.Select(r => (int)r["ordersCount"]));
                 Assert.Equal(d.Orders[0], (int)(await Call("GET", $"api/BusinessRule/affectedorders?runId={runs[1]["runId"]}")).Single()["orderId"]);
-            }
-            finally
-            {
-                await Call("DELETE", "api/SystemSettings/enableemailnotifications");
-            }
+            });
         }
 
         [Fact]
         public async Task RunWhoseMailCantBeSentGoesOnWithTheOtherActionsAndIsRecorded()
         {
             var d = await SeedAsync();
-            int port;
-            using (var closed = new SmtpListener())
-                port = closed.Port;
-            await Call("PUT", "api/SystemSettings/smtp", new { host = "127.0.0.1", port, senderEmail = "valvinex@test.local" });
-            await Call("PUT", "api/SystemSettings/enableemailnotifications");
-            try
+            await AppFixture.MailOnAsync(_client, AppFixture.ClosedPort(), async () =>
             {
                 var id = await RuleAsync(d.Project, "Mail fails", new[] { If("Attribute", "Equals", "high", "Severity") },
                     new { type = "SetAttribute", attribute = "Assignee", value = d.User.ToString() }, new { type = "SendEmail", attribute = "Assignee" },
@@ -160,11 +149,7 @@ namespace VALVINEX.Tests
                 Assert.Equal(0, (int)(await Call("POST", $"api/BusinessRule/{id}/execute")).Single()["result"]);
                 Assert.Equal(1, _app.Db(c => c.NotificationMessages.Count(n => n.PersonId == d.User)));
                 Assert.Single((await Call("GET", $"api/BusinessRule/{id}/history"))["runs"]);
-            }
-            finally
-            {
-                await Call("DELETE", "api/SystemSettings/enableemailnotifications");
-            }
+            });
         }
 
         [Fact]

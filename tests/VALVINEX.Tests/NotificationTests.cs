@@ -118,9 +118,7 @@ namespace VALVINEX.Tests
             await Call(admin, "PUT", $"api/User/{quietId}/emailnotificationssettings", new { orderNotificationsEnabled = false, packageNotificationsEnabled = true });
             foreach (var id in new[] { quietId, userId })
                 await Call(admin, "POST", $"api/Order/{order}/subscriber", new { userId = id });
-            await Call(admin, "PUT", "api/SystemSettings/smtp", new { host = "127.0.0.1", port = smtp.Port, senderEmail = "valvinex@test.local" });
-            await Call(admin, "PUT", "api/SystemSettings/enableemailnotifications");
-            try
+            await AppFixture.MailOnAsync(admin, smtp.Port, async () =>
             {
                 await Call(admin, "POST", $"api/Order/{order}/status/{_work}");
                 var user = await _app.SignInAsync(email, "pw");
@@ -130,11 +128,7 @@ namespace VALVINEX.Tests
                 Assert.Contains("Open &rarr; Work", Regex.Replace(smtp.WaitFor(email, "Subject: Order").Data, @"=\r?\n\.?", ""));
                 Assert.DoesNotContain(smtp.Mails, m => m.To.Contains(quietEmail));
                 Assert.Single(await Call(await _app.SignInAsync(quietEmail, "pw"), "GET", "api/Notification"));
-            }
-            finally
-            {
-                await admin.DeleteAsync("api/SystemSettings/enableemailnotifications");
-            }
+            });
         }
 
         [Fact]
@@ -148,17 +142,11 @@ namespace VALVINEX.Tests
             _app.Db(c => c.Persons.Find(badId).Email = "bob");
             foreach (var id in new[] { badId, userId })
                 await Call(admin, "POST", $"api/Order/{order}/subscriber", new { userId = id });
-            await Call(admin, "PUT", "api/SystemSettings/smtp", new { host = "127.0.0.1", port = smtp.Port, senderEmail = "valvinex@test.local" });
-            await Call(admin, "PUT", "api/SystemSettings/enableemailnotifications");
-            try
+            await AppFixture.MailOnAsync(admin, smtp.Port, async () =>
             {
                 await Call(admin, "PUT", $"api/Order/{order}", new { order = new { Priority = "High" } });
                 smtp.WaitFor(email, "Subject: Order");
-            }
-            finally
-            {
-                await admin.DeleteAsync("api/SystemSettings/enableemailnotifications");
-            }
+            });
         }
 
         [Fact]

@@ -155,9 +155,7 @@ namespace VALVINEX.Tests
             Assert.Empty(await Call(engineer, "GET", $"api/Project/search?term={project["shortName"]}"));
 
             using var smtp = new SmtpListener();
-            await Call(admin, "PUT", "api/SystemSettings/smtp", new { host = "127.0.0.1", port = smtp.Port, senderEmail = "valvinex@test.local" });
-            await Call(admin, "PUT", "api/SystemSettings/enableemailnotifications");
-            try
+            await AppFixture.MailOnAsync(admin, smtp.Port, async () =>
             {
                 await Call(admin, "POST", $"api/Project/{id}/user", new { user = new { id = userId } });
                 smtp.WaitFor(email, (string)project["name"]);
@@ -182,11 +180,7 @@ namespace VALVINEX.Tests
                 await Call(admin, "POST", $"api/Project/{id}/user", new { user = new { id = userId } });
                 await Call(admin, "DELETE", $"api/Project/{id}");
                 smtp.WaitFor(email, "Subject: Project " + project["name"] + " removed");
-            }
-            finally
-            {
-                await Call(admin, "DELETE", "api/SystemSettings/enableemailnotifications");
-            }
+            });
         }
 
         [Fact]

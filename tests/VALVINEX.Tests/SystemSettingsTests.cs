@@ -4,7 +4,6 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
-using System.Net.Sockets;
 using System.Threading.Tasks;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json.Linq;
@@ -26,15 +25,6 @@ namespace VALVINEX.Tests
         private static async Task<JToken> GetAsync(HttpClient client, string url) => JToken.Parse(await client.GetStringAsync("api/SystemSettings/" + url));
 
         private static object Smtp(int port) => new { host = "127.0.0.1", port, senderEmail = "valvinex@test.local" };
-
-        private static int ClosedPort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
 
         [Fact]
         public async Task DateAndTimeFormatsAreListedSelectedAndReadableByAnyone()
@@ -81,7 +71,7 @@ namespace VALVINEX.Tests
             Assert.True((bool)JObject.Parse(await ok.Content.ReadAsStringAsync())["success"]);
             smtp.WaitFor("valvinex@test.local");
 
-            var refused = await client.PutAsync("api/SystemSettings/smtp/test", AppFixture.Json(Smtp(ClosedPort())));
+            var refused = await client.PutAsync("api/SystemSettings/smtp/test", AppFixture.Json(Smtp(AppFixture.ClosedPort())));
             Assert.Equal(HttpStatusCode.OK, refused.StatusCode);
             Assert.False((bool)JObject.Parse(await refused.Content.ReadAsStringAsync())["success"]);
         }

@@ -143,9 +143,7 @@ namespace VALVINEX.Tests
         {
             using var smtp = new SmtpListener();
             var admin = await _app.SignInAsync();
-            (await admin.PutAsync("api/SystemSettings/smtp", Json(new { host = "127.0.0.1", port = smtp.Port, senderEmail = "valvinex@test.local" }))).EnsureSuccessStatusCode();
-            (await admin.PutAsync("api/SystemSettings/enableemailnotifications", null)).EnsureSuccessStatusCode();
-            try
+            await AppFixture.MailOnAsync(admin, smtp.Port, async () =>
             {
                 var (id, email) = await CreateUserAsync(admin);
                 smtp.WaitFor(email, "Subject: User created");
@@ -171,11 +169,7 @@ namespace VALVINEX.Tests
 
                 (await admin.DeleteAsync($"api/User/{id}")).EnsureSuccessStatusCode();
                 smtp.WaitFor(email, "Subject: User removed");
-            }
-            finally
-            {
-                await admin.DeleteAsync("api/SystemSettings/enableemailnotifications");
-            }
+            });
         }
 
         [Fact]
