@@ -177,8 +177,13 @@ namespace VALVINEX.Tests
             var id = await CreateAsync("Artifacts");
             var form = new MultipartFormDataContent { { new StringContent("{\"artifact\":{\"name\":\"Setup\"}}"), "actionData" }, { new StringContent("binary"), "file", "setup.msi" } };
             var repo = (int)(await Call("POST", $"api/Order/{id}/artifact/repo", form))["id"];
+            var noFile = new MultipartFormDataContent { { new StringContent("{}"), "actionData" } };
+            Assert.Contains("Bad request. Error 5", await (await _client.PostAsync($"api/Order/{id}/artifact/repo", noFile)).Content.ReadAsStringAsync());
+            var undefined = new MultipartFormDataContent { { new StringContent("undefined"), "actionData" }, { new StringContent("x"), "file", "x.txt" } };
+            Assert.Contains("No actionData", await (await _client.PostAsync($"api/Order/{id}/artifact/repo", undefined)).Content.ReadAsStringAsync());
             var link = (int)(await Call("POST", $"api/Order/{id}/artifact/link", new { name = "Vendor", url = "http://127.0.0.1/vendor" }))["id"];
             Assert.Equal(new[] { "Vendor", "Setup" }, Values((await Call("GET", $"api/Order/{id}/artifacts?$orderby=name desc&$count=true"))["items"]));
+            Assert.Equal(1, (int)(await Call("GET", $"api/Order/{id}/artifacts?$filter=name eq 'Setup'"))["count"]);
             Assert.Equal(new[] { repo }, (await Call("GET", $"api/Order/{id}/find/artifact?name=setup")).Values<int>());
             Assert.Equal("binary", await _client.GetStringAsync($"api/Order/{repo}/artifact"));
             await Call("PUT", $"api/Order/{link}/artifact", new { name = "Vendor site", url = "http://127.0.0.1/site" });

@@ -152,6 +152,8 @@ namespace VALVINEX.Tests
             var (userId, email) = await AddUserAsync(admin, "Engineer");
             var engineer = await ClientAsync(email, "pw");
             Assert.Equal(HttpStatusCode.NotFound, await Status(engineer, "GET", $"api/Project/{id}?checkAccess=true"));
+            Assert.Equal(HttpStatusCode.NotFound, await Status(engineer, "GET", $"api/Project/{id}"));
+            Assert.Equal(HttpStatusCode.Forbidden, await Status(engineer, "POST", $"api/Project/{id}/businessrules", new { name = "Rule" }));
             Assert.Empty(await Call(engineer, "GET", $"api/Project/search?term={project["shortName"]}"));
 
             using var smtp = new SmtpListener();

@@ -102,6 +102,8 @@ namespace VALVINEX.Tests
             var page = await Call("GET", $"project/{project.Id}/orders/odata?$filter=Number gt 1&$orderby=Created desc&$count=true");
             Assert.Equal(1, (int)page["count"]);
             Assert.Equal(project.ShortName + "-2", (string)page["items"][0]["recordId"]);
+            var all = await Call("GET", $"project/{project.Id}/orders/odata?$select=recordId");
+            Assert.Equal((2, JTokenType.Null), (all["items"].Count(), all["nextPageLink"].Type));
 
             var sla = await Call("GET", $"order/{created["id"]}/sla");
             Assert.Equal((int)created["id"], (int)sla["orderId"]);

@@ -40,6 +40,8 @@ namespace VALVINEX.Tests
             return ((int)JObject.Parse(await response.Content.ReadAsStringAsync())["id"], email);
         }
 
+        private static StringContent JsonString(string text) => new StringContent($"\"{text}\"", Encoding.UTF8, "application/json");
+
         private Task<HttpResponseMessage> LoginAsync(string login, string password) =>
             _app.CreateClient().PostAsync("api/User/login", Json(new { login, password = Md5(password) }));
 
@@ -98,8 +100,10 @@ namespace VALVINEX.Tests
                 context.Projects.Add(new Project { Name = "Other " + email, ShortName = "O", Company = company });
                 context.SaveChanges();
             }
-            var projects = JArray.Parse(await (await _app.SignInAsync(email, "pw")).GetStringAsync($"api/User/{id}/projects"));
+            var user = await _app.SignInAsync(email, "pw");
+            var projects = JArray.Parse(await user.GetStringAsync($"api/User/{id}/projects"));
             Assert.Equal("P " + email, (string)projects.Single()["name"]);
+            Assert.Equal(HttpStatusCode.NotFound, (await user.GetAsync("api/User/1/projects")).StatusCode);
         }
 
         [Fact]
@@ -154,8 +158,7 @@ namespace VALVINEX.Tests
                 smtp.WaitFor(email, "Subject: Change password");
                 smtp.Mails.Clear();
 
-                var forgot = new HttpRequestMessage(HttpMethod.Get, "api/User/forgotPassword") { Content = new StringContent($"\"{email}\"", Encoding.UTF8, "application/json") };
-                (await _app.CreateClient().SendAsync(forgot)).EnsureSuccessStatusCode();
+                (await _app.CreateClient().PostAsync("api/User/forgotPassword", JsonString(email))).EnsureSuccessStatusCode();
                 var token = Regex.Match(Body(smtp.WaitFor(email, "Subject: Change password").Data), @"token=([\w\-\.]+)").Groups[1].Value;
                 var jwt = new JwtSecurityToken(token);
                 Assert.Equal("ResetPassword", jwt.Claims.Single(c => c.Type == "role").Value);
@@ -163,8 +166,8 @@ namespace VALVINEX.Tests
                 var reset = _app.CreateClient();
                 reset.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token);
                 Assert.Equal(HttpStatusCode.Forbidden, (await reset.GetAsync("api/User/info")).StatusCode);
-                Assert.Equal(HttpStatusCode.NotFound, (await reset.GetAsync($"api/User/1/resetPassword?passwordHash={Md5("pw3")}")).StatusCode);
-                (await reset.GetAsync($"api/User/{id}/resetPassword?passwordHash={Md5("pw3")}")).EnsureSuccessStatusCode();
+                Assert.Equal(HttpStatusCode.NotFound, (await reset.PutAsync("api/User/1/resetPassword", JsonString(Md5("pw3")))).StatusCode);
+                (await reset.PutAsync($"api/User/{id}/resetPassword", JsonString(Md5("pw3")))).EnsureSuccessStatusCode();
                 await _app.SignInAsync(email, "pw3");
 
                 (await admin.DeleteAsync($"api/User/{id}")).EnsureSuccessStatusCode();

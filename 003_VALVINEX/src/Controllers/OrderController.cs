@@ -291,7 +291,8 @@ namespace VALVINEX.Controllers
 
             var orderOptions = (options.ApplyTo(queryResult.AsQueryable()) as IQueryable<ArtifactListItem>);
 
-            return new PageResult<ArtifactListItem>(orderOptions, Request.GetNextPageLink(options?.Top?.Value ?? 100), queryResult.Count);
+            return new PageResult<ArtifactListItem>(orderOptions, Request.GetNextPageLink(options?.Top?.Value ?? 100),
+                options.Filter == null ? queryResult.Count : options.Filter.ApplyTo(queryResult.AsQueryable(), new ODataQuerySettings()).Cast<ArtifactListItem>().Count());
         }
 
 

@@ -96,8 +96,9 @@ namespace VALVINEX.Controllers
         public async Task<ProjectData> GetProject(int id, bool? checkAccess = false)
         {
             int? userId = null;
-            if (checkAccess == true)
+            if (checkAccess == true || !HttpContext.User.IsInRole("Administrator"))
             {
+                checkAccess = true;
                 var userEmail = HttpContext.User.FindFirstValue("id");
                 userId = _userService.GetUserId(userEmail);
             }
@@ -1001,6 +1002,7 @@ namespace VALVINEX.Controllers
         }
 
         [HttpPost("{projectId}/businessrules")]
+        [Authorize(Roles = "Administrator")]
         public async Task<BusinessRuleDetailedDto> CreateBusinessRule(int projectId, BusinessRuleDetailedDto rule, CancellationToken cancellationToken)
         {
             var userEmail = HttpContext.User.FindFirstValue("id");

@@ -201,13 +201,12 @@ namespace VALVINEX.Controllers
 
             var dataQuery = _publicApiService.GetOrdersQuery(projectId, options);
             // ApplyTo runs the filter, sort and paging on the query and, because counting is on,
-            // records the total count on the request. If the result of ApplyTo is not an
-            // IQueryable of list items (for example when $select reshapes rows), the cast gives
-            // null.
-            var result = options.ApplyTo(dataQuery) as IQueryable<PublicApiOrderListItem>;
+            // records the total count on the request. $select and $expand are not applied, so the
+            // rows stay list items; without $top there is no next page.
+            var result = options.ApplyTo(dataQuery, AllowedQueryOptions.Select | AllowedQueryOptions.Expand) as IQueryable<PublicApiOrderListItem>;
             return new PageResult<PublicApiOrderListItem>(
                 result,
-                Request.GetNextPageLink(options?.Top?.Value ?? 0),
+                options?.Top == null ? null : Request.GetNextPageLink(options.Top.Value),
                 Request.ODataFeature().TotalCount);
         }
     }

@@ -108,15 +108,15 @@ namespace VALVINEX.Controllers
             return result;
         }
 
-        [HttpGet]
+        [HttpPut]
         [Route("{id}/resetPassword")]
         [Authorize(Roles = "ResetPassword")]
-        public async Task ResetPassword(int id, string passwordHash)
+        public async Task ResetPassword(int id, [FromBody] string passwordHash)
         {
             await _userService.ResetPassword(id, passwordHash);
         }
         
-        [HttpGet, Route("forgotPassword")]
+        [HttpPost, Route("forgotPassword")]
         public async Task ForgotPassword([FromBody] string email)
         {
             await _userService.ForgotPassword(email);
@@ -185,6 +185,11 @@ namespace VALVINEX.Controllers
         {
             string userName = HttpContext.User.FindFirstValue("id");
             int currentUserId = await _userService.GetUserIdAsync(userName);
+            if (!HttpContext.User.IsInRole("Supervisor") && !HttpContext.User.IsInRole("Administrator") && currentUserId != userId)
+            {
+                throw new ForbidenException("Access denied");
+            }
+
             var result = await _userService.GetUserProjectsAsync(userId);
             return result;
         }

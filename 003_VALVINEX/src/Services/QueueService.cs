@@ -43,7 +43,17 @@ namespace VALVINEX.Services
 
                     // The slot is taken before the task starts and is released only in the finally
                     // block, so a failing task still frees its slot.
-                    await semaphore.WaitAsync(stoppingToken);
+                    try
+                    {
+                        await semaphore.WaitAsync(stoppingToken);
+                    }
+                    catch (OperationCanceledException ex)
+                    {
+                        // A task taken from the queue but never started still wakes its caller.
+                        task.Error = ex;
+                        task.Event.Set();
+                        throw;
+                    }
 
                     // Not awaited: the loop goes straight on to fetch the next task while this one
                     // runs.
@@ -69,7 +79,7 @@ namespace VALVINEX.Services
                             task.Event.Set();
                             semaphore.Release();
                         }
-                    }, stoppingToken);
+                    });
                     
                 }
                 catch (OperationCanceledException) { }

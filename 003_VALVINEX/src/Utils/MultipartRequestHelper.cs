@@ -71,7 +71,7 @@ namespace VALVINEX.Utils
             var section = await reader.ReadNextSectionAsync(cancellationToken);
 
             //Verify if content disposition is form data
-            if (!ContentDispositionHeaderValue.TryParse(section.ContentDisposition, out ContentDispositionHeaderValue contentDisposition))
+            if (section == null || !ContentDispositionHeaderValue.TryParse(section.ContentDisposition, out ContentDispositionHeaderValue contentDisposition))
             {
                 throw new InvalidDataException("Bad request. Error 1");
             }
@@ -101,16 +101,16 @@ namespace VALVINEX.Utils
             using (var streamReader = new StreamReader(section.Body, encoding, detectEncodingFromByteOrderMarks: true, bufferSize: 1024, leaveOpen: true))
             {
                 string value = await streamReader.ReadToEndAsync();
-                // The literal "undefined" becomes an empty string before parsing.
+                // The literal "undefined" (or no text) gives no JSON content.
                 if (String.Equals(value, "undefined", StringComparison.OrdinalIgnoreCase)) value = string.Empty;
-                json = JToken.Parse(value);
+                json = value.Length == 0 ? null : JToken.Parse(value);
             }
 
             //Get file
             section = await reader.ReadNextSectionAsync(cancellationToken);
 
             //Verify if content disposition is file
-            if (!ContentDispositionHeaderValue.TryParse(section.ContentDisposition, out contentDisposition))
+            if (section == null || !ContentDispositionHeaderValue.TryParse(section.ContentDisposition, out contentDisposition))
             {
                 throw new InvalidDataException("Bad request. Error 5");
             }
