@@ -35,12 +35,13 @@ namespace VALVINEX.Common.Logging
         /// <param name="log4NetConfig">Configuration file (log4net.config) containing logger configuration.</param>
         public static void Initialize(FileInfo log4NetConfig)
         {
-            // The flag is checked outside the lock only and never again inside it, so two threads
-            // that both see false will both configure and both write the startup info.
+            // The flag is checked again inside the lock, so of two threads that both see false
+            // only the first configures and writes the startup info.
             if (!initialized)
             {
                 lock (lockObject) //Ensure that logger initialization will be executed only in one thread.
                 {
+                    if (initialized) return;
                     // Due to log4net will create a log file in %current_user%\AppData\Local\VirtualStore\Program Files , 
                     // we should re-mapped the value of %PathToLog% parameter.
                     GlobalContext.Properties["PathToLog"] = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
@@ -123,7 +124,7 @@ namespace VALVINEX.Common.Logging
             correctMessage.Layout = layout;
 
             correctMessage.ActivateOptions();
-            ((log4net.Repository.Hierarchy.Logger)loggerInstance.Logger).AddAppender(correctMessage);
+            ((log4net.Repository.Hierarchy.Logger)LoggerInstance.Logger).AddAppender(correctMessage);
         }
 
         /// <summary>
@@ -203,16 +204,15 @@ namespace VALVINEX.Common.Logging
                         LoggerInstance.Fatal(message, exception);
                     break;
                 // With an exception, Performance, DebugPerfomance and Operation entries are
-                // written at Fatal, not Info or Debug, so they appear even when only Fatal is
-                // enabled.
+                // written at Info, Debug and Info, as without one.
                 case LogLevel.Perfomance:
-                    LoggerInstance.Fatal("[Perfomance] " + message, exception);
+                    LoggerInstance.Info("[Perfomance] " + message, exception);
                     break;
                 case LogLevel.DebugPerfomance:
-                    LoggerInstance.Fatal("[Perfomance] " + message, exception);
+                    LoggerInstance.Debug("[Perfomance] " + message, exception);
                     break;
                 case LogLevel.Operation:
-                    LoggerInstance.Fatal("[Operation]  " + message, exception);
+                    LoggerInstance.Info("[Operation]  " + message, exception);
                     break;
             }
         }
@@ -308,7 +308,7 @@ namespace VALVINEX.Common.Logging
         }
 
         private static readonly object lockObject = new object();
-        private static bool initialized;
+        private static volatile bool initialized;
         private static log4net.ILog loggerInstance;
         private const string EventLogSourceName = "VALVINEX.Common";
     }

@@ -21,6 +21,15 @@ namespace VALVINEX.Common.Tests
         }
 
         [Fact]
+        public void ConsoleAppenderCanBeAddedBeforeInitialize()
+        {
+            // The fixture has initialised this domain's logger, so the call runs in a fresh domain.
+            var domain = AppDomain.CreateDomain("fresh", null, AppDomain.CurrentDomain.SetupInformation);
+            try { domain.DoCallBack(Logger.ConfigureConsoleAppender); }
+            finally { AppDomain.Unload(domain); }
+        }
+
+        [Fact]
         public void PerformanceLoggerWritesStartedAndCompletedEntries()
         {
             using (var perf = new PerformanceLogger("load"))
