@@ -47,7 +47,7 @@ namespace VALVINEX.Common.Helpers
 
             try
             {
-                Process.Start(startInfo);
+                Process.Start(startInfo)?.Dispose();
                 return true;
             }
             catch
@@ -88,7 +88,7 @@ namespace VALVINEX.Common.Helpers
 
         private static bool RunProcess(ProcessStartInfo startInfo)
         {
-            var process = Process.Start(startInfo);
+            using var process = Process.Start(startInfo);
             // Subscribers get the process before the wait, so they can track or stop it while it
             // runs.
             NotifyProcessStarted?.Invoke(process, process.Id);
