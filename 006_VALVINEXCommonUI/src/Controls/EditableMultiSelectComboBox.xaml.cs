@@ -61,7 +61,7 @@ namespace VALVINEX.Common.UI.Controls
 
 
         public static readonly DependencyProperty ItemsSourceProperty =
-            DependencyProperty.Register("ItemsSource", typeof(List<String>), typeof(EditableMultiSelectComboBox),
+            DependencyProperty.Register("ItemsSource", typeof(IEnumerable), typeof(EditableMultiSelectComboBox),
                 new FrameworkPropertyMetadata(null, OnItemsSourceChanged));
 
         public static readonly DependencyProperty SelectedItemsProperty =
@@ -111,7 +111,7 @@ namespace VALVINEX.Common.UI.Controls
 
         public List<String> SelectedItems
         {
-            get { return (List<String>)this.GetValue(SelectedItemsProperty); }
+            get { return ((IEnumerable)this.GetValue(SelectedItemsProperty))?.Cast<string>().ToList(); }
             set { this.SetValue(SelectedItemsProperty, value); }
         }
 

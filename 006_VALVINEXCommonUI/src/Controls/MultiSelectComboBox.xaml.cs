@@ -283,12 +283,13 @@ namespace VALVINEX.Common.UI.Controls
                 }
 
                 // The original object is kept so UpdateSelectedItems can hand the host its own
-                // instances back. Rebuilt rows are not matched against SelectedItems here.
+                // instances back. Rebuilt rows are matched against SelectedItems below.
                 var itemSource = new MultiSelectComboBoxItem(displayValue, value, item);
                 _items.Add(itemSource);
             }
 
             MultiSelectCombo.ItemsSource = _items;
+            SelectNodes();
         }
 
         /// <summary>
@@ -361,8 +362,13 @@ namespace VALVINEX.Common.UI.Controls
                 return;
             }
 
-            // This only ticks rows and never clears them. A row ticked earlier but absent from the
-            // new set stays ticked.
+            // Every row is cleared first, so a row ticked earlier but absent from the new set is
+            // unticked.
+            foreach (var row in _items)
+            {
+                row.IsSelected = false;
+            }
+
             foreach (var item in SelectedItemsInternal)
             {
                 var value = GetPropValue(item, ValueMember);
@@ -404,8 +410,14 @@ namespace VALVINEX.Common.UI.Controls
         /// <returns></returns>
         private static object GetPropValue(object source, string propertyName)
         {
-            // GetProperty returns null for an unknown or non-public name, and GetValue then
-            // throws. A null source also throws.
+            // An empty name stands for the item itself, as in RefreshItemsSource. GetProperty
+            // returns null for an unknown or non-public name, and GetValue then throws. A null
+            // source also throws.
+            if (string.IsNullOrEmpty(propertyName))
+            {
+                return source;
+            }
+
             return source.GetType().GetProperty(propertyName).GetValue(source, null);
         }
 
@@ -461,11 +473,11 @@ namespace VALVINEX.Common.UI.Controls
                 return;
             }
 
-            // Indicators are reset first, so a rule set that now passes clears the icons.
-            // ErrorToolTip is not reset here.
+            // Indicators and tool tips are reset first, so a rule set that now passes clears them.
             comboBox.HasError = false;
             comboBox.HasWarning = false;
             comboBox.WarningToolTip = string.Empty;
+            comboBox.ErrorToolTip = string.Empty;
 
             // A disabled control shows no warning or error.
             if (!comboBox.IsEnabled)

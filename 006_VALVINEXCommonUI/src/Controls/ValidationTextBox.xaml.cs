@@ -25,12 +25,12 @@ namespace VALVINEX.Common.UI.Controls
 		/// </summary>
 		public static readonly DependencyProperty MainTextProperty = DependencyProperty.Register("MainText", typeof(string), typeof(ValidationTextBox), new PropertyMetadata(null, MainTextPropertyChangedCallback, CoerceValueCallback));
 		/// <summary>
-		/// Every instance that does not assign its own collection shares this single default
-		/// instance. Changing this collection does not trigger revalidation.
+		/// Each instance gets its own collection in the constructor. Changing this collection
+		/// does not trigger revalidation.
 		/// </summary>
 		public static readonly DependencyProperty WarningValidationRulesProperty = DependencyProperty.Register("WarningValidationRules", typeof(Collection<ValidationRule>), typeof(ValidationTextBox), new PropertyMetadata(new Collection<ValidationRule>()));
 		/// <summary>
-		/// Each instance that keeps the default shares this one instance. Assigning a new
+		/// Each instance gets its own collection in the constructor. Assigning a new
 		/// collection revalidates the current text.
 		/// </summary>
 		public static readonly DependencyProperty ErrorValidationRulesProperty = DependencyProperty.Register("ErrorValidationRules", typeof(Collection<ValidationRule>), typeof(ValidationTextBox), new PropertyMetadata(new Collection<ValidationRule>(), MainTextPropertyChangedCallback));
@@ -59,9 +59,22 @@ namespace VALVINEX.Common.UI.Controls
 			this.SetCurrentValue(TextBoxStyleProperty, this.defaultStyle);
 
 			this.InitializeComponent();
+			// Rules added in markup go into this control's own collections, not a shared default.
+			this.SetCurrentValue(WarningValidationRulesProperty, new Collection<ValidationRule>());
+			this.SetCurrentValue(ErrorValidationRulesProperty, new Collection<ValidationRule>());
 			// A disabled control clears its warning and error, so the states must be recomputed
-			// whenever IsEnabled flips.
-			DependencyPropertyDescriptor.FromProperty(UIElement.IsEnabledProperty, typeof(ValidationTextBox)).AddValueChanged(this, OnIsEnabledChanged);
+			// whenever IsEnabled flips. The descriptor holds the control strongly, so the handler
+			// is dropped while the control is out of the tree and restored, with the states
+			// recomputed, when it is loaded again.
+			var isEnabledDescriptor = DependencyPropertyDescriptor.FromProperty(UIElement.IsEnabledProperty, typeof(ValidationTextBox));
+			isEnabledDescriptor.AddValueChanged(this, OnIsEnabledChanged);
+			this.Unloaded += (sender, e) => isEnabledDescriptor.RemoveValueChanged(this, OnIsEnabledChanged);
+			this.Loaded += (sender, e) =>
+			{
+				isEnabledDescriptor.RemoveValueChanged(this, OnIsEnabledChanged);
+				isEnabledDescriptor.AddValueChanged(this, OnIsEnabledChanged);
+				Validate(this);
+			};
 		}
 
 		#endregion Constructors
@@ -199,6 +212,7 @@ namespace VALVINEX.Common.UI.Controls
 			currentTextBox.HasError = false;
 			currentTextBox.HasWarning = false;
 			currentTextBox.WarningToolTip = string.Empty;
+			currentTextBox.ErrorToolTip = string.Empty;
 			// A disabled control never reports a warning or an error.
 			if (!currentTextBox.IsEnabled)
 			{
