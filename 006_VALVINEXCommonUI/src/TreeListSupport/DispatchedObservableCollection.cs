@@ -20,55 +20,43 @@ namespace VALVINEX.Common.UI.TreeListSupport
 
         protected override void SetItem(int index, T item)
         {
-            // The lock is held across the synchronous Invoke, so a background writer waits under
-            // the lock until the UI thread has applied the change.
-            lock (this.locker)
-            {
-                this.ExecuteOrInvokeDispatcher(() => base.SetItem(index, item));
-            }
+            // A background writer waits in the synchronous Invoke until the UI thread has applied
+            // the change. The lock is taken only on the UI thread, never across the Invoke.
+            this.ExecuteOrInvokeDispatcher(() => base.SetItem(index, item));
         }
 
         protected override void MoveItem(int oldIndex, int newIndex)
         {
-            lock (this.locker)
-            {
-                this.ExecuteOrInvokeDispatcher(() => base.MoveItem(oldIndex, newIndex));
-            }
+            this.ExecuteOrInvokeDispatcher(() => base.MoveItem(oldIndex, newIndex));
         }
 
         protected override void ClearItems()
         {
-            lock (this.locker)
-            {
-                this.ExecuteOrInvokeDispatcher(base.ClearItems);
-            }
+            this.ExecuteOrInvokeDispatcher(base.ClearItems);
         }
 
         protected override void InsertItem(int index, T item)
         {
-            lock (this.locker)
-            {
-                this.ExecuteOrInvokeDispatcher(() => base.InsertItem(index, item));
-            }
+            this.ExecuteOrInvokeDispatcher(() => base.InsertItem(index, item));
         }
 
         protected override void RemoveItem(int index)
         {
-            lock (this.locker)
-            {
-                this.ExecuteOrInvokeDispatcher(() => base.RemoveItem(index));
-            }
+            this.ExecuteOrInvokeDispatcher(() => base.RemoveItem(index));
         }
 
         private void ExecuteOrInvokeDispatcher(System.Action action)
         {
             if (this.dispatcher.CheckAccess())
             {
-                action();
+                lock (this.locker)
+                {
+                    action();
+                }
             }
             else
             {
-                this.dispatcher.Invoke(action);
+                this.dispatcher.Invoke(() => this.ExecuteOrInvokeDispatcher(action));
             }
         }
     }

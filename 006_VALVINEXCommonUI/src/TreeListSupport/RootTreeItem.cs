@@ -209,7 +209,7 @@ namespace VALVINEX.Common.UI.TreeListSupport
                     }
                     else
                     {
-                        return CommonUIDispatcherHelper.UIDispatcher.Invoke(() => this.children = new ObservableCollectionWithView<ITreeModel>());
+                        return CommonUIDispatcherHelper.UIDispatcher.Invoke(() => this.ObservableChildrenCollection);
                     }
                 }
 

@@ -21,7 +21,7 @@ namespace VALVINEX.Common.UI.TreeListSupport
                 }
 
                 // False before any launch.
-                return this.cancelTokenSource?.IsCancellationRequested ?? false;
+                return !(this.cancelTokenSource?.IsCancellationRequested ?? true);
             }
         }
 

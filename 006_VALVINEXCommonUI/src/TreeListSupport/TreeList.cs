@@ -319,8 +319,9 @@ namespace VALVINEX.Common.UI.TreeListSupport
         }
 
         /// <summary>
-        /// An index outside 0..Count-1 appends the node. The row position counts one row per
-        /// preceding sibling. Example: parent at row 2 and index 1 give row 4.
+        /// An index outside 0..Count-1 appends the node. The row position counts each preceding
+        /// sibling's row and its visible descendants' rows. Example: parent at row 2 and index 1
+        /// give row 4 when the first sibling is collapsed, and row 6 when it shows two children.
         /// </summary>
         internal void InsertNewNode(TreeNode parent, ITreeModel tag, int rowIndex, int index)
         {
@@ -334,7 +335,7 @@ namespace VALVINEX.Common.UI.TreeListSupport
                 index = parent.Children.Count;
                 parent.Children.Add(newNode);
             }
-            Rows.Insert(rowIndex + index + 1, newNode);
+            Rows.Insert(rowIndex + 1 + parent.Children.Take(index).Sum(sibling => 1 + sibling.VisibleChildrenCount), newNode);
         }   
     }
 }

@@ -574,7 +574,7 @@ namespace Tordadex.MsiEditor.Wpf.ViewModels.Core
                 CurrentStep.Reset();
 
                 var lastNotSkippedOnBackStep = GetLastNotSkippedOnBackStep(CurrentPageIndex);
-                ResetAllSkippedSteps(lastNotSkippedOnBackStep, CurrentPageIndex);
+                ResetAllSkippedSteps(lastNotSkippedOnBackStep ?? Steps.First(), CurrentPageIndex);
 
                 if (lastNotSkippedOnBackStep == null)
                 {
