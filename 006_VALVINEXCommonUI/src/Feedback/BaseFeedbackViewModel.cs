@@ -415,8 +415,17 @@ namespace VALVINEX.Common.UI.Feedback
                     graphics.CopyFromScreen(left, top, 0, 0, new System.Drawing.Size(width, height),
                         CopyPixelOperation.SourceCopy);
                     // The WPF source is built from the GDI handle while the bitmap is still alive.
-                    return Imaging.CreateBitmapSourceFromHBitmap(bitmap.GetHbitmap(), IntPtr.Zero, Int32Rect.Empty,
-                        BitmapSizeOptions.FromEmptyOptions());
+                    // The source keeps its own copy, so the handle is freed afterwards.
+                    var hBitmap = bitmap.GetHbitmap();
+                    try
+                    {
+                        return Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, Int32Rect.Empty,
+                            BitmapSizeOptions.FromEmptyOptions());
+                    }
+                    finally
+                    {
+                        User32.DeleteObject(hBitmap);
+                    }
                 }
             }
         }
@@ -557,7 +566,8 @@ namespace VALVINEX.Common.UI.Feedback
             try
             {
                 // This is set on the UI thread before the synchronous archive and ticket
-                // preparation, and cleared in the continuation after posting.
+                // preparation, and cleared in the continuation after posting or when preparation
+                // fails.
                 IsBusy = true;
 
                 Logger.Log(LogLevel.Debug, "SendFeedbackToZendesk started");
@@ -606,6 +616,9 @@ namespace VALVINEX.Common.UI.Feedback
             catch (Exception ex)
             {
                 Logger.Log(LogLevel.Error, ex, ex.Message);
+                IsBusy = false;
+                System.Windows.MessageBox.Show(
+                    ResxTranslationProvider.TranslateFromResource("FeedbackFailedCreateTicket"));
             }
         }
 

@@ -18,5 +18,6 @@ namespace VALVINEX.Common.UI.Feedback
 		}
 
 		[DllImport( "user32.dll" )] public static extern IntPtr GetWindowRect( IntPtr hWnd, ref Rect rect );
+		[DllImport( "gdi32.dll" )] public static extern bool DeleteObject( IntPtr hObject );
 	}
 }

@@ -52,7 +52,9 @@ namespace VALVINEX.Common.UI.LicenseNotifications
                 // window is left where it was.
                 var scontrol = (Control)sourceControl;
 
-                var p = sourceControl.PointToScreen(new Point(0, 0));
+                // PointToScreen gives device pixels, and Left and Top take device-independent units.
+                var p = PresentationSource.FromVisual(sourceControl).CompositionTarget.TransformFromDevice
+                    .Transform(sourceControl.PointToScreen(new Point(0, 0)));
 
 
                 targetWindow.Left = p.X + scontrol.ActualWidth + 10;

@@ -28,6 +28,7 @@ namespace VALVINEX.Common.UI.LicenseNotifications
 
             _fadeInAnimation = new DoubleAnimation { From = 0, To = 1, Duration = TimeSpan.Parse("0:0:0.8") };
             _fadeOutAnimation = new DoubleAnimation { To = 0, Duration = TimeSpan.Parse("0:0:0.8") };
+            _fadeOutAnimation.Completed += (object sender, EventArgs e) => Close();
             Loaded += WindowLoaded;
         }
 
@@ -46,8 +47,8 @@ namespace VALVINEX.Common.UI.LicenseNotifications
         }
 
         /// <summary>
-        /// The close countdown starts only after the fade-in ends. Until then _activeTimer is null,
-        /// so the hover handlers do nothing.
+        /// The close countdown starts only after the fade-in ends. Until then, and again from the
+        /// fade-out on, _activeTimer is null, so the hover handlers do nothing.
         /// </summary>
         private void FadeInAnimationCompleted(object sender, EventArgs e)
         {
@@ -56,8 +57,10 @@ namespace VALVINEX.Common.UI.LicenseNotifications
 
         private void FadeOut()
         {
-
-            _fadeOutAnimation.Completed += (object sender, EventArgs e) => Close();
+            // The countdown ends for good once the fade-out starts, so neither a later tick nor
+            // the hover handlers run it again.
+            _activeTimer?.Stop();
+            _activeTimer = null;
             // The fade-out has no From value, and SnapshotAndReplace starts it from the current
             // opacity, so there is no jump if the fade-in is still running.
             BeginAnimation(Window.OpacityProperty, _fadeOutAnimation, HandoffBehavior.SnapshotAndReplace);
