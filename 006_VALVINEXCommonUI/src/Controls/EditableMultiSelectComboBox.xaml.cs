@@ -153,6 +153,10 @@ namespace VALVINEX.Common.UI.Controls
             if (this.SelectedItems == null)
                 return;
 
+            // Every item is cleared first, so an item absent from the new set is unticked.
+            foreach (var comboItem in this._comboBoxItems)
+                comboItem.IsSelected = false;
+
             foreach (var item in this.SelectedItems)
             {
                 // Matching is by exact title. With duplicate titles only the first item is
