@@ -198,6 +198,11 @@ namespace VALVINEX.Tests
             var row = cells.Single(c => c.Value == S.E1Name).Key.Substring(1);
             Assert.Equal(("1", "1", "100%", "1", "0"), (cells["D" + row], cells["E" + row], cells["AE" + row], cells["AF" + row], cells["AG" + row]));
             Assert.StartsWith("Period: 01.01.2025 - any", cells["B4"]);
+
+            var empty = await Send("POST", "export/engineer/report", new { projectId = S.Project, fromDate = "2099-01-01", dateFormat = "dd.MM.yyyy" });
+            using var emptyDocument = SpreadsheetDocument.Open(new MemoryStream(await empty.Content.ReadAsByteArrayAsync()), false);
+            var rows = emptyDocument.WorkbookPart.WorksheetParts.Single().Worksheet.Descendants<Row>().Where(r => r.RowIndex != null).Select(r => r.RowIndex.Value).ToList();
+            Assert.Equal(rows.Distinct().OrderBy(r => r), rows);
         }
     }
 }
