@@ -111,7 +111,7 @@ namespace VALVINEX.Common.Logging
 
         public static void ConfigureConsoleAppender()
         {
-            var correctMessage = new ConsoleAppender
+            var consoleAppender = new ConsoleAppender
             {
                 Name = "ConsoleAppender",
             };
@@ -121,10 +121,10 @@ namespace VALVINEX.Common.Logging
                 ConversionPattern = "%d [%t] %-5p %c - %m%n"
             };
             layout.ActivateOptions();
-            correctMessage.Layout = layout;
+            consoleAppender.Layout = layout;
 
-            correctMessage.ActivateOptions();
-            ((log4net.Repository.Hierarchy.Logger)LoggerInstance.Logger).AddAppender(correctMessage);
+            consoleAppender.ActivateOptions();
+            ((log4net.Repository.Hierarchy.Logger)LoggerInstance.Logger).AddAppender(consoleAppender);
         }
 
         /// <summary>
