@@ -17,7 +17,7 @@ namespace VALVINEX.Common.Configuration.Settings
         private const string ExclusionFilterFolderKey = "StandardExclusionFilesFolder";
         private const string SerialKey = "SerialKey";
 
-        private const string ExclutionFilterExtension = "*.exl";
+        private const string ExclusionFilterExtension = "*.exl";
         private const string FiltersFolderName = "Filters";
         private const string ArchiveFolderName = "Archive";
         private const string ValvinexSuiteFolderName = "VALVINEX Suite";
@@ -116,7 +116,7 @@ namespace VALVINEX.Common.Configuration.Settings
                     {
                         if (!ZlpIOHelper.DirectoryExists(PerUserFilterFolder)) ZlpIOHelper.CreateDirectory(PerUserFilterFolder);
                         var predefinedFiltersNames = GetPredefinedFilters();
-                        foreach (var file in ZlpIOHelper.GetFiles(oldFilterFolder, ExclutionFilterExtension))
+                        foreach (var file in ZlpIOHelper.GetFiles(oldFilterFolder, ExclusionFilterExtension))
                         {
                             if (!predefinedFiltersNames.Contains(file.Name))
                             {
@@ -130,7 +130,7 @@ namespace VALVINEX.Common.Configuration.Settings
                     {
                         var predefinedFiltersNames = GetPredefinedFilters();
                         var archiveFolderPath = ZlpPathHelper.Combine(oldFilterFolder, ArchiveFolderName);
-                        foreach (var file in ZlpIOHelper.GetFiles(oldFilterFolder, ExclutionFilterExtension))
+                        foreach (var file in ZlpIOHelper.GetFiles(oldFilterFolder, ExclusionFilterExtension))
                         {
                             if (predefinedFiltersNames.Contains(file.Name))
                             {
@@ -169,7 +169,7 @@ namespace VALVINEX.Common.Configuration.Settings
                 ZlpPathHelper.GetParentPath(Assembly.GetExecutingAssembly().Location), FiltersFolderName);
             if (ZlpIOHelper.DirectoryExists(filtersFolderPath))
             {
-                foreach (var file in ZlpIOHelper.GetFiles(filtersFolderPath, ExclutionFilterExtension))
+                foreach (var file in ZlpIOHelper.GetFiles(filtersFolderPath, ExclusionFilterExtension))
                 {
                     result.Add(file.Name);
                 }
