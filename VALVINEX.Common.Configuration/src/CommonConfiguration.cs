@@ -128,7 +128,7 @@ namespace VALVINEX.Common.Configuration
 
         public string ZendeskLogin
         {
-            get => string.IsNullOrEmpty(zendeskLogin) ? zendeskLogin = CryptoHelper.DesDecrypt(ZendeskLoginPropery) : zendeskLogin;
+            get => string.IsNullOrEmpty(zendeskLogin) ? zendeskLogin = CryptoHelper.DesDecrypt(ZendeskLoginProperty) : zendeskLogin;
         }
 
         public string ZendeskPassword
@@ -137,7 +137,7 @@ namespace VALVINEX.Common.Configuration
         }
 
         [ConfigurationProperty(ZendeskLoginName, IsRequired = true)]
-        public string ZendeskLoginPropery
+        public string ZendeskLoginProperty
         {
             get => (string)this[ZendeskLoginName];
             set => this[ZendeskLoginName] = value;
