@@ -42,7 +42,7 @@ namespace VALVINEX.Common.Helpers
         /// </summary>
         public static List<string> FilterOutLockedFilesParallel(List<string> lockedFiles, List<string> fileList, CancellationToken cancellationToken = new CancellationToken())
         {
-            var lockedFilesQueque = new ConcurrentQueue<string>();
+            var lockedFilesQueue = new ConcurrentQueue<string>();
 
             // Cancelling makes ToList throw OperationCanceledException, and then lockedFiles is
             // left unchanged.
@@ -54,14 +54,14 @@ namespace VALVINEX.Common.Helpers
                 }
                 else
                 {
-                    lockedFilesQueque.Enqueue(fileName);
+                    lockedFilesQueue.Enqueue(fileName);
                     return false;
                 }
             }).ToList();
 
             // Locked names are copied only after the parallel query has finished, so the caller's
             // list is never touched by several threads at once.
-            lockedFiles.AddRange(lockedFilesQueque.ToList());
+            lockedFiles.AddRange(lockedFilesQueue.ToList());
             return result;
         }
 
@@ -71,7 +71,7 @@ namespace VALVINEX.Common.Helpers
         /// </summary>
         public static List<string> FilterOutLockedFilesForWriteParallel(List<string> lockedFiles, List<string> fileList, CancellationToken cancellationToken = new CancellationToken())
         {
-            var lockedFilesQueque = new ConcurrentQueue<string>();
+            var lockedFilesQueue = new ConcurrentQueue<string>();
 
             var result = fileList.AsParallel().WithCancellation(cancellationToken).Where(fileName =>
             {
@@ -81,12 +81,12 @@ namespace VALVINEX.Common.Helpers
                 }
                 else
                 {
-                    lockedFilesQueque.Enqueue(fileName);
+                    lockedFilesQueue.Enqueue(fileName);
                     return false;
                 }
             }).ToList();
 
-            lockedFiles.AddRange(lockedFilesQueque.ToList());
+            lockedFiles.AddRange(lockedFilesQueue.ToList());
             return result;
         }
         
