@@ -271,20 +271,20 @@ namespace VALVINEX.Common.UI.Controls
         /// </summary>
         private static void Validate(DependencyObject dependencyObject)
         {
-            var currentTextBox = dependencyObject as CustomValidationComboBoxWithSelectedItem;
-            if (currentTextBox == null)
+            var currentComboBox = dependencyObject as CustomValidationComboBoxWithSelectedItem;
+            if (currentComboBox == null)
             {
                 return;
             }
 
             // The flags and warning text are cleared first, so a value that now passes hides icons
             // left from an earlier pass.
-            currentTextBox.HasError = false;
-            currentTextBox.HasWarning = false;
-            currentTextBox.WarningToolTip = string.Empty;
+            currentComboBox.HasError = false;
+            currentComboBox.HasWarning = false;
+            currentComboBox.WarningToolTip = string.Empty;
 
             // A disabled control ends up with both icons hidden, whatever its value.
-            if (!currentTextBox.IsEnabled)
+            if (!currentComboBox.IsEnabled)
             {
                 return;
             }
@@ -292,25 +292,25 @@ namespace VALVINEX.Common.UI.Controls
             // Select is lazy, so rules run in collection order and stop at the first failure.
             // Rules after it are never called, and only that failure's message becomes the
             // tooltip. A null ErrorContent gives empty text.
-            if (currentTextBox.WarningValidationRules != null)
+            if (currentComboBox.WarningValidationRules != null)
             {
                 //checking for warning 
-                foreach (var warning in currentTextBox.WarningValidationRules.Select(warningValidationRule => warningValidationRule.Validate(currentTextBox.SelectedItem, CultureInfo.CurrentCulture)).Where(result => !result.IsValid))
+                foreach (var warning in currentComboBox.WarningValidationRules.Select(warningValidationRule => warningValidationRule.Validate(currentComboBox.SelectedItem, CultureInfo.CurrentCulture)).Where(result => !result.IsValid))
                 {
-                    currentTextBox.HasWarning = !warning.IsValid;
-                    currentTextBox.WarningToolTip = warning.ErrorContent != null ? warning.ErrorContent.ToString() : string.Empty;
+                    currentComboBox.HasWarning = !warning.IsValid;
+                    currentComboBox.WarningToolTip = warning.ErrorContent != null ? warning.ErrorContent.ToString() : string.Empty;
                     break;
                 }
             }
 
-            if (currentTextBox.ErrorValidationRules != null)
+            if (currentComboBox.ErrorValidationRules != null)
             {
                 // As with warnings, only the first failing error rule is evaluated and reported.
                 // Return ends the method because nothing follows the error check.
-                foreach (var validationResult in currentTextBox.ErrorValidationRules.Select(errorValidationRules => errorValidationRules.Validate(currentTextBox.SelectedItem, CultureInfo.CurrentCulture)).Where(result => !result.IsValid))
+                foreach (var validationResult in currentComboBox.ErrorValidationRules.Select(errorValidationRules => errorValidationRules.Validate(currentComboBox.SelectedItem, CultureInfo.CurrentCulture)).Where(result => !result.IsValid))
                 {
-                    currentTextBox.HasError = !validationResult.IsValid;
-                    currentTextBox.ErrorToolTip = validationResult.ErrorContent != null ? validationResult.ErrorContent.ToString() : string.Empty;
+                    currentComboBox.HasError = !validationResult.IsValid;
+                    currentComboBox.ErrorToolTip = validationResult.ErrorContent != null ? validationResult.ErrorContent.ToString() : string.Empty;
                     return;
                 }
             }
