@@ -31,7 +31,7 @@ namespace VALVINEX.Common.UI.Feedback
     {
         #region Constructor
 
-        protected BaseFeedbackViewModel(string tempMsiFilePath, string pathToLog, string supportEmailAddress,
+        protected BaseFeedbackViewModel(string tempFolderPath, string pathToLog, string supportEmailAddress,
             ZendeskCredentials credentials)
         {
             // Any failure here is only logged, so the view model can exist without a feedback
@@ -46,13 +46,13 @@ namespace VALVINEX.Common.UI.Feedback
                 logText = string.Empty;
                 screenshotImage = null;
                 // All work happens in a "feedback" subfolder. The zip itself (FeedbackFile) sits
-                // one level up in tempMsiFilePath, outside the folder being archived.
-                this.tempMsiFilePath = Path.Combine(tempMsiFilePath, "feedback");
+                // one level up in tempFolderPath, outside the folder being archived.
+                this.tempFolderPath = Path.Combine(tempFolderPath, "feedback");
                 // Local time formatted as yyyyMMdd-HHmmss, for example 2:05:09 PM on 3 July 2024
                 // gives "20240703-140509". Derived classes use it in the zip name.
                 FeedbackTimeStamp =
                     $"{feedbackTime.Year}{feedbackTime.Month.ToString("D2")}{feedbackTime.Day.ToString("D2")}-{feedbackTime.Hour.ToString("D2")}{feedbackTime.Minute.ToString("D2")}{feedbackTime.Second.ToString("D2")}";
-                feedbackFolder = $"{this.tempMsiFilePath}\\{FeedbackTimeStamp}\\";
+                feedbackFolder = $"{this.tempFolderPath}\\{FeedbackTimeStamp}\\";
 
                 // A folder left over with the same second-resolution stamp is wiped, so two
                 // dialogs opened within the same second share and reset one folder.
@@ -91,7 +91,7 @@ namespace VALVINEX.Common.UI.Feedback
         private readonly string feedbackFolder;
         private readonly string pathToLog;
         private readonly string supportEmailAddress;
-        private readonly string tempMsiFilePath;
+        private readonly string tempFolderPath;
 
         private readonly ZendeskCredentials zendeskCredentials;
 
@@ -266,7 +266,7 @@ namespace VALVINEX.Common.UI.Feedback
         /// <summary>
         ///     Returns path to archive containing report
         /// </summary>
-        protected string FeedbackFile => Path.Combine(tempMsiFilePath, FeedbackFileName);
+        protected string FeedbackFile => Path.Combine(tempFolderPath, FeedbackFileName);
 
         #endregion
 
@@ -507,7 +507,7 @@ namespace VALVINEX.Common.UI.Feedback
             {
                 // The zip is rebuilt from the current folder on every save, before the user picks
                 // a destination.
-                ArchiveHelper.ArchiveFolder(feedbackFolder, FeedbackFile, tempMsiFilePath);
+                ArchiveHelper.ArchiveFolder(feedbackFolder, FeedbackFile, tempFolderPath);
 
                 var dlg = new System.Windows.Forms.FolderBrowserDialog();
                 // Cancelling the dialog leaves the temp zip in place; it is cleaned up when the
@@ -578,7 +578,7 @@ namespace VALVINEX.Common.UI.Feedback
                 {
                     // The archive is built only when attachments are requested; otherwise the
                     // ticket carries no file.
-                    ArchiveHelper.ArchiveFolder(feedbackFolder, FeedbackFile, tempMsiFilePath);
+                    ArchiveHelper.ArchiveFolder(feedbackFolder, FeedbackFile, tempFolderPath);
                     Logger.Log(LogLevel.Debug, "Folder archived");
                     Logger.Log(LogLevel.Debug, "Adapter created");
 

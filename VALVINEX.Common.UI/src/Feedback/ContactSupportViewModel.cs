@@ -25,9 +25,9 @@ namespace VALVINEX.Common.UI.Feedback
         {
         }
 
-        public ContactSupportViewModel(string tempMsiFilePath, string pathToLog, string supportEmailAddress,
+        public ContactSupportViewModel(string tempFolderPath, string pathToLog, string supportEmailAddress,
             string productName, ZendeskCredentials credentials) :
-            base(tempMsiFilePath, pathToLog, supportEmailAddress, credentials)
+            base(tempFolderPath, pathToLog, supportEmailAddress, credentials)
         {
             try
             {

@@ -21,9 +21,9 @@ namespace VALVINEX.Common.UI.Feedback
         {
         }
 
-        public CrashFeedbackViewModel(string tempMsiFilePath, string pathToLog, string supportEmailAddress,
+        public CrashFeedbackViewModel(string tempFolderPath, string pathToLog, string supportEmailAddress,
             string productName, ZendeskCredentials credentials) :
-            base(tempMsiFilePath, pathToLog, supportEmailAddress, credentials)
+            base(tempFolderPath, pathToLog, supportEmailAddress, credentials)
         {
             try
             {
