@@ -59,16 +59,16 @@ namespace VALVINEX.Common.UI.TreeListSupport
 		/// <returns>A queue composed of the ancestral keys of a given node.</returns>
 		public static IEnumerable<string> GetKeysToItem(ITreeListItemWithKey item)
 		{
-			var delegateOrder = new Queue<string>();
+			var keys = new Queue<string>();
 			while (item != null)
 			{
 				// The item's own key comes first and the root's key last, so the order runs leaf
 				// to root.
-				delegateOrder.Enqueue(item.Key);
+				keys.Enqueue(item.Key);
 				item = (ITreeListItemWithKey)item.ParentTreeListItem;
 			}
 
-			return delegateOrder;
+			return keys;
 		}
 
 		/// <summary>
