@@ -205,13 +205,13 @@ namespace VALVINEX.Common.UI.Controls
                 var items = this._comboBoxItems.Where(n => n.IsSelected).Select(n => n.Title).ToList();
                 // AddRange enumerates at once, so the old Text is read before the next line
                 // replaces it.
-                items.AddRange(this.GetNonstandartItems());
+                items.AddRange(this.GetNonstandardItems());
                 var displayText = string.Join("; ", items);
                 this.Text = displayText;
             }
         }
 
-        private IEnumerable<string> GetNonstandartItems()
+        private IEnumerable<string> GetNonstandardItems()
         {
             if (!string.IsNullOrEmpty(this.Text))
             {

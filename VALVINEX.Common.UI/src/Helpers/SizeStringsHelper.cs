@@ -96,7 +96,7 @@ namespace VALVINEX.Common.UI.Helpers
 					return string.Empty;
 				// Forbidden characters are removed first so Path.GetExtension does not throw on
 				// them; "a:b.txt" becomes "ab.txt", giving "TXT".
-				string extension = Path.GetExtension(RemoveForbidenSymbols(name)).Replace(".", string.Empty).ToUpper();
+				string extension = Path.GetExtension(RemoveForbiddenSymbols(name)).Replace(".", string.Empty).ToUpper();
 				return !string.IsNullOrEmpty(extension) ? extension : unknownTypeName;
 			}
 			catch {
@@ -104,7 +104,7 @@ namespace VALVINEX.Common.UI.Helpers
 			}
 		}
 
-		private static string RemoveForbidenSymbols(string name)
+		private static string RemoveForbiddenSymbols(string name)
 		{
 			int pos;
 			while ((pos = name.IndexOfAny(InvalidCharacters)) != -1)

@@ -38,14 +38,14 @@ namespace VALVINEX.Common.UI.Helpers
 				return false;
 			if ( !url.StartsWith( "http://" ) && !url.StartsWith( "https://" ) && !url.StartsWith( "mailto:" ) )
 			{
-				url = NormilizePath( url,string.Empty,AppDomain.CurrentDomain.BaseDirectory);
+				url = NormalizePath( url,string.Empty,AppDomain.CurrentDomain.BaseDirectory);
 				if ( !File.Exists( url ) && !Directory.Exists( url ) )
 					return false;
 			}
 			return true;
 		}
 
-		private static string NormilizePath(string path, string defaultRelative, string defaultRoot)
+		private static string NormalizePath(string path, string defaultRelative, string defaultRoot)
 		{
 			if (string.IsNullOrEmpty(path))
 			{
