@@ -6,11 +6,10 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
-using System.Windows.Markup;
 
 namespace VALVINEX.Common.UI.Controls
 {
-    public partial class CustomValidationComboBoxWithSelectedItem : UserControl, IComponentConnector
+    public partial class CustomValidationComboBoxWithSelectedItem : UserControl
     {
         private Style defaultStyle;
 

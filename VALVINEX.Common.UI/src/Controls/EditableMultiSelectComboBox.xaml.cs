@@ -6,7 +6,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Markup;
 
 namespace VALVINEX.Common.UI.Controls
 {
@@ -55,7 +54,7 @@ namespace VALVINEX.Common.UI.Controls
         }
     }
 
-    public partial class EditableMultiSelectComboBox : UserControl, System.Windows.Markup.IComponentConnector, System.Windows.Markup.IStyleConnector
+    public partial class EditableMultiSelectComboBox : UserControl
     {
         private readonly ObservableCollection<EditableMultiSelectComboBoxItem> _comboBoxItems;
 
