@@ -6,7 +6,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Markup;
 
 namespace VALVINEX.Common.UI.Controls
 {
@@ -55,7 +54,7 @@ namespace VALVINEX.Common.UI.Controls
         }
     }
 
-    public partial class EditableMultiSelectComboBox : UserControl, System.Windows.Markup.IComponentConnector, System.Windows.Markup.IStyleConnector
+    public partial class EditableMultiSelectComboBox : UserControl
     {
         private readonly ObservableCollection<EditableMultiSelectComboBoxItem> _comboBoxItems;
 
@@ -205,13 +204,13 @@ namespace VALVINEX.Common.UI.Controls
                 var items = this._comboBoxItems.Where(n => n.IsSelected).Select(n => n.Title).ToList();
                 // AddRange enumerates at once, so the old Text is read before the next line
                 // replaces it.
-                items.AddRange(this.GetNonstandartItems());
+                items.AddRange(this.GetNonstandardItems());
                 var displayText = string.Join("; ", items);
                 this.Text = displayText;
             }
         }
 
-        private IEnumerable<string> GetNonstandartItems()
+        private IEnumerable<string> GetNonstandardItems()
         {
             if (!string.IsNullOrEmpty(this.Text))
             {
