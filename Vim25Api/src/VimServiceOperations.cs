@@ -82,30 +82,30 @@ namespace Vim25Api {
         private SendOrPostCallback EnableMultipathPathOperationCompleted;
         private SendOrPostCallback DisableMultipathPathOperationCompleted;
 
-        private AttachVmfsExtentCompletedEventHandler se;
-        private ExpandVmfsExtentCompletedEventHandler sf;
-        private UpgradeVmfsCompletedEventHandler sg;
-        private UpgradeVmLayoutCompletedEventHandler sh;
-        private QueryUnresolvedVmfsVolumeCompletedEventHandler si;
-        private ResolveMultipleUnresolvedVmfsVolumesCompletedEventHandler sj;
-        private ResolveMultipleUnresolvedVmfsVolumesEx_TaskCompletedEventHandler sk;
-        private UnmountForceMountedVmfsVolumeCompletedEventHandler sl;
-        private RescanHbaCompletedEventHandler sm;
-        private RescanAllHbaCompletedEventHandler sn;
-        private UpdateSoftwareInternetScsiEnabledCompletedEventHandler so;
-        private UpdateInternetScsiDiscoveryPropertiesCompletedEventHandler sp;
-        private UpdateInternetScsiAuthenticationPropertiesCompletedEventHandler sq;
-        private UpdateInternetScsiDigestPropertiesCompletedEventHandler sr;
-        private UpdateInternetScsiAdvancedOptionsCompletedEventHandler ss;
-        private UpdateInternetScsiIPPropertiesCompletedEventHandler st;
-        private UpdateInternetScsiNameCompletedEventHandler su;
-        private UpdateInternetScsiAliasCompletedEventHandler sv;
-        private AddInternetScsiSendTargetsCompletedEventHandler sw;
-        private RemoveInternetScsiSendTargetsCompletedEventHandler sx;
-        private AddInternetScsiStaticTargetsCompletedEventHandler sy;
-        private RemoveInternetScsiStaticTargetsCompletedEventHandler sz;
-        private EnableMultipathPathCompletedEventHandler ta;
-        private DisableMultipathPathCompletedEventHandler tb;
+        private AttachVmfsExtentCompletedEventHandler attachVmfsExtentCompleted;
+        private ExpandVmfsExtentCompletedEventHandler expandVmfsExtentCompleted;
+        private UpgradeVmfsCompletedEventHandler upgradeVmfsCompleted;
+        private UpgradeVmLayoutCompletedEventHandler upgradeVmLayoutCompleted;
+        private QueryUnresolvedVmfsVolumeCompletedEventHandler queryUnresolvedVmfsVolumeCompleted;
+        private ResolveMultipleUnresolvedVmfsVolumesCompletedEventHandler resolveMultipleUnresolvedVmfsVolumesCompleted;
+        private ResolveMultipleUnresolvedVmfsVolumesEx_TaskCompletedEventHandler resolveMultipleUnresolvedVmfsVolumesEx_TaskCompleted;
+        private UnmountForceMountedVmfsVolumeCompletedEventHandler unmountForceMountedVmfsVolumeCompleted;
+        private RescanHbaCompletedEventHandler rescanHbaCompleted;
+        private RescanAllHbaCompletedEventHandler rescanAllHbaCompleted;
+        private UpdateSoftwareInternetScsiEnabledCompletedEventHandler updateSoftwareInternetScsiEnabledCompleted;
+        private UpdateInternetScsiDiscoveryPropertiesCompletedEventHandler updateInternetScsiDiscoveryPropertiesCompleted;
+        private UpdateInternetScsiAuthenticationPropertiesCompletedEventHandler updateInternetScsiAuthenticationPropertiesCompleted;
+        private UpdateInternetScsiDigestPropertiesCompletedEventHandler updateInternetScsiDigestPropertiesCompleted;
+        private UpdateInternetScsiAdvancedOptionsCompletedEventHandler updateInternetScsiAdvancedOptionsCompleted;
+        private UpdateInternetScsiIPPropertiesCompletedEventHandler updateInternetScsiIPPropertiesCompleted;
+        private UpdateInternetScsiNameCompletedEventHandler updateInternetScsiNameCompleted;
+        private UpdateInternetScsiAliasCompletedEventHandler updateInternetScsiAliasCompleted;
+        private AddInternetScsiSendTargetsCompletedEventHandler addInternetScsiSendTargetsCompleted;
+        private RemoveInternetScsiSendTargetsCompletedEventHandler removeInternetScsiSendTargetsCompleted;
+        private AddInternetScsiStaticTargetsCompletedEventHandler addInternetScsiStaticTargetsCompleted;
+        private RemoveInternetScsiStaticTargetsCompletedEventHandler removeInternetScsiStaticTargetsCompleted;
+        private EnableMultipathPathCompletedEventHandler enableMultipathPathCompleted;
+        private DisableMultipathPathCompletedEventHandler disableMultipathPathCompleted;
 
         public VimService() {
             this.Url = "https://localhost/sdk/vimService";
@@ -1350,9 +1350,9 @@ namespace Vim25Api {
         }
 
         private void OnAttachVmfsExtentOperationCompleted(object arg) {
-            if ((this.se != null)) {
+            if ((this.attachVmfsExtentCompleted != null)) {
                 InvokeCompletedEventArgs invokeArgs = ((InvokeCompletedEventArgs)(arg));
-                this.se(this, new AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.attachVmfsExtentCompleted(this, new AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -1373,9 +1373,9 @@ namespace Vim25Api {
         }
 
         private void OnExpandVmfsExtentOperationCompleted(object arg) {
-            if ((this.sf != null)) {
+            if ((this.expandVmfsExtentCompleted != null)) {
                 InvokeCompletedEventArgs invokeArgs = ((InvokeCompletedEventArgs)(arg));
-                this.sf(this, new AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.expandVmfsExtentCompleted(this, new AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -1396,9 +1396,9 @@ namespace Vim25Api {
         }
 
         private void OnUpgradeVmfsOperationCompleted(object arg) {
-            if ((this.sg != null)) {
+            if ((this.upgradeVmfsCompleted != null)) {
                 InvokeCompletedEventArgs invokeArgs = ((InvokeCompletedEventArgs)(arg));
-                this.sg(this, new AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.upgradeVmfsCompleted(this, new AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -1419,9 +1419,9 @@ namespace Vim25Api {
         }
 
         private void OnUpgradeVmLayoutOperationCompleted(object arg) {
-            if ((this.sh != null)) {
+            if ((this.upgradeVmLayoutCompleted != null)) {
                 InvokeCompletedEventArgs invokeArgs = ((InvokeCompletedEventArgs)(arg));
-                this.sh(this, new AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.upgradeVmLayoutCompleted(this, new AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -1444,9 +1444,9 @@ namespace Vim25Api {
         }
 
         private void OnQueryUnresolvedVmfsVolumeOperationCompleted(object arg) {
-            if ((this.si != null)) {
+            if ((this.queryUnresolvedVmfsVolumeCompleted != null)) {
                 InvokeCompletedEventArgs invokeArgs = ((InvokeCompletedEventArgs)(arg));
-                this.si(this, new QueryUnresolvedVmfsVolumeCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.queryUnresolvedVmfsVolumeCompleted(this, new QueryUnresolvedVmfsVolumeCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -1469,9 +1469,9 @@ namespace Vim25Api {
         }
 
         private void OnResolveMultipleUnresolvedVmfsVolumesOperationCompleted(object arg) {
-            if ((this.sj != null)) {
+            if ((this.resolveMultipleUnresolvedVmfsVolumesCompleted != null)) {
                 InvokeCompletedEventArgs invokeArgs = ((InvokeCompletedEventArgs)(arg));
-                this.sj(this, new ResolveMultipleUnresolvedVmfsVolumesCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.resolveMultipleUnresolvedVmfsVolumesCompleted(this, new ResolveMultipleUnresolvedVmfsVolumesCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -1494,9 +1494,9 @@ namespace Vim25Api {
         }
 
         private void OnResolveMultipleUnresolvedVmfsVolumesEx_TaskOperationCompleted(object arg) {
-            if ((this.sk != null)) {
+            if ((this.resolveMultipleUnresolvedVmfsVolumesEx_TaskCompleted != null)) {
                 InvokeCompletedEventArgs invokeArgs = ((InvokeCompletedEventArgs)(arg));
-                this.sk(this, new ResolveMultipleUnresolvedVmfsVolumesEx_TaskCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.resolveMultipleUnresolvedVmfsVolumesEx_TaskCompleted(this, new ResolveMultipleUnresolvedVmfsVolumesEx_TaskCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -1517,9 +1517,9 @@ namespace Vim25Api {
         }
 
         private void OnUnmountForceMountedVmfsVolumeOperationCompleted(object arg) {
-            if ((this.sl != null)) {
+            if ((this.unmountForceMountedVmfsVolumeCompleted != null)) {
                 InvokeCompletedEventArgs invokeArgs = ((InvokeCompletedEventArgs)(arg));
-                this.sl(this, new AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.unmountForceMountedVmfsVolumeCompleted(this, new AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -1540,9 +1540,9 @@ namespace Vim25Api {
         }
 
         private void OnRescanHbaOperationCompleted(object arg) {
-            if ((this.sm != null)) {
+            if ((this.rescanHbaCompleted != null)) {
                 InvokeCompletedEventArgs invokeArgs = ((InvokeCompletedEventArgs)(arg));
-                this.sm(this, new AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.rescanHbaCompleted(this, new AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -1563,9 +1563,9 @@ namespace Vim25Api {
         }
 
         private void OnRescanAllHbaOperationCompleted(object arg) {
-            if ((this.sn != null)) {
+            if ((this.rescanAllHbaCompleted != null)) {
                 InvokeCompletedEventArgs invokeArgs = ((InvokeCompletedEventArgs)(arg));
-                this.sn(this, new AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.rescanAllHbaCompleted(this, new AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -1586,9 +1586,9 @@ namespace Vim25Api {
         }
 
         private void OnUpdateSoftwareInternetScsiEnabledOperationCompleted(object arg) {
-            if ((this.so != null)) {
+            if ((this.updateSoftwareInternetScsiEnabledCompleted != null)) {
                 InvokeCompletedEventArgs invokeArgs = ((InvokeCompletedEventArgs)(arg));
-                this.so(this, new AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.updateSoftwareInternetScsiEnabledCompleted(this, new AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -1609,9 +1609,9 @@ namespace Vim25Api {
         }
 
         private void OnUpdateInternetScsiDiscoveryPropertiesOperationCompleted(object arg) {
-            if ((this.sp != null)) {
+            if ((this.updateInternetScsiDiscoveryPropertiesCompleted != null)) {
                 InvokeCompletedEventArgs invokeArgs = ((InvokeCompletedEventArgs)(arg));
-                this.sp(this, new AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.updateInternetScsiDiscoveryPropertiesCompleted(this, new AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -1632,9 +1632,9 @@ namespace Vim25Api {
         }
 
         private void OnUpdateInternetScsiAuthenticationPropertiesOperationCompleted(object arg) {
-            if ((this.sq != null)) {
+            if ((this.updateInternetScsiAuthenticationPropertiesCompleted != null)) {
                 InvokeCompletedEventArgs invokeArgs = ((InvokeCompletedEventArgs)(arg));
-                this.sq(this, new AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.updateInternetScsiAuthenticationPropertiesCompleted(this, new AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -1655,9 +1655,9 @@ namespace Vim25Api {
         }
 
         private void OnUpdateInternetScsiDigestPropertiesOperationCompleted(object arg) {
-            if ((this.sr != null)) {
+            if ((this.updateInternetScsiDigestPropertiesCompleted != null)) {
                 InvokeCompletedEventArgs invokeArgs = ((InvokeCompletedEventArgs)(arg));
-                this.sr(this, new AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.updateInternetScsiDigestPropertiesCompleted(this, new AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -1678,9 +1678,9 @@ namespace Vim25Api {
         }
 
         private void OnUpdateInternetScsiAdvancedOptionsOperationCompleted(object arg) {
-            if ((this.ss != null)) {
+            if ((this.updateInternetScsiAdvancedOptionsCompleted != null)) {
                 InvokeCompletedEventArgs invokeArgs = ((InvokeCompletedEventArgs)(arg));
-                this.ss(this, new AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.updateInternetScsiAdvancedOptionsCompleted(this, new AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -1701,9 +1701,9 @@ namespace Vim25Api {
         }
 
         private void OnUpdateInternetScsiIPPropertiesOperationCompleted(object arg) {
-            if ((this.st != null)) {
+            if ((this.updateInternetScsiIPPropertiesCompleted != null)) {
                 InvokeCompletedEventArgs invokeArgs = ((InvokeCompletedEventArgs)(arg));
-                this.st(this, new AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.updateInternetScsiIPPropertiesCompleted(this, new AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -1724,9 +1724,9 @@ namespace Vim25Api {
         }
 
         private void OnUpdateInternetScsiNameOperationCompleted(object arg) {
-            if ((this.su != null)) {
+            if ((this.updateInternetScsiNameCompleted != null)) {
                 InvokeCompletedEventArgs invokeArgs = ((InvokeCompletedEventArgs)(arg));
-                this.su(this, new AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.updateInternetScsiNameCompleted(this, new AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -1747,9 +1747,9 @@ namespace Vim25Api {
         }
 
         private void OnUpdateInternetScsiAliasOperationCompleted(object arg) {
-            if ((this.sv != null)) {
+            if ((this.updateInternetScsiAliasCompleted != null)) {
                 InvokeCompletedEventArgs invokeArgs = ((InvokeCompletedEventArgs)(arg));
-                this.sv(this, new AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.updateInternetScsiAliasCompleted(this, new AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -1770,9 +1770,9 @@ namespace Vim25Api {
         }
 
         private void OnAddInternetScsiSendTargetsOperationCompleted(object arg) {
-            if ((this.sw != null)) {
+            if ((this.addInternetScsiSendTargetsCompleted != null)) {
                 InvokeCompletedEventArgs invokeArgs = ((InvokeCompletedEventArgs)(arg));
-                this.sw(this, new AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.addInternetScsiSendTargetsCompleted(this, new AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -1793,9 +1793,9 @@ namespace Vim25Api {
         }
 
         private void OnRemoveInternetScsiSendTargetsOperationCompleted(object arg) {
-            if ((this.sx != null)) {
+            if ((this.removeInternetScsiSendTargetsCompleted != null)) {
                 InvokeCompletedEventArgs invokeArgs = ((InvokeCompletedEventArgs)(arg));
-                this.sx(this, new AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.removeInternetScsiSendTargetsCompleted(this, new AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -1816,9 +1816,9 @@ namespace Vim25Api {
         }
 
         private void OnAddInternetScsiStaticTargetsOperationCompleted(object arg) {
-            if ((this.sy != null)) {
+            if ((this.addInternetScsiStaticTargetsCompleted != null)) {
                 InvokeCompletedEventArgs invokeArgs = ((InvokeCompletedEventArgs)(arg));
-                this.sy(this, new AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.addInternetScsiStaticTargetsCompleted(this, new AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -1839,9 +1839,9 @@ namespace Vim25Api {
         }
 
         private void OnRemoveInternetScsiStaticTargetsOperationCompleted(object arg) {
-            if ((this.sz != null)) {
+            if ((this.removeInternetScsiStaticTargetsCompleted != null)) {
                 InvokeCompletedEventArgs invokeArgs = ((InvokeCompletedEventArgs)(arg));
-                this.sz(this, new AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.removeInternetScsiStaticTargetsCompleted(this, new AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -1862,9 +1862,9 @@ namespace Vim25Api {
         }
 
         private void OnEnableMultipathPathOperationCompleted(object arg) {
-            if ((this.ta != null)) {
+            if ((this.enableMultipathPathCompleted != null)) {
                 InvokeCompletedEventArgs invokeArgs = ((InvokeCompletedEventArgs)(arg));
-                this.ta(this, new AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.enableMultipathPathCompleted(this, new AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
@@ -1885,9 +1885,9 @@ namespace Vim25Api {
         }
 
         private void OnDisableMultipathPathOperationCompleted(object arg) {
-            if ((this.tb != null)) {
+            if ((this.disableMultipathPathCompleted != null)) {
                 InvokeCompletedEventArgs invokeArgs = ((InvokeCompletedEventArgs)(arg));
-                this.tb(this, new AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.disableMultipathPathCompleted(this, new AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
 
