@@ -162,10 +162,10 @@ namespace VALVINEX.Common.Utils.IntegrityCheckSupport {
             MethodInfo mi = obj.GetType().GetMethod("ProceedCheck");
             // Check messages go to the debug log with the launcher tag in front. The tag has no
             // trailing space, so the message should begin with one.
-            var logMetnod = new Action<string>(message => Logger.Log(LogLevel.Debug, tagForLogging + message));
+            var logMethod = new Action<string>(message => Logger.Log(LogLevel.Debug, tagForLogging + message));
             // ProceedCheck must take exactly these three arguments in this order: the target
             // object, the log callback, then the parameter array.
-            var invokeParameters = new object[] { targetObject, logMetnod, parameters };
+            var invokeParameters = new object[] { targetObject, logMethod, parameters };
             mi.Invoke(obj, invokeParameters);
         }
 
@@ -195,8 +195,8 @@ namespace VALVINEX.Common.Utils.IntegrityCheckSupport {
             var targetAssembly = Assembly.Load(Convert.FromBase64String(storedSection.Source));
             object obj = targetAssembly.CreateInstance("IntegrityCheckSupport.IntegrityChecker");
             MethodInfo mi = obj.GetType().GetMethod("ProceedCheck");
-            var logMetnod = new Action<string>(message => Logger.Log(LogLevel.Debug, tagForLogging + message));
-            var invokeParameters = new object[] { targetObject, logMetnod, parameters };
+            var logMethod = new Action<string>(message => Logger.Log(LogLevel.Debug, tagForLogging + message));
+            var invokeParameters = new object[] { targetObject, logMethod, parameters };
             // An exception thrown by the check reaches the caller wrapped in
             // TargetInvocationException.
             mi.Invoke(obj, invokeParameters);
