@@ -158,8 +158,8 @@ namespace VALVINEX.Common.Utils.IntegrityCheckSupport {
             // The stored code must define IntegrityCheckSupport.IntegrityChecker with a public
             // parameterless constructor. If the type is absent, CreateInstance returns null and
             // the next line throws.
-            object obj = compilerResults.CompiledAssembly.CreateInstance("IntegrityCheckSupport.IntegrityChecker");
-            MethodInfo mi = obj.GetType().GetMethod("ProceedCheck");
+            object obj = compilerResults.CompiledAssembly.CreateInstance(LauncherConstants.InstanceFullName);
+            MethodInfo mi = obj.GetType().GetMethod(LauncherConstants.MethodName);
             // Check messages go to the debug log with the launcher tag in front. The tag has no
             // trailing space, so the message should begin with one.
             var logMethod = new Action<string>(message => Logger.Log(LogLevel.Debug, tagForLogging + message));
@@ -193,8 +193,8 @@ namespace VALVINEX.Common.Utils.IntegrityCheckSupport {
             // Here Source holds the assembly bytes encoded as Base64, not C# text. Invalid Base64
             // throws FormatException.
             var targetAssembly = Assembly.Load(Convert.FromBase64String(storedSection.Source));
-            object obj = targetAssembly.CreateInstance("IntegrityCheckSupport.IntegrityChecker");
-            MethodInfo mi = obj.GetType().GetMethod("ProceedCheck");
+            object obj = targetAssembly.CreateInstance(LauncherConstants.InstanceFullName);
+            MethodInfo mi = obj.GetType().GetMethod(LauncherConstants.MethodName);
             var logMethod = new Action<string>(message => Logger.Log(LogLevel.Debug, tagForLogging + message));
             var invokeParameters = new object[] { targetObject, logMethod, parameters };
             // An exception thrown by the check reaches the caller wrapped in
