@@ -158,14 +158,14 @@ namespace VALVINEX.Common.Utils.IntegrityCheckSupport {
             // The stored code must define IntegrityCheckSupport.IntegrityChecker with a public
             // parameterless constructor. If the type is absent, CreateInstance returns null and
             // the next line throws.
-            object obj = compilerResults.CompiledAssembly.CreateInstance("IntegrityCheckSupport.IntegrityChecker");
-            MethodInfo mi = obj.GetType().GetMethod("ProceedCheck");
+            object obj = compilerResults.CompiledAssembly.CreateInstance(LauncherConstants.InstanceFullName);
+            MethodInfo mi = obj.GetType().GetMethod(LauncherConstants.MethodName);
             // Check messages go to the debug log with the launcher tag in front. The tag has no
             // trailing space, so the message should begin with one.
-            var logMetnod = new Action<string>(message => Logger.Log(LogLevel.Debug, tagForLogging + message));
+            var logMethod = new Action<string>(message => Logger.Log(LogLevel.Debug, tagForLogging + message));
             // ProceedCheck must take exactly these three arguments in this order: the target
             // object, the log callback, then the parameter array.
-            var invokeParameters = new object[] { targetObject, logMetnod, parameters };
+            var invokeParameters = new object[] { targetObject, logMethod, parameters };
             mi.Invoke(obj, invokeParameters);
         }
 
@@ -193,10 +193,10 @@ namespace VALVINEX.Common.Utils.IntegrityCheckSupport {
             // Here Source holds the assembly bytes encoded as Base64, not C# text. Invalid Base64
             // throws FormatException.
             var targetAssembly = Assembly.Load(Convert.FromBase64String(storedSection.Source));
-            object obj = targetAssembly.CreateInstance("IntegrityCheckSupport.IntegrityChecker");
-            MethodInfo mi = obj.GetType().GetMethod("ProceedCheck");
-            var logMetnod = new Action<string>(message => Logger.Log(LogLevel.Debug, tagForLogging + message));
-            var invokeParameters = new object[] { targetObject, logMetnod, parameters };
+            object obj = targetAssembly.CreateInstance(LauncherConstants.InstanceFullName);
+            MethodInfo mi = obj.GetType().GetMethod(LauncherConstants.MethodName);
+            var logMethod = new Action<string>(message => Logger.Log(LogLevel.Debug, tagForLogging + message));
+            var invokeParameters = new object[] { targetObject, logMethod, parameters };
             // An exception thrown by the check reaches the caller wrapped in
             // TargetInvocationException.
             mi.Invoke(obj, invokeParameters);
