@@ -298,7 +298,7 @@ namespace VALVINEX.Controllers
             // Each SlaState value is shifted by SlaConditionConst.SlaStatePrefix, so a state with
             // value 2 is listed as 2 + SlaStatePrefix. Conditions that read these ids must
             // subtract the same prefix to recover the enum value.
-            return Enum.GetValues(typeof(Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.SlaState)).OfType<Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.SlaState>().Select(e => new ListItem((int)e + (int)SlaConditionConst.SlaStatePrefix, EnumHelper.GetEnumDescription(e))).ToList();
+            return Enum.GetValues(typeof(Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.SlaState)).OfType<Tordadex.VALVINEX.ApplicationMonitor.Svc.Model.SlaState>().Select(e => new ListItem((int)e + SlaConditionConst.SlaStatePrefix, EnumHelper.GetEnumDescription(e))).ToList();
         }
 
         [HttpGet]

@@ -217,7 +217,7 @@ namespace VALVINEX.Controllers
         {
             var email = HttpContext.User.FindFirstValue("id");
             var userValue = await userService.GetUserValue(email);
-            return await packageService.CopyOrderDataToPackage(orderId, userValue); ;
+            return await packageService.CopyOrderDataToPackage(orderId, userValue);
         }
 
         [HttpGet("order/{orderId}/search")]
