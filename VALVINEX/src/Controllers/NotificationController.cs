@@ -71,8 +71,8 @@ namespace VALVINEX.Controllers
 
             var applicationNotifications = messages.Count(m => m.Subject == Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.ActionSubjectType.Application);
             var belongedApplicationsNotifications = messages.Where(m => m.Subject!= Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.ActionSubjectType.Application)
-                .GroupBy(message => new {message.EntityId, message.Action, message.Subject, idUserInitialService = message.Initiator?.Id})
-                .Select(message => GroupByTime(message)).Sum();
+                .GroupBy(message => new {message.EntityId, message.Action, message.Subject, InitiatorId = message.Initiator?.Id})
+                .Select(group => GroupByTime(group)).Sum();
 
             return belongedApplicationsNotifications + applicationNotifications;
         }

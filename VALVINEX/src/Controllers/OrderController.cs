@@ -289,9 +289,9 @@ namespace VALVINEX.Controllers
 
             var queryResult = await artifacts.ToListAsync();
 
-            var orderOptions = (options.ApplyTo(queryResult.AsQueryable()) as IQueryable<ArtifactListItem>);
+            var filteredArtifacts = (options.ApplyTo(queryResult.AsQueryable()) as IQueryable<ArtifactListItem>);
 
-            return new PageResult<ArtifactListItem>(orderOptions, Request.GetNextPageLink(options?.Top?.Value ?? 100),
+            return new PageResult<ArtifactListItem>(filteredArtifacts, Request.GetNextPageLink(options?.Top?.Value ?? 100),
                 options.Filter == null ? queryResult.Count : options.Filter.ApplyTo(queryResult.AsQueryable(), new ODataQuerySettings()).Cast<ArtifactListItem>().Count());
         }
 
@@ -512,8 +512,8 @@ namespace VALVINEX.Controllers
         [Route("{orderId}/workflow")]
         public async Task<IEnumerable<OrderStatusDto>> GetWorkflowByOrderId(int orderId)
         {
-            var orderMetaData = await _orderService.GetOrderTypeId(orderId);
-            var statuses = await workflowService.GetWorkflowByOrderTypeId(orderMetaData, false);
+            var orderTypeId = await _orderService.GetOrderTypeId(orderId);
+            var statuses = await workflowService.GetWorkflowByOrderTypeId(orderTypeId, false);
             return statuses;
         }
 

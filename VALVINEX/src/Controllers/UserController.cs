@@ -233,8 +233,8 @@ namespace VALVINEX.Controllers
         public async Task BlockUser(int id)
         {
             string clientId = HttpContext.User.FindFirstValue("id");
-            var user = await _userService.GetUserIdAsync(clientId);
-            await _userService.BlockUser(id, user);
+            var userId = await _userService.GetUserIdAsync(clientId);
+            await _userService.BlockUser(id, userId);
         }
 
         [HttpPut, Route("unblock/{id}")]
@@ -242,8 +242,8 @@ namespace VALVINEX.Controllers
         public async Task UnblockUser(int id)
         {
             string clientId = HttpContext.User.FindFirstValue("id");
-            var user = await _userService.GetUserIdAsync(clientId);
-            await _userService.UnblockUser(id, user);
+            var userId = await _userService.GetUserIdAsync(clientId);
+            await _userService.UnblockUser(id, userId);
         }
 
         [HttpGet, Route("users")]
@@ -301,8 +301,8 @@ namespace VALVINEX.Controllers
         public async Task<TableConfigDto> CreateTableConfig([FromBody]TableConfigDto tableConfigDto, CancellationToken token)
         {
             string clientId = HttpContext.User.FindFirstValue("id");
-            var user = await _userService.GetUserIdAsync(clientId);
-            return await _userService.CreateTableConfigAsync(user, tableConfigDto, token);
+            var userId = await _userService.GetUserIdAsync(clientId);
+            return await _userService.CreateTableConfigAsync(userId, tableConfigDto, token);
         }
 
         [HttpGet, Route("tableconfig/search")]
@@ -310,8 +310,8 @@ namespace VALVINEX.Controllers
         public async Task<IEnumerable<ListItem>> SearchTableConfig([FromQuery]PersonTableConfigType configType, [FromQuery] string term)
         {
             string clientId = HttpContext.User.FindFirstValue("id");
-            var user = await _userService.GetUserIdAsync(clientId);
-            return _userService.SearchTableConfig(user, configType, term);
+            var userId = await _userService.GetUserIdAsync(clientId);
+            return _userService.SearchTableConfig(userId, configType, term);
         }
 
         [HttpDelete, Route("tableconfig/{configId}")]
@@ -319,8 +319,8 @@ namespace VALVINEX.Controllers
         public async Task DeleteTableConfig(int configId, CancellationToken token)
         {
             var clientId = HttpContext.User.FindFirstValue("id");
-            var user = await _userService.GetUserIdAsync(clientId);
-            await _userService.DeleteTableConfigAsync(user, configId, token);
+            var userId = await _userService.GetUserIdAsync(clientId);
+            await _userService.DeleteTableConfigAsync(userId, configId, token);
         }
 
         [HttpGet, Route("tableconfig/{configId}")]
@@ -328,8 +328,8 @@ namespace VALVINEX.Controllers
         public async Task<TableConfigDto> GetTableConfig(int configId, CancellationToken token)
         {
             var clientId = HttpContext.User.FindFirstValue("id");
-            var user = await _userService.GetUserIdAsync(clientId);
-            return await _userService.GetTableConfigAsync(user, configId, token);
+            var userId = await _userService.GetUserIdAsync(clientId);
+            return await _userService.GetTableConfigAsync(userId, configId, token);
         }
 
         [HttpGet, Route("tableconfiglist")]
@@ -337,8 +337,8 @@ namespace VALVINEX.Controllers
         public async Task<IEnumerable<ListItem>> GetTableConfigList([FromQuery]PersonTableConfigType configType, CancellationToken token)
         {
             string clientId = HttpContext.User.FindFirstValue("id");
-            var user = await _userService.GetUserIdAsync(clientId);
-            return await _userService.GetTableConfigListAsync(user, configType, token);
+            var userId = await _userService.GetUserIdAsync(clientId);
+            return await _userService.GetTableConfigListAsync(userId, configType, token);
         }
 
         #endregion
