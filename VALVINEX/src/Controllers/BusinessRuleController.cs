@@ -91,8 +91,7 @@ namespace VALVINEX.Controllers
 			// so an aborted request can stop a long run across many orders.
 			string userName = HttpContext.User.FindFirstValue("id");
 			int userId = await _userService.GetUserIdAsync(userName);
-			List<OrderRuleExecutionResultDto> businessRuleResults = await _businessRuleService.ExecuteBusinessRuleAsync(businessRuleId, userId, cancellationToken);
-			return businessRuleResults;
+			return await _businessRuleService.ExecuteBusinessRuleAsync(businessRuleId, userId, cancellationToken);
 		}
 
 		/// <summary>
@@ -109,8 +108,7 @@ namespace VALVINEX.Controllers
 			// per-order list.
 			string userName = HttpContext.User.FindFirstValue("id");
 			int userId = await _userService.GetUserIdAsync(userName);
-			OrderRuleExecutionResultType businessRuleResult = await _businessRuleService.ExecuteBusinessRuleByOrderIdAsync(businessRuleId, userId, orderId, cancellationToken);
-			return businessRuleResult;
+			return await _businessRuleService.ExecuteBusinessRuleByOrderIdAsync(businessRuleId, userId, orderId, cancellationToken);
 		}
 
         /// <summary>
@@ -126,8 +124,7 @@ namespace VALVINEX.Controllers
             List<int> suitableOrderIds = await _businessRuleService.GetBusinessRuleSuitableOrdersAsync(businessRuleId, userId, cancellationToken);
             // The user name, not the numeric id, is passed here, so both the claim value and the
             // resolved id must refer to the same user.
-            List<OrderListItem> result = await _orderService.GetOrdersItemsAsync(suitableOrderIds.ToArray(), userName, cancellationToken);
-            return result;
+            return await _orderService.GetOrdersItemsAsync(suitableOrderIds.ToArray(), userName, cancellationToken);
         }
 
 		/// <summary>

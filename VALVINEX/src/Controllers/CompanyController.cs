@@ -45,9 +45,7 @@ namespace VALVINEX.Controllers
             // missing, the service receives null.
             string userId = HttpContext.User.FindFirstValue("id");
 
-            var result = await _companyService.SearchCompany(term, userId);
-
-            return result;
+            return await _companyService.SearchCompany(term, userId);
         }
 
         [HttpGet]
@@ -59,9 +57,7 @@ namespace VALVINEX.Controllers
 
             // This returns true only when the service confirms that this id, name and user belong
             // together.
-            var result = await _companyService.ValidateCompanyFromNavigationRow(id, userId, companyName);
-
-            return result;
+            return await _companyService.ValidateCompanyFromNavigationRow(id, userId, companyName);
         }
 
         /// <summary>
@@ -73,9 +69,7 @@ namespace VALVINEX.Controllers
         [Route("all/search")]
         public async Task<IEnumerable<ListItem>> SearchAllCompany(string term)
         {
-            var result = await _companyService.SearchAllCompany(term);
-
-            return result;
+            return await _companyService.SearchAllCompany(term);
         }
 
         [HttpGet]

@@ -36,9 +36,8 @@ namespace VALVINEX.Controllers
         {
             // The route segment is passed through unchanged as the dictionary name. Any checking
             // of which domains exist is left to the storage service.
-            var dictionary = await StorageService.GetDictionary(
+            return await StorageService.GetDictionary(
                 domain);
-            return dictionary;
         }
     }
 }

@@ -71,9 +71,7 @@ namespace VALVINEX.Controllers
         [Route("{deliveryId}")]
         public async Task<PackageDeliveryDto> GetDelivery(int deliveryId)
         {
-            var delivery = await _deliveryService.GetDeliveryAsync(deliveryId);
-
-            return delivery;
+            return await _deliveryService.GetDeliveryAsync(deliveryId);
         }
     }
 }

@@ -44,9 +44,7 @@ namespace VALVINEX.Controllers
         public async Task<HistoryResult> GetHistory(int id,
             int type, int? offset, int? limit)
         {
-            var history = await _historyService.GetHistory(id, type, offset ?? 0, limit ?? 100);
-
-            return history;
+            return await _historyService.GetHistory(id, type, offset ?? 0, limit ?? 100);
         }
     }
 }

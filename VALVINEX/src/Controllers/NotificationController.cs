@@ -29,8 +29,7 @@ namespace VALVINEX.Controllers
         {
             var userId = HttpContext.User.FindFirstValue("id");
 
-            var notificationMessages = await _notificationService.GetUserInnAppNotificationMessagesAsync(userId);
-            return notificationMessages;
+            return await _notificationService.GetUserInnAppNotificationMessagesAsync(userId);
         }
 
         [HttpDelete("{messageId}")]

@@ -70,8 +70,7 @@ namespace VALVINEX.Controllers
         public async Task<IEnumerable<ListItem>> GetProjects(int? company)
         {
             var userId = HttpContext.User.FindFirstValue("id");
-            var res = await projectService.GetAvailableProjects(userId, company);
-            return res;
+            return await projectService.GetAvailableProjects(userId, company);
         }
 
         [HttpGet]
@@ -108,9 +107,7 @@ namespace VALVINEX.Controllers
         public async Task<IEnumerable<AttTemplateDto>> GetAttributes(int id)
         {
             var tmplId = await _orderService.GetOrderTemplateId(id);
-            var attributes = await storageService.GetAttributesAsync(tmplId);
-
-            return attributes;
+            return await storageService.GetAttributesAsync(tmplId);
         }
 
 
@@ -121,8 +118,7 @@ namespace VALVINEX.Controllers
             var uid = HttpContext.User.FindFirstValue("id");
             var userId = await userService.GetUserIdAsync(uid);
 
-            var order = await _orderService.GetOrder(id, false, userId);
-            return order;
+            return await _orderService.GetOrder(id, false, userId);
         }
 
         [HttpGet]
@@ -133,8 +129,7 @@ namespace VALVINEX.Controllers
             var uid = HttpContext.User.FindFirstValue("id");
             var userId = await userService.GetUserIdAsync(uid);
 
-            var order = await _orderService.GetOrder(id, true, userId);
-            return order;
+            return await _orderService.GetOrder(id, true, userId);
         }
 
         [HttpGet]
@@ -143,8 +138,7 @@ namespace VALVINEX.Controllers
         {
             var uid = HttpContext.User.FindFirstValue("id");
 
-            var order = await _orderService.GetOrderItem(id, uid);
-            return order;
+            return await _orderService.GetOrderItem(id, uid);
         }
 
         [HttpDelete]
@@ -154,16 +148,14 @@ namespace VALVINEX.Controllers
             var uid = HttpContext.User.FindFirstValue("id");
             var userId = await userService.GetUserIdAsync(uid);
 
-            var result = await _orderService.RemoveOrder(id, userId, files);
-            return result;
+            return await _orderService.RemoveOrder(id, userId, files);
         }
 
         [HttpGet]
         [Route("{id}/rstatus")]
         public async Task<OrderJobStatus> RemovingOrderStatus(int id)
         {
-            var status = await _orderService.GetRemovingStatus(id);
-            return status;
+            return await _orderService.GetRemovingStatus(id);
         }
 
         [HttpGet]
@@ -172,8 +164,7 @@ namespace VALVINEX.Controllers
         {
             var uid = HttpContext.User.FindFirstValue("id");
 
-            var order = await _orderService.GetOrderInfo(id, uid);
-            return order;
+            return await _orderService.GetOrderInfo(id, uid);
         }
 
         [HttpPost]
@@ -195,8 +186,7 @@ namespace VALVINEX.Controllers
             var uid = HttpContext.User.FindFirstValue("id");
             var userId = await userService.GetUserIdAsync(uid);
 
-            var data = await _orderService.UpdateOrder(id, order, userId);
-            return data;
+            return await _orderService.UpdateOrder(id, order, userId);
         }
 
         [HttpGet]
@@ -218,17 +208,14 @@ namespace VALVINEX.Controllers
         {
             var uid = HttpContext.User.FindFirstValue("id");
 
-            var result = await _orderService.ChangeStatus(id, status, uid);
-            return result;
+            return await _orderService.ChangeStatus(id, status, uid);
         }
 
         [HttpGet]
         [Route("{id}/links")]
         public async Task<IEnumerable<OrderRelationItem>> GetOrderLinks(int id)
         {
-            var links = await _orderService.GetOrderLinks(id);
-
-            return links;
+            return await _orderService.GetOrderLinks(id);
         }
 
         [HttpPost]
@@ -238,9 +225,7 @@ namespace VALVINEX.Controllers
             var uid = HttpContext.User.FindFirstValue("id");
             var userId = await userService.GetUserIdAsync(uid);
 
-            var link = await _orderService.CreateLink(from, to, (OrderLinkType)type, userId);
-
-            return link;
+            return await _orderService.CreateLink(from, to, (OrderLinkType)type, userId);
         }
 
         [HttpPut]
@@ -250,9 +235,7 @@ namespace VALVINEX.Controllers
             var uid = HttpContext.User.FindFirstValue("id");
             var userId = await userService.GetUserIdAsync(uid);
 
-            var link = await _orderService.UpdateLink(linkId, from, to, (OrderLinkType)type, userId);
-
-            return link;
+            return await _orderService.UpdateLink(linkId, from, to, (OrderLinkType)type, userId);
         }
 
 
@@ -272,8 +255,7 @@ namespace VALVINEX.Controllers
         {
             var uid = HttpContext.User.FindFirstValue("id");
 
-            var result = await _orderService.SearchOrderForLink(id, (OrderLinkType)type, term, uid);
-            return result;
+            return await _orderService.SearchOrderForLink(id, (OrderLinkType)type, term, uid);
         }
 
         [HttpGet]
@@ -342,8 +324,7 @@ namespace VALVINEX.Controllers
             var uid = HttpContext.User.FindFirstValue("id");
             var userId = await userService.GetUserIdAsync(uid);
 
-            var data = await _orderService.CreateArtifact(id, dto, null, userId, cancellationToken);
-            return data;
+            return await _orderService.CreateArtifact(id, dto, null, userId, cancellationToken);
         }
 
         [HttpPut]
@@ -354,8 +335,7 @@ namespace VALVINEX.Controllers
             var uid = HttpContext.User.FindFirstValue("id");
             var userId = await userService.GetUserIdAsync(uid);
 
-            var data = await _orderService.UpdateArtifact(id, dto, userId, HttpContext.User.IsInRole("Customer") || HttpContext.User.IsInRole("Engineer"));
-            return data;
+            return await _orderService.UpdateArtifact(id, dto, userId, HttpContext.User.IsInRole("Customer") || HttpContext.User.IsInRole("Engineer"));
         }
 
         [HttpDelete]
@@ -400,17 +380,14 @@ namespace VALVINEX.Controllers
         [Route("{orderId}/find/artifact")]
         public async Task<int[]> FindArtifactsByName(int orderId, string name)
         {
-            var artIds = await _orderService.FindArtifactsByName(orderId, name);
-
-            return artIds;
+            return await _orderService.FindArtifactsByName(orderId, name);
         }
 
         [HttpGet]
         [Route("{id}/message/requests")]
         public async Task<IEnumerable<MessageDto>> GetRequests(int id)
         {
-            var messages = await _orderService.GetMessages(id, MessageType.Request);
-            return messages;
+            return await _orderService.GetMessages(id, MessageType.Request);
         }
 
         [HttpGet]
@@ -418,8 +395,7 @@ namespace VALVINEX.Controllers
         [Route("{id}/message/notes")]
         public async Task<IEnumerable<MessageDto>> GetNotes(int id)
         {
-            var messages = await _orderService.GetMessages(id, MessageType.Note);
-            return messages;
+            return await _orderService.GetMessages(id, MessageType.Note);
         }
 
         [HttpGet]
@@ -427,8 +403,7 @@ namespace VALVINEX.Controllers
         [Route("{id}/messages")]
         public async Task<IEnumerable<MessageDto>> GetMessages(int id)
         {
-            var messages = await _orderService.GetMessages(id);
-            return messages;
+            return await _orderService.GetMessages(id);
         }
 
         [HttpPost]
@@ -442,8 +417,7 @@ namespace VALVINEX.Controllers
             message.OrderId = id;
             message.Type = MessageType.Request;
 
-            var data = await _orderService.CreateMessage(message, userId);
-            return data;
+            return await _orderService.CreateMessage(message, userId);
         }
 
         [HttpPost]
@@ -457,8 +431,7 @@ namespace VALVINEX.Controllers
             message.OrderId = id;
             message.Type = MessageType.Note;
 
-            var data = await _orderService.CreateMessage(message, userId);
-            return data;
+            return await _orderService.CreateMessage(message, userId);
         }
 
         [HttpPut]
@@ -471,8 +444,7 @@ namespace VALVINEX.Controllers
 
             message.Id = id;
 
-            var data = await _orderService.UpdateMessage(message, userId, HttpContext.User.IsInRole("Customer") || HttpContext.User.IsInRole("Engineer"));
-            return data;
+            return await _orderService.UpdateMessage(message, userId, HttpContext.User.IsInRole("Customer") || HttpContext.User.IsInRole("Engineer"));
         }
 
         [HttpDelete]
@@ -490,8 +462,7 @@ namespace VALVINEX.Controllers
         [Route("{orderTypeId}/search")]
         public async Task<List<OrderListItem>> SearchOrder(int orderTypeId, [FromQuery] string term, [FromQuery] bool allowEmptyTerm = false)
         {
-            var result = await _orderService.SearchOrder(orderTypeId, term, allowEmptyTerm);
-            return result;
+            return await _orderService.SearchOrder(orderTypeId, term, allowEmptyTerm);
         }
 
         [HttpGet]
@@ -513,8 +484,7 @@ namespace VALVINEX.Controllers
         public async Task<IEnumerable<OrderStatusDto>> GetWorkflowByOrderId(int orderId)
         {
             var orderTypeId = await _orderService.GetOrderTypeId(orderId);
-            var statuses = await workflowService.GetWorkflowByOrderTypeId(orderTypeId, false);
-            return statuses;
+            return await workflowService.GetWorkflowByOrderTypeId(orderTypeId, false);
         }
 
         [HttpGet]
@@ -522,8 +492,7 @@ namespace VALVINEX.Controllers
         public async Task<IEnumerable<SubscriptionListItem>> GetOrderSubscribers(int orderId)
         {
             var uid = HttpContext.User.FindFirstValue("id");
-            var subscribers = await _notificationService.GetOrderSubscribersAsync(orderId, uid, false);
-            return subscribers;
+            return await _notificationService.GetOrderSubscribersAsync(orderId, uid, false);
         }
 
         [HttpPost]
@@ -531,9 +500,7 @@ namespace VALVINEX.Controllers
         public async Task<SubscriptionDto> CreateOrderSunbscriber(int orderId, [FromBody]SubscriptionDto subscriber)
         {
             var uid = HttpContext.User.FindFirstValue("id");
-            var subscription = await _notificationService.CreateOrderSubscriberAsync(orderId, uid, subscriber.UserId);
-
-            return subscription;
+            return await _notificationService.CreateOrderSubscriberAsync(orderId, uid, subscriber.UserId);
         }
 
         [HttpDelete]
@@ -550,8 +517,7 @@ namespace VALVINEX.Controllers
         public async Task<IEnumerable<Tordadex.VALVINEX.ApplicationMonitor.DataModel.Dto.User.UserListItem>> FindAvailableSubscribers(int orderId, string term)
         {
             var uid = HttpContext.User.FindFirstValue("id");
-            var subscribers = await _notificationService.FindAvailableSubscriberForOrdersAsync(orderId, uid, term);
-            return subscribers;
+            return await _notificationService.FindAvailableSubscriberForOrdersAsync(orderId, uid, term);
         }
 
         [HttpGet]
@@ -569,8 +535,7 @@ namespace VALVINEX.Controllers
         public async Task<SubscriptionDto> SubscribeCurrentUser(int orderId)
         {
             var uid = HttpContext.User.FindFirstValue("id");
-            var subscription = await _notificationService.SubscribeCurrentUserForOrderAsync(orderId, uid);
-            return subscription;
+            return await _notificationService.SubscribeCurrentUserForOrderAsync(orderId, uid);
         }
 
         [HttpDelete]
@@ -585,16 +550,14 @@ namespace VALVINEX.Controllers
         [Route("orderlastnumber")]
         public async Task<int> GetOrderLastNumber(int projectId)
         {
-            var lastOrderNumber = await _orderService.GetOrderLastNumberAsync(projectId);
-            return lastOrderNumber;
+            return await _orderService.GetOrderLastNumberAsync(projectId);
         }
 
         [HttpGet]
         [Route("packagelastnumber")]
         public async Task<int> GetPackageLastNumber(int projectId)
         {
-            var lastPackageNumber = await _orderService.GetPackageLastNumberAsync(projectId);
-            return lastPackageNumber;
+            return await _orderService.GetPackageLastNumberAsync(projectId);
         }
 
         [HttpGet]
@@ -602,8 +565,7 @@ namespace VALVINEX.Controllers
         public async Task<List<string>> GetOrderStatuses(int? organizationId, int? projectId)
         {
             var uid = HttpContext.User.FindFirstValue("id");
-            var result = await _orderService.GetOrderStatusesAsync(projectId, organizationId, uid);
-            return result;
+            return await _orderService.GetOrderStatusesAsync(projectId, organizationId, uid);
         }
 
         [HttpGet]
@@ -611,8 +573,7 @@ namespace VALVINEX.Controllers
         public async Task<List<string>> GetOrderTypes(int? organizationId, int? projectId)
         {
             var uid = HttpContext.User.FindFirstValue("id");
-            var result = await _orderService.GetOrderTypesAsync(projectId, organizationId, uid);
-            return result;
+            return await _orderService.GetOrderTypesAsync(projectId, organizationId, uid);
         }
 
         [HttpGet]
@@ -620,8 +581,7 @@ namespace VALVINEX.Controllers
         public async Task<List<string>> GetPackagingTechnologies(int? organizationId, int? projectId)
         {
             var uid = HttpContext.User.FindFirstValue("id");
-            var result = await _orderService.GetPackagingTechnologiesAsync(projectId, organizationId, uid);
-            return result;
+            return await _orderService.GetPackagingTechnologiesAsync(projectId, organizationId, uid);
         }
 
         [HttpGet]
@@ -629,8 +589,7 @@ namespace VALVINEX.Controllers
         public async Task<List<string>> GetComplexities(int? organizationId, int? projectId)
         {
             var uid = HttpContext.User.FindFirstValue("id");
-            var result = await _orderService.GetComplexitiesAsync(projectId, organizationId, uid);
-            return result;
+            return await _orderService.GetComplexitiesAsync(projectId, organizationId, uid);
         }
 
         [HttpGet]
@@ -638,8 +597,7 @@ namespace VALVINEX.Controllers
         public async Task<List<string>> GetPriorities(int? organizationId, int? projectId)
         {
             var uid = HttpContext.User.FindFirstValue("id");
-            var result = await _orderService.GetPriorities(projectId, organizationId, uid);
-            return result;
+            return await _orderService.GetPriorities(projectId, organizationId, uid);
         }
 
         [HttpGet]
@@ -647,8 +605,7 @@ namespace VALVINEX.Controllers
         public async Task<List<string>> GetAssigneeListAsync(int? organizationId, int? projectId)
         {
             var uid = HttpContext.User.FindFirstValue("id");
-            var result = await _orderService.GetUserAttributeValuesAsync(projectId, organizationId, uid, "Assignee");
-            return result;
+            return await _orderService.GetUserAttributeValuesAsync(projectId, organizationId, uid, "Assignee");
         }
 
         [HttpGet]
@@ -656,8 +613,7 @@ namespace VALVINEX.Controllers
         public async Task<List<string>> GetCreatorListAsync(int? organizationId, int? projectId)
         {
             var uid = HttpContext.User.FindFirstValue("id");
-            var result = await _orderService.GetUserAttributeValuesAsync(projectId, organizationId, uid, "Creator");
-            return result;
+            return await _orderService.GetUserAttributeValuesAsync(projectId, organizationId, uid, "Creator");
         }
 
         [HttpGet]
@@ -665,8 +621,7 @@ namespace VALVINEX.Controllers
         public async Task<List<string>> GetQAEngineerListAsync(int? organizationId, int? projectId)
         {
             var uid = HttpContext.User.FindFirstValue("id");
-            var result = await _orderService.GetUserAttributeValuesAsync(projectId, organizationId, uid, "QAEngineer");
-            return result;
+            return await _orderService.GetUserAttributeValuesAsync(projectId, organizationId, uid, "QAEngineer");
         }
 
         [HttpGet]
@@ -674,8 +629,7 @@ namespace VALVINEX.Controllers
         public async Task<List<string>> GetPackagingEngineerListAsync(int? organizationId, int? projectId)
         {
             var uid = HttpContext.User.FindFirstValue("id");
-            var result = await _orderService.GetUserAttributeValuesAsync(projectId, organizationId, uid, "PackagingEngineer");
-            return result;
+            return await _orderService.GetUserAttributeValuesAsync(projectId, organizationId, uid, "PackagingEngineer");
         }
     }
 }

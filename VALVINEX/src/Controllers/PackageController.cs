@@ -57,8 +57,7 @@ namespace VALVINEX.Controllers
             var email = HttpContext.User.FindFirstValue("id");
 
             var packagesData = await packageService.GetAll(options, email);
-            var packages = new PageResult<PackageShortData>(packagesData.Packages, Request.GetNextPageLink(options?.Top?.Value ?? 10), packagesData.TotalCount);
-            return packages;
+            return new PageResult<PackageShortData>(packagesData.Packages, Request.GetNextPageLink(options?.Top?.Value ?? 10), packagesData.TotalCount);
         }
 
         [HttpGet("{id}")]
@@ -98,8 +97,7 @@ namespace VALVINEX.Controllers
 
             var email = HttpContext.User.FindFirstValue("id");
             var userId = await userService.GetUserIdAsync(email);
-            var package = await packageService.CreatePackage(generalData, packageData, order, userId);
-            return package;
+            return await packageService.CreatePackage(generalData, packageData, order, userId);
         }
 
         [HttpGet("projects")]
@@ -112,31 +110,27 @@ namespace VALVINEX.Controllers
         [HttpGet("{id}/repository")]
         public async Task<Repository> GetPackageRepository(int id)
         {
-            var repository = await packageService.PackageRepository(id);
-            return repository;
+            return await packageService.PackageRepository(id);
         }
 
         [HttpGet("{id}/lastdelivery")]
         public async Task<PackageDeliveryFoldersStructureDto> GetPackageLastDeliveryFolders(int id)
         {
-            var folders = await packageService.GetLastDelivery(id);
-            return folders;
+            return await packageService.GetLastDelivery(id);
         }
 
         [HttpPost("{id}/delivery")]
         [Authorize(Roles = "Administrator,Engineer")]
         public async Task<PackageDeliveryShortDto> CreateDelivery(int id, PackageDeliveryShortDto deliveryDto)
         {
-            var delivery = await packageService.CreateDelivery(id, deliveryDto);
-            return delivery;
+            return await packageService.CreateDelivery(id, deliveryDto);
         }
 
         [HttpPut("{id}/delivery/{deliveryId}")]
         [Authorize(Roles = "Administrator,Engineer")]
         public async Task<PackageDeliveryUpdateDto> UpdateDelivery(int id, int deliveryId, PackageDeliveryUpdateDto deliveryDto)
         {
-            var delivery = await packageService.UpdateDelivery(id, deliveryId, deliveryDto);
-            return delivery;
+            return await packageService.UpdateDelivery(id, deliveryId, deliveryDto);
         }
 
         [HttpPut("{id}")]
@@ -154,8 +148,7 @@ namespace VALVINEX.Controllers
 
             var email = HttpContext.User.FindFirstValue("id");
             var userId = await userService.GetUserIdAsync(email);
-            var package = await packageService.UpdatePackage(id, packageGeneralData, packageData, userId);
-            return package;
+            return await packageService.UpdatePackage(id, packageGeneralData, packageData, userId);
         }
 
         [HttpPut("{id}/foldersflags")]
@@ -201,15 +194,13 @@ namespace VALVINEX.Controllers
             var templateId = await packageService.GetPackageTemplateId(id);
             if (!templateId.HasValue)
                 throw new NotFoundEntityException("Package type is not found");
-            var attributes = await storageService.GetAttributesAsync(templateId.Value);
-            return attributes;
+            return await storageService.GetAttributesAsync(templateId.Value);
         }
 
         [HttpGet("{id}/links")]
         public async Task<IEnumerable<OrderRelationItem>> GetLinks(int id)
         {
-            var orders = await packageService.GetLinks(id);
-            return orders;
+            return await packageService.GetLinks(id);
         }
 
         [HttpGet("from/order/{orderId}")]
@@ -223,8 +214,7 @@ namespace VALVINEX.Controllers
         [HttpGet("order/{orderId}/search")]
         public async Task<List<PackageShortData>> SearchPackageForOrderLink(int orderId, [FromQuery] string term, [FromQuery] bool allowEmptyTerm = false)
         {
-            var packages = await packageService.SearchPackageForOrderLink(orderId, term, allowEmptyTerm);
-            return packages;
+            return await packageService.SearchPackageForOrderLink(orderId, term, allowEmptyTerm);
         }
 
         [HttpGet("{id}/info")]
@@ -246,8 +236,7 @@ namespace VALVINEX.Controllers
         public async Task<IEnumerable<SubscriptionListItem>> GetPackageSubscribers(int packageId)
         {
             var email = HttpContext.User.FindFirstValue("id");
-            var subscribers = await _notificationService.GetPackageSubscribersAsync(packageId, email, false);
-            return subscribers;
+            return await _notificationService.GetPackageSubscribersAsync(packageId, email, false);
         }
 
         [HttpPost("{packageId}/subscriber")]
@@ -255,8 +244,7 @@ namespace VALVINEX.Controllers
         {
             var currentUserEmail = HttpContext.User.FindFirstValue("id");
 
-            var subscription = await _notificationService.CreatePackageSubscriberAsync(packageId, currentUserEmail, subscriber.UserId);
-            return subscription;
+            return await _notificationService.CreatePackageSubscriberAsync(packageId, currentUserEmail, subscriber.UserId);
         }
 
         [HttpDelete("{packageId}/subscriber/{subscribtionId}")]
@@ -271,8 +259,7 @@ namespace VALVINEX.Controllers
         public async Task<IEnumerable<UserListItem>> FindAvailableSubscribers(int packageId, string term)
         {
             var email = HttpContext.User.FindFirstValue("id");
-            var users = await _notificationService.FindAvailableSubscriberForPackageAsync(packageId, email, term);
-            return users;
+            return await _notificationService.FindAvailableSubscriberForPackageAsync(packageId, email, term);
         }
 
         [HttpGet("{packageId}/subscriber/current")]
@@ -287,8 +274,7 @@ namespace VALVINEX.Controllers
         public async Task<SubscriptionDto> SubscribeCurrentUser(int packageId)
         {
             var email = HttpContext.User.FindFirstValue("id");
-            var subscribtion = await _notificationService.SubscribeCurrentUserForPackageAsync(packageId, email);
-            return subscribtion;
+            return await _notificationService.SubscribeCurrentUserForPackageAsync(packageId, email);
         }
 
         [HttpDelete("{packageId}/subscriber/current")]
@@ -302,40 +288,35 @@ namespace VALVINEX.Controllers
         public async Task<List<string>> GetPackagingTechnologies(int? organizationId, int? projectId)
         {
             var email = HttpContext.User.FindFirstValue("id");
-            var technologiesList = await packageService.GetPackagingTechnologiesAsync(projectId, organizationId, email);
-            return technologiesList;
+            return await packageService.GetPackagingTechnologiesAsync(projectId, organizationId, email);
         }
 
         [HttpGet("supportedOs")]
         public async Task<List<string>> GetSupportedOs(int? organizationId, int? projectId)
         {
             var email = HttpContext.User.FindFirstValue("id");
-            var technologiesList = await packageService.GetSupportedOsAsync(projectId, organizationId, email);
-            return technologiesList;
+            return await packageService.GetSupportedOsAsync(projectId, organizationId, email);
         }
 
         [HttpGet("architectures")]
         public async Task<List<string>> GetArchitectures(int? organizationId, int? projectId)
         {
             var email = HttpContext.User.FindFirstValue("id");
-            var technologiesList = await packageService.GetArchitecturesAsync(projectId, organizationId, email);
-            return technologiesList;
+            return await packageService.GetArchitecturesAsync(projectId, organizationId, email);
         }
 
         [HttpGet("rebootes")]
         public async Task<List<string>> GetRebootValues(int? organizationId, int? projectId)
         {
             var email = HttpContext.User.FindFirstValue("id");
-            var technologiesList = await packageService.GetRebootValues(projectId, organizationId, email);
-            return technologiesList;
+            return await packageService.GetRebootValues(projectId, organizationId, email);
         }
 
         [HttpGet("authors")]
         public async Task<List<string>> GetAuthorsListAsync(int? organizationId, int? projectId)
         {
             var email = HttpContext.User.FindFirstValue("id");
-            var authors = await packageService.GetUserAttributeValuesAsync(projectId, organizationId, email, "Author");
-            return authors;
+            return await packageService.GetUserAttributeValuesAsync(projectId, organizationId, email, "Author");
         }
     }
 }

@@ -35,8 +35,7 @@ namespace VALVINEX.Controllers
         [Route("{id}")]
         public async Task<RepositoryListItem> GetOperationalShare(int id)
         {
-            var share = await _projectService.GetRepository(id);
-            return share;
+            return await _projectService.GetRepository(id);
         }
     }
 }

@@ -19,12 +19,11 @@ namespace VALVINEX.Controllers
         [HttpGet("info")]
         public ServerInfoDto GetServerInfo()
         {
-            var si = new ServerInfoDto
+            return new ServerInfoDto
             {
                 CompatibilityVersion = ServerVersion.CompatibilityVersion,
                 ServerVersion = Assembly.GetEntryAssembly()?.GetCustomAttribute<AssemblyInformationalVersionAttribute>()?.InformationalVersion
             };
-            return si;
         }
 
     }

@@ -54,15 +54,13 @@ namespace VALVINEX.Controllers
         {
             Person person = await _userService.Login(loginData);
 
-            LoginResult result = new LoginResult
+            return new LoginResult
             {
                 Name = person.FullName,
                 Email = person.Email,
                 Phone = person.Phone,
                 Token = GetToken(person)
             };
-            
-            return result;
         }
 
         private string GetToken(Person person)
@@ -97,15 +95,13 @@ namespace VALVINEX.Controllers
         {
             string username = HttpContext.User.FindFirstValue("id");
             var person = await _userService.LoginInfo(username);
-            var result = new LoginResult
+            return new LoginResult
             {
                 Name = person.FullName,
                 Email = person.Email,
                 Phone = person.Phone,
                 Token = GetToken(person)
             };
-
-            return result;
         }
 
         [HttpPut]
@@ -137,16 +133,14 @@ namespace VALVINEX.Controllers
         public async Task<UserValue> GetUserValue()
         {
             string username = HttpContext.User.FindFirstValue("id");
-            var value = await _userService.GetUserValue(username);
-            return value;
+            return await _userService.GetUserValue(username);
         }
 
         [HttpGet, Route("roles")]
         [Authorize(Roles = "Administrator,Engineer,Customer")]
         public async Task<IEnumerable<RoleData>> GetRoles()
         {
-            var roles = await _userService.GetRoles();
-            return roles;
+            return await _userService.GetRoles();
         }
 
         [HttpPost]
@@ -156,8 +150,7 @@ namespace VALVINEX.Controllers
             string userName = HttpContext.User.FindFirstValue("id");
             int userId = await _userService.GetUserIdAsync(userName);
 
-            var result = await _userService.CreateUser(user, userId);
-            return result;
+            return await _userService.CreateUser(user, userId);
         }
 
         [HttpPut]
@@ -174,8 +167,7 @@ namespace VALVINEX.Controllers
 
             user.Id = id;
             int userId = await _userService.GetUserIdAsync(userName);
-            var result = await _userService.UpdateUser(user, userId);
-            return result;
+            return await _userService.UpdateUser(user, userId);
         }
 
         [HttpGet]
@@ -190,8 +182,7 @@ namespace VALVINEX.Controllers
                 throw new ForbidenException("Access denied");
             }
 
-            var result = await _userService.GetUserProjectsAsync(userId);
-            return result;
+            return await _userService.GetUserProjectsAsync(userId);
         }
 
         [HttpPut]
@@ -263,8 +254,7 @@ namespace VALVINEX.Controllers
         [Authorize(Roles = "Administrator,Engineer,Customer")]
         public async Task<IEnumerable<UserListItem>> SearchUsers(string term)
         {
-            var users = await _userService.SearchUsers(term);
-            return users;
+            return await _userService.SearchUsers(term);
         }
 
         [HttpPost, Route("users/block")]
@@ -292,8 +282,7 @@ namespace VALVINEX.Controllers
         [Authorize(Roles = "Administrator,Engineer,Customer")]
         public async Task<ListItem> FindUser([FromQuery] string fullName, [FromQuery] string email)
         {
-            var user = await _userService.FindUser(fullName, email);
-            return user;
+            return await _userService.FindUser(fullName, email);
         }
 
         [HttpPost, Route("tableconfig")]
