@@ -964,7 +964,6 @@ namespace VALVINEX.Controllers
         [Authorize(Roles = "Administrator")]
         public async Task<EmailTemplate> GetOrderEmailTemplate(int projectId)
         {
-            var userEmail = HttpContext.User.FindFirstValue("id");
             return  await _projectService.GetOrderTemplateAsync(projectId);
         }
 
@@ -972,7 +971,6 @@ namespace VALVINEX.Controllers
         [Authorize(Roles = "Administrator")]
         public async Task SaveOrderEmailTemplate(int projectId, EmailTemplate emailTemplate)
         {
-            var userEmail = HttpContext.User.FindFirstValue("id");
             await _projectService.SaveOrderTemplateAsync(projectId, emailTemplate);
         }
 
@@ -980,7 +978,6 @@ namespace VALVINEX.Controllers
         [Authorize(Roles = "Administrator")]
         public async Task<EmailTemplate> ResetOrderEmailTemplate(int projectId)
         {
-            var userEmail = HttpContext.User.FindFirstValue("id");
             return await _projectService.ResetOrderTemplateAsync(projectId);
         }
         #endregion
