@@ -29,8 +29,7 @@ namespace VALVINEX.Controllers
         {
             var userId = HttpContext.User.FindFirstValue("id");
 
-            var notificationMessages = await _notificationService.GetUserInnAppNotificationMessagesAsync(userId);
-            return notificationMessages;
+            return await _notificationService.GetUserInnAppNotificationMessagesAsync(userId);
         }
 
         [HttpDelete("{messageId}")]
@@ -71,8 +70,8 @@ namespace VALVINEX.Controllers
 
             var applicationNotifications = messages.Count(m => m.Subject == Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.ActionSubjectType.Application);
             var belongedApplicationsNotifications = messages.Where(m => m.Subject!= Tordadex.VALVINEX.ApplicationMonitor.DataModel.Entities.ActionSubjectType.Application)
-                .GroupBy(message => new {message.EntityId, message.Action, message.Subject, idUserInitialService = message.Initiator?.Id})
-                .Select(message => GroupByTime(message)).Sum();
+                .GroupBy(message => new {message.EntityId, message.Action, message.Subject, InitiatorId = message.Initiator?.Id})
+                .Select(group => GroupByTime(group)).Sum();
 
             return belongedApplicationsNotifications + applicationNotifications;
         }
