@@ -47,9 +47,7 @@ namespace VALVINEX.Controllers
             int projectId,
             CancellationToken cancellationToken)
         {
-            var result = await _kpiTrackerService.GetKpiMetricsListAsync(projectId, cancellationToken);
-
-            return result;
+            return await _kpiTrackerService.GetKpiMetricsListAsync(projectId, cancellationToken);
         }
 
         /// <summary>
@@ -67,9 +65,7 @@ namespace VALVINEX.Controllers
             CreateKpiMetricsDto dto,
             CancellationToken cancellationToken)
         {
-            var result = await _kpiTrackerService.CreateKpiMetrics(dto, cancellationToken);
-
-            return result;
+            return await _kpiTrackerService.CreateKpiMetrics(dto, cancellationToken);
         }
 
         /// <summary>
@@ -89,9 +85,7 @@ namespace VALVINEX.Controllers
             int orderTypeId,
             CancellationToken cancellationToken)
         {
-            var result = await _kpiTrackerService.GetKpiMetrics(orderTypeId, cancellationToken);
-
-            return result;
+            return await _kpiTrackerService.GetKpiMetrics(orderTypeId, cancellationToken);
         }
 
         /// <summary>
@@ -104,9 +98,7 @@ namespace VALVINEX.Controllers
             int orderTypeId,
             CancellationToken cancellationToken)
         {
-            var result = await _kpiTrackerService.FindKpiMetricsByOrderType(orderTypeId, cancellationToken);
-
-            return result;
+            return await _kpiTrackerService.FindKpiMetricsByOrderType(orderTypeId, cancellationToken);
         }
 
         /// <summary>
@@ -139,9 +131,7 @@ namespace VALVINEX.Controllers
             KpiMetricsDto dto,
             CancellationToken cancellationToken)
         {
-            var result = await _kpiTrackerService.SaveMetricsAsDraft(dto, cancellationToken);
-
-            return result;
+            return await _kpiTrackerService.SaveMetricsAsDraft(dto, cancellationToken);
         }
 
         /// <summary>
@@ -158,9 +148,7 @@ namespace VALVINEX.Controllers
             KpiMetricsDto dto,
             CancellationToken cancellationToken)
         {
-            var result = await _kpiTrackerService.ApplyChangesKpiMetrics(dto, cancellationToken);
-
-            return result;
+            return await _kpiTrackerService.ApplyChangesKpiMetrics(dto, cancellationToken);
         }
 
         /// <summary>
@@ -177,9 +165,7 @@ namespace VALVINEX.Controllers
             int orderTypeId,
             CancellationToken cancellationToken)
         {
-            var result = await _kpiTrackerService.DiscardChangesKpiMetrics(orderTypeId, cancellationToken);
-
-            return result;
+            return await _kpiTrackerService.DiscardChangesKpiMetrics(orderTypeId, cancellationToken);
         }
 
         /// <summary>
@@ -200,9 +186,7 @@ namespace VALVINEX.Controllers
         public async Task<bool> CheckMetrics(KpiMetricsDto dto,
             CancellationToken cancellationToken)
         {
-            var result = await _kpiTrackerService.CheckMetrics(dto, cancellationToken);
-
-            return result;
+            return await _kpiTrackerService.CheckMetrics(dto, cancellationToken);
         }
 
         /// <summary>
@@ -221,9 +205,7 @@ namespace VALVINEX.Controllers
             KpiMetricsDto dto,
             CancellationToken cancellationToken)
         {
-            var result = await _kpiTrackerService.UpdateMetricsStructure(dto, cancellationToken);
-
-            return result;
+            return await _kpiTrackerService.UpdateMetricsStructure(dto, cancellationToken);
         }
 
         #endregion
@@ -248,9 +230,7 @@ namespace VALVINEX.Controllers
             [FromBody]KpiMetricsDto dto,
             CancellationToken cancellationToken)
         {
-            var result = await _kpiTrackerService.CreateKpiMetricsTemplate(templateName, dto, cancellationToken);
-
-            return result;
+            return await _kpiTrackerService.CreateKpiMetricsTemplate(templateName, dto, cancellationToken);
         }
 
         /// <summary>
@@ -264,9 +244,7 @@ namespace VALVINEX.Controllers
         public async Task<List<ListItem>> GetKpiMetricsTemplates(
             CancellationToken cancellationToken)
         {
-            var result = await _kpiTrackerService.GetKpiMetricsTemplates(cancellationToken);
-
-            return result;
+            return await _kpiTrackerService.GetKpiMetricsTemplates(cancellationToken);
         }
 
         /// <summary>
@@ -290,10 +268,8 @@ namespace VALVINEX.Controllers
             [FromQuery]int? calendarId,
             CancellationToken cancellationToken)
         {
-            var result = await _kpiTrackerService
+            return await _kpiTrackerService
                 .ApplyKpiMetricsTemplate(templateId, orderTypeId, calendarId, cancellationToken);
-
-            return result;
         }
 
         /// <summary>
@@ -323,9 +299,7 @@ namespace VALVINEX.Controllers
             string templateName,
             CancellationToken cancellationToken)
         {
-            var result = await _kpiTrackerService.FindKpiMetricsTemplateByName(templateName, cancellationToken);
-
-            return result;
+            return await _kpiTrackerService.FindKpiMetricsTemplateByName(templateName, cancellationToken);
         }
 
         #endregion
@@ -348,9 +322,7 @@ namespace VALVINEX.Controllers
             int orderId,
             CancellationToken cancellationToken)
         {
-            var result = await _kpiTrackerService.GetOrderKpiMetrics(orderId, cancellationToken);
-
-            return result;
+            return await _kpiTrackerService.GetOrderKpiMetrics(orderId, cancellationToken);
         }
 
         #endregion

@@ -49,8 +49,7 @@ namespace VALVINEX.Controllers
             // role check alone does not prove the key is still known or that the API is enabled.
             var apiKey = await HttpContext.GetTokenAsync("access_token");
             await _publicApiService.CheckApiIsEnabledAndTokenExists(apiKey, cancellationToken);
-            var list = await _publicApiService.GetProjects(cancellationToken);
-            return list;
+            return await _publicApiService.GetProjects(cancellationToken);
         }
 
         [SwaggerDescription("")]
@@ -61,8 +60,7 @@ namespace VALVINEX.Controllers
         {
             var apiKey = await HttpContext.GetTokenAsync("access_token");
             await _publicApiService.CheckApiIsEnabledAndTokenExists(apiKey, cancellationToken);
-            var list = await _publicApiService.GetUsers(cancellationToken);
-            return list;
+            return await _publicApiService.GetUsers(cancellationToken);
         }
 
         [SwaggerDescription("")]
@@ -73,8 +71,7 @@ namespace VALVINEX.Controllers
         {
             var apiKey = await HttpContext.GetTokenAsync("access_token");
             await _publicApiService.CheckApiIsEnabledAndTokenExists(apiKey, cancellationToken);
-            var list = await _publicApiService.GetProjectUsers(projectId, cancellationToken);
-            return list;
+            return await _publicApiService.GetProjectUsers(projectId, cancellationToken);
         }
 
         [SwaggerDescription("")]
@@ -85,8 +82,7 @@ namespace VALVINEX.Controllers
         {
             var apiKey = await HttpContext.GetTokenAsync("access_token");
             await _publicApiService.CheckApiIsEnabledAndTokenExists(apiKey, cancellationToken);
-            var list = await _publicApiService.GetOrderTypes(projectId, cancellationToken);
-            return list;
+            return await _publicApiService.GetOrderTypes(projectId, cancellationToken);
         }
 
         [SwaggerDescription("")]
@@ -97,8 +93,7 @@ namespace VALVINEX.Controllers
         {
             var apiKey = await HttpContext.GetTokenAsync("access_token");
             await _publicApiService.CheckApiIsEnabledAndTokenExists(apiKey, cancellationToken);
-            var list = await _publicApiService.GetAttributes(orderTypeId, cancellationToken);
-            return list;
+            return await _publicApiService.GetAttributes(orderTypeId, cancellationToken);
         }
 
         [SwaggerDescription("")]
@@ -111,8 +106,7 @@ namespace VALVINEX.Controllers
             await _publicApiService.CheckApiIsEnabledAndTokenExists(apiKey, cancellationToken);
             // Unlike the other list calls, this one does not pass the cancellation token to the
             // service.
-            var list = await _publicApiService.GetStatuses(orderTypeId);
-            return list;
+            return await _publicApiService.GetStatuses(orderTypeId);
         }
 
         [SwaggerDescription("")]
@@ -123,8 +117,7 @@ namespace VALVINEX.Controllers
         {
             var apiKey = await HttpContext.GetTokenAsync("access_token");
             await _publicApiService.CheckApiIsEnabledAndTokenExists(apiKey, cancellationToken);
-            var list = await _publicApiService.GetOrders(projectId, cancellationToken);
-            return list;
+            return await _publicApiService.GetOrders(projectId, cancellationToken);
         }
 
         [SwaggerDescription("")]
@@ -135,8 +128,7 @@ namespace VALVINEX.Controllers
         {
             var apiKey = await HttpContext.GetTokenAsync("access_token");
             await _publicApiService.CheckApiIsEnabledAndTokenExists(apiKey, cancellationToken);
-            var order = await _publicApiService.GetOrder(orderIdOrRecordId, cancellationToken);
-            return order;
+            return await _publicApiService.GetOrder(orderIdOrRecordId, cancellationToken);
         }
 
         [SwaggerDescription("")]
@@ -179,8 +171,7 @@ namespace VALVINEX.Controllers
         {
             var apiKey = await HttpContext.GetTokenAsync("access_token");
             await _publicApiService.CheckApiIsEnabledAndTokenExists(apiKey, cancellationToken);
-            var orderSla = await _publicApiService.GetOrderSlaAsync(orderIdOrRecordId, cancellationToken);
-            return orderSla;
+            return await _publicApiService.GetOrderSlaAsync(orderIdOrRecordId, cancellationToken);
         }
 
         [SwaggerDescription("")]

@@ -42,18 +42,14 @@ namespace VALVINEX.Controllers
         [Route("dateFormats")]
         public async Task<List<DateFormatDto>> GetDateFormatsAsync()
         {
-            var result = await _systemSettingsService.GetFormatsAsync(FormatType.DateFormat);
-
-            return result;
+            return await _systemSettingsService.GetFormatsAsync(FormatType.DateFormat);
         }
 
         [HttpGet]
         [Route("timeFormats")]
         public async Task<List<DateFormatDto>> GetTimeFormatsAsync()
         {
-            var result = await _systemSettingsService.GetFormatsAsync(FormatType.TimeFormat);
-
-            return result;
+            return await _systemSettingsService.GetFormatsAsync(FormatType.TimeFormat);
         }
 
         /// <summary>
@@ -64,18 +60,14 @@ namespace VALVINEX.Controllers
         [Route("dateFormat")]
         public async Task<DateFormatDto> GetSystemDateFormatAsync()
         {
-            var result = await _systemSettingsService.GetSelectedFormatAsync(FormatType.DateFormat);
-
-            return result;
+            return await _systemSettingsService.GetSelectedFormatAsync(FormatType.DateFormat);
         }
 
         [HttpGet]
         [Route("timeFormat")]
         public async Task<DateFormatDto> GetSystemTimeFormatAsync()
         {
-            var result = await _systemSettingsService.GetSelectedFormatAsync(FormatType.TimeFormat);
-
-            return result;
+            return await _systemSettingsService.GetSelectedFormatAsync(FormatType.TimeFormat);
         }
 
         /// <summary>
@@ -103,9 +95,7 @@ namespace VALVINEX.Controllers
         [Route("smtp")]
         public async Task<SmtpSettings> GetSmtpSettings()
         {
-            var result = await _systemSettingsService.GetSmtpSettingsAsync();
-
-            return result;
+            return await _systemSettingsService.GetSmtpSettingsAsync();
         }
 
         [Authorize(Roles = "Administrator")]
@@ -125,9 +115,7 @@ namespace VALVINEX.Controllers
         [Route("smtp/test")]
         public async Task<TestSmtpResultDto> TestSmtpSettings(SmtpSettings settings)
         {
-            var result = await _systemSettingsService.TestSmtpSettingsAsync(settings);
-
-            return result;
+            return await _systemSettingsService.TestSmtpSettingsAsync(settings);
         }
 
         /// <summary>
@@ -139,9 +127,7 @@ namespace VALVINEX.Controllers
         [Route("enableemailnotifications")]
         public async Task<bool> GetEmailNotificationsFlagAsync()
         {
-            var result = await _systemSettingsService.GetEmailNotificationsFlagAsync();
-
-            return result;
+            return await _systemSettingsService.GetEmailNotificationsFlagAsync();
         }
 
         [HttpPut]
@@ -185,9 +171,7 @@ namespace VALVINEX.Controllers
         [Route("api")]
         public async Task<bool> GetEnabledApiAsync()
         {
-            var result = await _systemSettingsService.GetEnabledApiAsync();
-
-            return result;
+            return await _systemSettingsService.GetEnabledApiAsync();
         }
 
         /// <summary>
@@ -218,9 +202,7 @@ namespace VALVINEX.Controllers
         [Route("tokens")]
         public async Task<List<ApiTokenDto>> GetApiTokens(CancellationToken cancellationToken)
         {
-            var result = await _systemSettingsService.GetApiTokens(cancellationToken);
-
-            return result;
+            return await _systemSettingsService.GetApiTokens(cancellationToken);
         }
         
         [HttpGet]
@@ -228,9 +210,7 @@ namespace VALVINEX.Controllers
         [Route("token/{id}")]
         public async Task<ApiTokenDto> GetApiToken(int id, CancellationToken cancellationToken)
         {
-            var result = await _systemSettingsService.GetApiToken(id, cancellationToken);
-
-            return result;
+            return await _systemSettingsService.GetApiToken(id, cancellationToken);
         }
 
         [HttpPost]
@@ -238,9 +218,7 @@ namespace VALVINEX.Controllers
         [Route("token")]
         public async Task<ApiTokenDto> CreateApiToken(ApiTokenDto dto, CancellationToken cancellationToken)
         {
-            var result = await _systemSettingsService.CreateApiToken(dto, cancellationToken);
-
-            return result;
+            return await _systemSettingsService.CreateApiToken(dto, cancellationToken);
         }
 
         /// <summary>
@@ -252,9 +230,7 @@ namespace VALVINEX.Controllers
         [Route("token/{id}")]
         public async Task<ApiTokenDto> UpdateApiToken(int id, ApiTokenDto dto, CancellationToken cancellationToken)
         {
-            var result = await _systemSettingsService.UpdateApiToken(id, dto, cancellationToken);
-
-            return result;
+            return await _systemSettingsService.UpdateApiToken(id, dto, cancellationToken);
         }
 
         [HttpDelete]
@@ -274,9 +250,7 @@ namespace VALVINEX.Controllers
         [Route("tokens/search")]
         public async Task<List<int>> GetApiTokenIdsByName(string name, CancellationToken cancellationToken)
         {
-            var result = await _systemSettingsService.GetApiTokenIdsByName(name, cancellationToken);
-
-            return result;
+            return await _systemSettingsService.GetApiTokenIdsByName(name, cancellationToken);
         }
     }
 }
