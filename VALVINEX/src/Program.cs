@@ -20,7 +20,7 @@ namespace VALVINEX
 {
     public class Program
     {
-        static public System.Int32 Main(string[] args)
+        static public int Main(string[] args)
         {
             var host = CreateWebHostBuilder(args).Build();
             var quit = false;
@@ -106,7 +106,7 @@ namespace VALVINEX
 
                                     if (!userManager.IsUserExist(userName))
                                     {
-                                        var result = userManager.CreateUser(newUser).Result;
+                                        _ = userManager.CreateUser(newUser).Result;
                                     }
                                 }
                                 quit = true;
@@ -153,10 +153,10 @@ namespace VALVINEX
                     });
             }
 
-            return builder.ConfigureLogging((hostingContext, builder) =>
+            return builder.ConfigureLogging((hostingContext, logging) =>
             {
                 var section = hostingContext.Configuration.GetSection("Logging");
-                builder.AddFile(section);
+                logging.AddFile(section);
             })
             .ConfigureWebHostDefaults(webBuilder => {
                 webBuilder.UseStartup<Startup>();
