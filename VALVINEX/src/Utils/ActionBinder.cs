@@ -41,7 +41,7 @@ namespace VALVINEX.Utils
                 return Task.CompletedTask;
             }
 
-            JsonUtils.TranformToDTO(actionDataObject);
+            JsonUtils.TransformToDTO(actionDataObject);
             // The raw JSON is kept in HttpContext.Items for later use in the request; Add throws
             // if the key is already present.
             bindingContext.HttpContext.Items.Add(ActionJsonKey, json);

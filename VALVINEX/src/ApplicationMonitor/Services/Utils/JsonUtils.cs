@@ -48,7 +48,7 @@ namespace Tordadex.VALVINEX.ApplicationMonitor.Services.Utils
         /// Drops JSON metadata properties ($id, $ref, $type, ...) so that only data fields bind and
         /// count as set.
         /// </summary>
-        public static void TranformToDTO(JObject obj)
+        public static void TransformToDTO(JObject obj)
         {
             obj.Descendants().OfType<JProperty>().Where(p => p.Name.StartsWith("$")).ToList().ForEach(p => p.Remove());
         }
