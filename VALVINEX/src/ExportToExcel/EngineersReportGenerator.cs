@@ -492,9 +492,9 @@ namespace VALVINEX.ExportToExcel
         /// </summary>
         private static void SetCellValue(WorksheetPart worksheetPart, string address, string value)
         {
-            var projectsCell = worksheetPart.Worksheet.Descendants<Cell>().FirstOrDefault(c => (string)c.CellReference == address);
-            projectsCell.DataType = CellValues.InlineString;
-            projectsCell.InlineString = new InlineString() { Text = new Text(value) };
+            var cell = worksheetPart.Worksheet.Descendants<Cell>().FirstOrDefault(c => (string)c.CellReference == address);
+            cell.DataType = CellValues.InlineString;
+            cell.InlineString = new InlineString() { Text = new Text(value) };
         }
 
 
