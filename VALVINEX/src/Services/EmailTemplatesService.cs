@@ -76,11 +76,7 @@ namespace VALVINEX.Services
         private static readonly string BusinessRuleEmailSubjectConstant = "BusinessRuleInEmailSubject.html";
         private static readonly string BusinessRuleEmailBodyConstant = "BusinessRuleEmailBody.html";
         private static readonly string BusinessRuleEmailTemplateConstant = "BusinessRuleEmailTemplate.html";
-        /// <summary>
-        /// This field lacks the "Constant" suffix used by the others, but it is used in the same
-        /// way.
-        /// </summary>
-        private static readonly string BusinessRuleOrderListEmailTemplate = "BusinessRuleOrderListEmailTemplate.html";
+        private static readonly string BusinessRuleOrderListEmailTemplateConstant = "BusinessRuleOrderListEmailTemplate.html";
 
         private readonly IWebHostEnvironment _hostingEnvironment;
 
@@ -286,7 +282,7 @@ namespace VALVINEX.Services
 
         public async Task<string> GetBusinessRuleOrderListEmailTemplateAsync()
         {
-            string template = await GetTemplateAsync(BusinessRuleOrderListEmailTemplate);
+            string template = await GetTemplateAsync(BusinessRuleOrderListEmailTemplateConstant);
 
             return template;
         }
