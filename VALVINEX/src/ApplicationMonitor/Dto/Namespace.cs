@@ -1,4 +1,4 @@
-// OrderController imports this namespace; no type of it is known yet.
+// OrderController imports this namespace; it declares no types.
 namespace Tordadex.VALVINEX.ApplicationMonitor.Dto
 {
 }

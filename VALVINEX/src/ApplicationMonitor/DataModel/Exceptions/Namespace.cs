@@ -1,4 +1,4 @@
-// ErrorController imports this namespace; no type of it is known yet.
+// ErrorController imports this namespace; it declares no types.
 namespace Tordadex.VALVINEX.ApplicationMonitor.DataModel.Exceptions
 {
 }

@@ -1,4 +1,4 @@
-// RepositoryController and SearchController import this namespace; no type of it is known yet.
+// RepositoryController and SearchController import this namespace; it declares no types.
 namespace Tordadex.VALVINEX.ApplicationMonitor.Model.ErrorAnalysis
 {
 }
