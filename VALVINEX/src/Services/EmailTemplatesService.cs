@@ -91,135 +91,97 @@ namespace VALVINEX.Services
         /// </summary>
         public async Task<string> GetDefaultOrderNotificationSubjectTemplateAsync()
         {
-            string template = await GetTemplateAsync(DefaultOrderNotificationSubjectTemplateFileNameConstant);
-
-            return template;
+            return await GetTemplateAsync(DefaultOrderNotificationSubjectTemplateFileNameConstant);
         }
 
         public async Task<string> GetDefaultOrderNotificationHeaderTemplateAsync()
         {
-            string template = await GetTemplateAsync(DefaultOrderNotificationHeaderTemplateFileNameConstant);
-
-            return template;
+            return await GetTemplateAsync(DefaultOrderNotificationHeaderTemplateFileNameConstant);
         }
 
         public async Task<string> GetDefaultOrderNotificationItemTemplateAsync()
         {
-            string template = await GetTemplateAsync(DefaultOrderNotificationItemTemplateFileNameConstant);
-
-            return template;
+            return await GetTemplateAsync(DefaultOrderNotificationItemTemplateFileNameConstant);
         }
 
         public async Task<string> GetDefaultOrderNotificationFooterTemplateAsync()
         {
-            string template = await GetTemplateAsync(DefaultOrderNotificationFooterTemplateFileNameConstant);
-
-            return template;
+            return await GetTemplateAsync(DefaultOrderNotificationFooterTemplateFileNameConstant);
         }
 
         public async Task<string> GetOrderAttributeChangeItemTemplateAsync()
         {
-            string template = await GetTemplateAsync(OrderAttributeChangeItemTemplateNameConstant);
-
-            return template;
+            return await GetTemplateAsync(OrderAttributeChangeItemTemplateNameConstant);
         }
 
         public async Task<string> GetOrderChangeTemplateAsync()
         {
-            string template = await GetTemplateAsync(OrderChangeItemTemplateNameConstant);
-
-            return template;
+            return await GetTemplateAsync(OrderChangeItemTemplateNameConstant);
         }
 
         public async Task<string> GetOrderLinkTemplateAsync()
         {
-            string template = await GetTemplateAsync(OrderLinkTemplateNameConstant);
-
-            return template;
+            return await GetTemplateAsync(OrderLinkTemplateNameConstant);
         }
 
         public async Task<string> GetChangePasswordEmailTemplateAsync()
         {
-            string template = await GetTemplateAsync(ChangePasswordEmailTemplateConstant);
-
-            return template;
+            return await GetTemplateAsync(ChangePasswordEmailTemplateConstant);
         }
 
         public async Task<string> GetUserCreatedEmailTemplateAsync()
         {
-            string template = await GetTemplateAsync(UserCreatedEmailTemplateConstant);
-
-            return template;
+            return await GetTemplateAsync(UserCreatedEmailTemplateConstant);
         }
 
         public async Task<string> GetUserRemovedEmailTemplateAsync()
         {
-            string template = await GetTemplateAsync(UserRemovedEmailTemplateConstant);
-
-            return template;
+            return await GetTemplateAsync(UserRemovedEmailTemplateConstant);
         }
 
         public async Task<string> GetCompositeEmailHeaderAsync()
         {
-            string template = await GetTemplateAsync(CompositeEmailHeaderConstant);
-
-            return template;
+            return await GetTemplateAsync(CompositeEmailHeaderConstant);
         }
 
         public async Task<string> GetCompositeEmailFooterAsync()
         {
-            string template = await GetTemplateAsync(CompositeEmailFooterConstant);
-
-            return template;
+            return await GetTemplateAsync(CompositeEmailFooterConstant);
         }
 
         public async Task<string> GetUserAddedToProjectEmailTemplateAsync()
         {
-            string template = await GetTemplateAsync(UserAddedToProjectEmailConstant);
-
-            return template;
+            return await GetTemplateAsync(UserAddedToProjectEmailConstant);
         }
 
         public async Task<string> GetUserRemovedFromProjectEmailTemplateAsync()
         {
-            string template = await GetTemplateAsync(UserRemovedFromProjectEmailConstant);
-
-            return template;
+            return await GetTemplateAsync(UserRemovedFromProjectEmailConstant);
         }
 
         public async Task<string> GetProjectBlockedEmailTemplateAsync()
         {
-            string template = await GetTemplateAsync(ProjectBlockedEmailTemplateConstant);
-
-            return template;
+            return await GetTemplateAsync(ProjectBlockedEmailTemplateConstant);
         }
 
         public async Task<string> GetProjectUnblockedEmailTemplateAsync()
         {
-            string template = await GetTemplateAsync(ProjectUnblockedEmailTemplateConstant);
-
-            return template;
+            return await GetTemplateAsync(ProjectUnblockedEmailTemplateConstant);
         }
 
         public async Task<string> GetProjectRemovedEmailTemplateAsync()
         {
-            string template = await GetTemplateAsync(ProjectRemovedEmailTemplateConstant);
-
-            return template;
+            return await GetTemplateAsync(ProjectRemovedEmailTemplateConstant);
         }
 
         public async Task<string> GetUserChangedEmailTemplateAsync()
         {
-            string template = await GetTemplateAsync(UserChangedEmailTemplateConstant);
-
-            return template;
+            return await GetTemplateAsync(UserChangedEmailTemplateConstant);
         }
 
         public async Task<string> GetUserChangeDetailsItemEmailTemplateAsync()
         {
-            string template = await GetTemplateAsync(UserChangeDetailsItemEmailTemplateConstant);
-
-            return template;
+            return await GetTemplateAsync(UserChangeDetailsItemEmailTemplateConstant);
         }
 
         /// <summary>
@@ -254,51 +216,37 @@ namespace VALVINEX.Services
 
         public async Task<string> GetHorizontalLineSeparatorTemplateAsync()
         {
-            string template = await GetTemplateAsync(HorizontalSeparatorTemplateConstant);
-
-            return template;
+            return await GetTemplateAsync(HorizontalSeparatorTemplateConstant);
         }
 
         public async Task<string> GetNotificationsSettingsItemTemplateAsync()
         {
-            string template = await GetTemplateAsync(NotificationsSettingsItemTemplateConstant);
-
-            return template;
+            return await GetTemplateAsync(NotificationsSettingsItemTemplateConstant);
         }
 
         public async Task<string> GetCustomMessageTemplateAsync()
         {
-            string template = await GetTemplateAsync(CustomMessageTemplateConstant);
-
-            return template;
+            return await GetTemplateAsync(CustomMessageTemplateConstant);
         }
 
         public async Task<string> GetBusinessRuleEmailTemplateAsync()
         {
-            string template = await GetTemplateAsync(BusinessRuleEmailTemplateConstant);
-
-            return template;
+            return await GetTemplateAsync(BusinessRuleEmailTemplateConstant);
         }
 
         public async Task<string> GetBusinessRuleOrderListEmailTemplateAsync()
         {
-            string template = await GetTemplateAsync(BusinessRuleOrderListEmailTemplateConstant);
-
-            return template;
+            return await GetTemplateAsync(BusinessRuleOrderListEmailTemplateConstant);
         }
 
         public async Task<string> GetOrderTypeColorIndicatorTemplateAsync()
         {
-            string template = await GetTemplateAsync(OrderTypeColorIndicatorTemplateConstant);
-
-            return template;
+            return await GetTemplateAsync(OrderTypeColorIndicatorTemplateConstant);
         }
 
         public async Task<string> GetOrderStatusColorIndicatorTemplateAsync()
         {
-            string template = await GetTemplateAsync(OrderStatusColorIndicatorTemplateConstant);
-
-            return template;
+            return await GetTemplateAsync(OrderStatusColorIndicatorTemplateConstant);
         }
 
         /// <summary>
@@ -309,30 +257,22 @@ namespace VALVINEX.Services
         {
             string filePath = Path.Combine(_hostingEnvironment.ContentRootPath, EmailTemplatesFolderName, fileName);
 
-            string template = await File.ReadAllTextAsync(filePath);
-
-            return template;
+            return await File.ReadAllTextAsync(filePath);
         }
 
         public async Task<string> GetInAppNotificationTemplateAsync()
         {
-            string template = await GetTemplateAsync(BusinessRuleInAppNotificationTemplateConstant);
-
-            return template;
+            return await GetTemplateAsync(BusinessRuleInAppNotificationTemplateConstant);
         }
 
         public async Task<string> GetBusinessRuleEmailSubjectTemplateAsync()
         {
-            string template = await GetTemplateAsync(BusinessRuleEmailSubjectConstant);
-
-            return template;
+            return await GetTemplateAsync(BusinessRuleEmailSubjectConstant);
         }
 
         public async Task<string> GetBusinessRuleEmailBodyTemplateAsync()
         {
-            string template = await GetTemplateAsync(BusinessRuleEmailBodyConstant);
-
-            return template;
+            return await GetTemplateAsync(BusinessRuleEmailBodyConstant);
         }
     }
 }
