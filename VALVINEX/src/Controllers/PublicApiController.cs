@@ -141,8 +141,7 @@ namespace VALVINEX.Controllers
             await _publicApiService.CheckApiIsEnabledAndTokenExists(apiKey, cancellationToken);
             // The raw API key goes to the service along with the untyped body, so the update can
             // be tied to the calling integration key.
-            var order = await _publicApiService.UpdateOrder(orderIdOrRecordId, data, apiKey, cancellationToken);
-            return order;
+            return await _publicApiService.UpdateOrder(orderIdOrRecordId, data, apiKey, cancellationToken);
         }
 
         [SwaggerDescription("")]
@@ -159,8 +158,7 @@ namespace VALVINEX.Controllers
             var userId = HttpContext.User.FindFirstValue("id");
             var actorId = await _userService.GetUserIdAsync(userId);
 
-            var order = await _publicApiService.CreateOrder(orderTypeId, data, actorId, apiKey, cancellationToken);
-            return order;
+            return await _publicApiService.CreateOrder(orderTypeId, data, actorId, apiKey, cancellationToken);
         }
 
         [SwaggerDescription("")]
