@@ -70,11 +70,11 @@ namespace VALVINEX.Controllers
             var userRoles = person.PersonRoles.SelectMany(pr => pr.Role.Permissions).Select(p => p.Permission.Id).Distinct().Select(p => new Claim(ClaimTypes.Role, p.ToString()));
             var userClaims = userRoles.Append(new Claim("id", person.Logon.Login)).ToArray();
 
-            var isMan = person.PersonRoles.Any(r => r.Role.RoleName == "Supervisor" || r.Role.RoleName == "Engineer");
+            var isSupervisorOrEngineer = person.PersonRoles.Any(r => r.Role.RoleName == "Supervisor" || r.Role.RoleName == "Engineer");
             var expireMinutes = Convert.ToDouble(Configuration["Authentication:ExpireMinutes"]);
-            if (isMan)
+            if (isSupervisorOrEngineer)
             {
-                expireMinutes = int.TryParse(Configuration["Authentication:ExpireMinutesForSupervisorAndEngineer"], out var expireForMan) ? expireForMan : 480;
+                expireMinutes = int.TryParse(Configuration["Authentication:ExpireMinutesForSupervisorAndEngineer"], out var expireMinutesForSupervisorAndEngineer) ? expireMinutesForSupervisorAndEngineer : 480;
             }
 
             var tokenDescriptor = new SecurityTokenDescriptor
